@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CLog
+{
+	public CLog()
+	{}
+	
+	public static void Log( string msg )
+	{
+	}
+	
+	public static void LogError( string msg )
+	{
+	}
+}

@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Display of the chosen material in the Enchant frame.
+/// </summary>
+public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour 
+{
+	
+	private UITexture				m_icon			= null;
+	private UILabel					m_name			= null;
+	private UILabel					m_level			= null;
+	private UILabel					m_enchant		= null;
+	private GameObject				m_equip			= null;
+
+	private List<GameObject>		m_starList		= new List<GameObject>();
+
+
+
+	private PlayerInfo				m_itemInfo;
+
+	
+	
+	void SetIcon( string path )
+	{
+		var obj = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
+		m_icon.mainTexture = obj;
+	}
+
+	/// <summary>
+	/// Shows only the star matching the grade, one star per grade from 1 to 6; grade 0 or anything
+	/// above 6 hides all stars.
+	/// </summary>
+	void SetStar( int unitGrade )
+	{
+		for( int i=0; i<m_starList.Count; i++ )
+		{
+			if( unitGrade-1 == i )
+				m_starList[i].SetActive(true);
+			else
+				m_starList[i].SetActive(false);
+		}
+	}
+	void SetName( string value )
+	{
+		m_name.text = value;
+	}
+
+	void SetLevel( int value )
+	{
+		m_level.text			= string.Format( "Lv{0}", value );
+	}
+
+	void SetEnchant( int value )
+	{
+		if( value >= 5 )
+			m_enchant.text			= string.Format( "+MAX" );
+		else
+			m_enchant.text			= string.Format( "+{0}", value );
+	}
+
+
+	public void Reset()
+	{
+		if( m_icon == null )
+			m_icon = transform.Find("Icon").GetComponent<UITexture>();
+
+		// Stars Star1 to Star6 are looked up once; the list being filled marks this as done.
+		if( m_starList.Count == 0 )
+		{
+			for( int i=0; i<6; i++ )
+			{
+				int n			= i+1;
+				GameObject obj	= transform.Find("StarGroup/Star" + n).gameObject;
+
+				m_starList.Add( obj );
+			}
+		}
+
+		if( m_name == null )
+			m_name = transform.Find("Name").GetComponent<UILabel>();
+		if( m_level == null )
+			m_level = transform.Find("Level").GetComponent<UILabel>();
+		if( m_enchant == null )
+			m_enchant = transform.Find("Enchant").GetComponent<UILabel>();
+		if( m_equip == null )
+			m_equip = transform.Find("Equip").gameObject;
+
+		m_icon.mainTexture			= null;
+		SetStar( 0 );
+		m_name.text					= string.Empty;
+		m_level.text				= string.Empty;
+		m_enchant.text				= string.Empty;
+		m_equip.SetActive( false );
+	}
+
+	public void SetItemInfo( PlayerInfo itemInfo )
+	{
+		// Null input leaves the previous display as it is; call Reset to clear it.
+		if( itemInfo == null ) return;
+
+		m_itemInfo						= itemInfo;
+
+		TableCharacter.Param dbItem		= TableMgr.Instance().m_tableCharacter.FindUnit( itemInfo.unitID );
+
+
+		// 아이콘
+		string iconPath		= dbItem.IconPath + dbItem.Icon;
+		SetIcon( iconPath );
+		SetStar( dbItem.Grade );
+
+
+
+		// Language 0 uses Name, any other language uses NameEng.
+		if( (int)UserInfoManager.Instance().m_language == 0 )
+		{
+			SetName(dbItem.Name);
+		}
+		else
+		{
+			SetName(dbItem.NameEng);
+		}
+		SetLevel( itemInfo.level );
+		SetEnchant( itemInfo.enchant );
+
+		if( itemInfo.team > 0 ) m_equip.SetActive(true);
+		else					m_equip.SetActive(false);
+	}
+
+	
+	public void OnClick_Item()
+	{
+	}
+}
