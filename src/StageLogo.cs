@@ -12,6 +12,11 @@ public class StageLogo : StageBase
 	{
 	}
 	
+	void Start()
+	{
+		Create();
+	}
+	
 	public override bool Create()
 	{
 		base.Create();

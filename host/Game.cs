@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+namespace Host
+{
+	// Boots the game as the engine host would: settings, the server stand-in, scenes, first scene.
+	public sealed class Game : IDisposable
+	{
+		public GameServerStub Server;
+		public Shell Shell = new Shell();
+
+		public static Game Boot(Settings s)
+		{
+			EngineHost.Reset();
+			EngineHost.DataPath = s.Data;
+			Application.platform = s.Platform;
+			Application.systemLanguage = s.Language;
+			Game game = new Game();
+			if (s.IsLocal)
+			{
+				game.Server = new GameServerStub();
+				game.Server.Start(s.GamePort, s.WebPort);
+				s.GamePort = game.Server.GamePort;
+				s.WebPort = game.Server.WebPort;
+			}
+			AppDef.LOGIN_SERVER_IP = s.Server;
+			AppDef.LOGIN_SERVER_PORT = s.GamePort;
+			AppDef.WEB_SERVER_URL = string.Format("http://{0}:{1}/DevilSlayer/Server/", s.Server, s.WebPort);
+			Scenes.Register();
+			Application.LoadLevel("SceneLogo");
+			EngineHost.Step();
+			return game;
+		}
+
+		public void Dispose()
+		{
+			if (Server != null)
+				Server.Stop();
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+	// The start's settings, from the command line.
+	public class Settings
+	{
+		public RuntimePlatform Platform = RuntimePlatform.WindowsEditor;
+		public SystemLanguage Language = SystemLanguage.English;
+		public string Server = "127.0.0.1";
+		public string Data = Path.Combine(Path.GetTempPath(), "game-data");
+		public int GamePort = 10002;
+		public int WebPort = 10000;
+
+		public bool IsLocal { get { return Server == "127.0.0.1" || Server == "localhost"; } }
+
+		public static Settings Parse(string[] args)
+		{
+			Settings s = new Settings();
+			for (int i = 0; i + 1 < args.Length; i += 2)
+			{
+				string value = args[i + 1];
+				switch (args[i])
+				{
+					case "--platform": s.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value); break;
+					case "--language": s.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), value); break;
+					case "--server": s.Server = value; break;
+					case "--data": s.Data = value; break;
+					default: throw new ArgumentException("unknown setting " + args[i]);
+				}
+			}
+			return s;
+		}
+	}
+}
