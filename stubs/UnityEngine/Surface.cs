@@ -247,13 +247,4 @@ namespace UnityEngine {
     public static SocialPlatforms.ISocialPlatform Active { get; set; }
   }
 }
-namespace UnityEngine.Advertisements {
-  public enum ShowResult { Skipped = 1, Finished = 2 }
-  public class ShowOptions { public Action<ShowResult> resultCallback { get; set; } }
-  public static class Advertisement {
-    public static void Initialize(string appId, bool testMode) {}
-    public static bool IsReady() => false;
-    public static void Show(string zoneId, ShowOptions options) {}
-  }
-}
 namespace UnityEngine.Assertions {} // only `using UnityEngine.Assertions;` (2 files), no Assert use

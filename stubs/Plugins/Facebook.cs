@@ -1,0 +1,34 @@
+// Stands in for the rest of the Facebook SDK for Unity (src/Facebook/Unity holds the other parts):
+// initialising succeeds and logging in signs in one local user, whose id the host sets in FB.UserId.
+using System.Collections.Generic;
+
+namespace Facebook.Unity {
+	public interface IResult {}
+	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+	public class AccessToken {
+		public static AccessToken CurrentAccessToken { get; internal set; }
+		public string UserId { get; }
+		public AccessToken(string userId) { UserId = userId; }
+	}
+	public delegate void InitDelegate();
+	public static class FB {
+		public static string UserId = "fb-local-user"; // the account that logging in signs in (host setting)
+		public static bool IsInitialized { get; private set; }
+		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
+		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null) {
+			IsInitialized = true;
+			onInitComplete?.Invoke();
+		}
+		public static void ActivateApp() {} // app-activation analytics: nothing to report here
+		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) {
+			AccessToken.CurrentAccessToken = new AccessToken(UserId);
+			callback?.Invoke(new LoginResult(AccessToken.CurrentAccessToken));
+		}
+		class LoginResult : ILoginResult {
+			public AccessToken AccessToken { get; }
+			public LoginResult(AccessToken token) { AccessToken = token; }
+		}
+	}
+}
+namespace Facebook.MiniJSON {}
