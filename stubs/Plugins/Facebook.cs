@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Facebook.Unity {
 	public interface IResult {}
-	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+	public interface ILoginResult : IResult {}
 	public class AccessToken {
 		public static AccessToken CurrentAccessToken { get; internal set; }
 		public string UserId { get; }
@@ -23,12 +23,9 @@ namespace Facebook.Unity {
 		public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) {
 			AccessToken.CurrentAccessToken = new AccessToken(UserId);
-			callback?.Invoke(new LoginResult(AccessToken.CurrentAccessToken));
+			callback?.Invoke(new LoginResult());
 		}
-		class LoginResult : ILoginResult {
-			public AccessToken AccessToken { get; }
-			public LoginResult(AccessToken token) { AccessToken = token; }
-		}
+		class LoginResult : ILoginResult {}
 	}
 }
-namespace Facebook.MiniJSON {}
+namespace Facebook.MiniJSON {} // only named by `using` (StageManager.cs); an empty namespace serves within this assembly

@@ -3,7 +3,7 @@
 using System;
 
 namespace UnityEngine.Advertisements {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Skipped = 1, Finished = 2 }
 	public class ShowOptions { public Action<ShowResult> resultCallback { get; set; } }
 	public static class Advertisement {
 		static bool s_initialized;
