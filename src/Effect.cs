@@ -265,11 +265,11 @@ public class Effect : MonoBehaviour
 
             // Trail effects may lengthen the lifetime with child curve durations found after the
             // reset.
-            foreach (NcCurveAnimation items in m_childCurveAnim)
+            foreach (NcCurveAnimation curve in m_childCurveAnim)
             {
-                if (items.m_fDurationTime > m_maxDuractionTime)
+                if (curve.m_fDurationTime > m_maxDuractionTime)
                 {
-                    m_maxDuractionTime = items.m_fDurationTime;
+                    m_maxDuractionTime = curve.m_fDurationTime;
                 }
             }
         }

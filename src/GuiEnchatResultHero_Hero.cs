@@ -48,7 +48,7 @@ public class GuiEnchatResultHero_Hero : MonoBehaviour {
 		
 		SetIcon( unitParam.IconPath + unitParam.Icon );
 		
-		if( UserInfoManager.Instance().m_language == eLanguage.KOREAN )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName( unitParam.Name );
 		}

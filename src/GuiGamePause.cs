@@ -12,7 +12,7 @@ public class GuiGamePause : SingletonUi< GuiGamePause >
             gameObject.SetActive(true);
         }
         // The auto-start toggle is shown only in Arena mode.
-        if (UserInfoManager.Instance().m_eGameMode == eGame.Arena)
+        if (UserInfoManager.Instance().m_eGameMode == EGameMode.GameMode_Arena)
         {
             m_checkAuto.gameObject.SetActive(true);
         }

@@ -107,9 +107,9 @@ public class GuiInventory : SingletonUi<GuiInventory>
 			this.m_rtCharacter.State = Unit.eState.Idle;
 		}
 		TableCharacter.Param param = TableMgr.Instance().m_tableCharacter.FindUnit(this.m_unitInfo.unitID);
-		// The English setting shows param.Name and every other language shows param.NameEng, so
+		// The Korean setting shows param.Name and every other language shows param.NameEng, so
 		// this branch decides which table column each language reads.
-		if (UserInfoManager.Instance().m_language == eLanguage.en)
+		if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 		{
 			// The cap passed here is a fixed 30, the same level that OnClick_CharacterMix and
 			// OnClick_CharacterTranscendence require.
@@ -436,13 +436,13 @@ public class GuiInventory : SingletonUi<GuiInventory>
 			// ones are added to the grid.
 			UnityEngine.Object.DestroyImmediate(childList[i].gameObject);
 		}
-		// Only equipped-type items are collected. Their total fills the slot counter whatever tab
+		// Only unequipped (inventory) items are collected. Their total fills the slot counter whatever tab
 		// is chosen, so the counter compares against slot capacity and not against the rows shown.
 		List<ItemInfo> list = new List<ItemInfo>();
 		for (int j = 0; j < ItemManager.Instance().GetItemInfoList().Count; j++)
 		{
 			ItemInfo itemInfo = ItemManager.Instance().GetItemInfoList()[j];
-			if (itemInfo.m_equipType == eEquipType.EQUIPTYPE_EQUIP)
+			if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 			{
 				list.Add(itemInfo);
 			}
@@ -460,7 +460,7 @@ public class GuiInventory : SingletonUi<GuiInventory>
 			ItemInfo itemInfo2 = list[k];
 			if (group == eItemGroup.ITEMGROUP_NULL || itemInfo2.m_dbItem.Group == group)
 			{
-				if (itemInfo2.m_equipType == eEquipType.EQUIPTYPE_EQUIP)
+				if (itemInfo2.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 				{
 					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_gridItemEquipment.gameObject);
 					if (gameObject != null)
@@ -484,7 +484,7 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		for (int l = 0; l < list.Count; l++)
 		{
 			ItemInfo itemInfo3 = list[l];
-			if (itemInfo3.m_equipType == eEquipType.EQUIPTYPE_EQUIP)
+			if (itemInfo3.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 			{
 				num++;
 			}

@@ -93,7 +93,7 @@ public class GuiInventory_Equipment : MonoBehaviour
 		SetIcon(itemInfo.m_dbItem.IconPath + itemInfo.m_dbItem.Icon);
 		SetStar(itemInfo.m_dbItem.Grade);
 		// Korean uses Name, and every other language falls back to NameEng.
-		if(UserInfoManager.Instance().m_language == eLanguageType.LanguageType_KR)
+		if(UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 			SetName(itemInfo.m_dbItem.Name);
 		else
 			SetName(itemInfo.m_dbItem.NameEng);

@@ -88,7 +88,7 @@ public class GuiInventory_ItemPopup_Item : MonoBehaviour
 	{
 		SetIcon(m_itemInfo.m_dbItem.IconPath + m_itemInfo.m_dbItem.Icon);
 		SetStar(m_itemInfo.m_dbItem.Grade);
-		if(UserInfoManager.Instance().m_language == eLanguageType.LanguageType_KR)
+		if(UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 			SetName(m_itemInfo.m_dbItem.Name);
 		else
 			SetName(m_itemInfo.m_dbItem.NameEng);

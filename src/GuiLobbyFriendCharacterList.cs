@@ -260,7 +260,7 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
 		}
 
 		TableCharacter.Param unitCharacterTable = TableMgr.Instance().m_tableCharacter.FindUnit( m_unitInfo.unitID );
-		if( UserInfoManager.Instance().m_language == eLanguage.Korean )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			// The level cap shown is always 30, whatever the grade.
 			SetLvName( m_unitInfo.level, 30, unitCharacterTable.Name,  m_unitInfo.enchant );

@@ -48,7 +48,7 @@ public class GuiLobbyUnitBar : MonoBehaviour
 		{
 			// Korean players see the Korean name, all others the English one; a positive enchant
 			// adds "+n".
-			if (UserInfoManager.Instance().m_language == eLanguageType.eLT_KOREAN)
+			if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 				SetLvName(targetUnit.GetLevel(), targetUnit.DataCharacter.Name, targetUnit.GetUnitInfo().enchant);
 			else
 				SetLvName(targetUnit.GetLevel(), targetUnit.DataCharacter.NameEng, targetUnit.GetUnitInfo().enchant);

@@ -87,7 +87,7 @@ public class GuiMyCharacterList_Character : MonoBehaviour
 
         SetIcon(tData.IconPath + tData.Icon);
 
-        if (UserInfoManager.Instance().m_language == ELanguage.KOREAN)
+        if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
         {
             SetName(tData.Name);
         }
@@ -188,7 +188,7 @@ public class GuiMyCharacterList_Character : MonoBehaviour
             {
                 string x = TableMgr.Instance().GetString("text_shop_buy");
                 string y = string.Empty;
-                if (UserInfoManager.Instance().m_language == ELanguage.KOREAN)
+                if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
                 {
                     y = string.Format(x, tData.Name);
                 }
@@ -351,7 +351,7 @@ public class GuiMyCharacterList_TeamCharacter : MonoBehaviour
             SingletonUi<GuiMyCharacterList>.Instance.TeamInMode = false;
 
             ETeamType eTeamType = SingletonUi<GuiMyCharacterList>.Instance.TeamType;
-            if (eTeamType == ETeamType.TeamType_None)
+            if (eTeamType == ETeamType.TeamType_All)
                 return;
 
 

@@ -119,7 +119,7 @@ public class GuiSmithy_Enchant_SrcItem : MonoBehaviour
 		
 		SetStar( itemInfo.m_dbItem.Grade );
 		
-		if ( UserInfoManager.Instance().m_language == LocalizationLanguage.KR )
+		if ( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName( itemInfo.m_dbItem.Name );
 		}

@@ -156,7 +156,7 @@ public class GuiSmithy_Equipment : MonoBehaviour
 		
 		SetStar( itemInfo.m_dbItem.Grade );
 		
-		if ( UserInfoManager.Instance().m_language == LocalizationLanguage.KR )
+		if ( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName( itemInfo.m_dbItem.Name );
 		}
@@ -168,8 +168,8 @@ public class GuiSmithy_Equipment : MonoBehaviour
 		SetLevel( itemInfo.m_level );
         SetEnchant(itemInfo.m_enchant);
 
-        // Equip types other than None and Unit leave the marker as it was.
-        if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_None)
+        // Equip types other than Inven and Unit leave the marker as it was.
+        if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
         {
             m_equip.SetActive(false);
         }

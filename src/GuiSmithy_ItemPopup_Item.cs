@@ -115,7 +115,7 @@ public class GuiSmithy_ItemPopup_Item : MonoBehaviour
 		
 		SetStar( itemInfo.m_dbItem.Grade );
 		
-		if ( UserInfoManager.Instance().m_language == LocalizationLanguage.KR )
+		if ( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName( itemInfo.m_dbItem.Name );
 		}

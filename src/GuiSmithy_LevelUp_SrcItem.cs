@@ -109,7 +109,7 @@ public class GuiSmithy_LevelUp_SrcItem : MonoBehaviour
 		SetStar( itemInfo.m_dbItem.Grade );
 		
 		// Any language other than Korean falls back to the English name.
-		if( UserInfoManager.Instance().m_language == eLanguage.KOREAN )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName( itemInfo.m_dbItem.Name );
 		}

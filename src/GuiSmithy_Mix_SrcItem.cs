@@ -105,7 +105,7 @@ public class GuiSmithy_Mix_SrcItem : MonoBehaviour
 		
 		SetStar( itemInfo.m_dbItem.Grade );
 		
-		if( UserInfoManager.Instance().m_language == eLanguage.KOREAN )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName( itemInfo.m_dbItem.Name );
 		}

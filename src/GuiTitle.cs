@@ -102,14 +102,13 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
     public void Start()
 	{
 		SingletonUiSystem<GuiMsgBox>.Instance.Close();
-        SingletonUiSystem<GuiAppQuit>.Instance.Close();
 
         // 언어에 따른 타이틀 이미지 설정
         m_titleKor.SetActive(false);
         m_titleJapan.SetActive(false);
         m_titleEng.SetActive(false);
 
-        if (UserInfoManager.Instance().m_language == TableString.ELauange.KOR)
+        if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
         {
             m_titleKor.SetActive(true);
         }
@@ -190,7 +189,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
             m_guiStartTweenScale.gameObject.SetActive(value);
         }
 
-        Stage stage = StageManager.Instance().CurrentStage;
+        StageBase stage = StageManager.Instance().CurrentStage;
         StageTitle sTitle = stage as StageTitle;
         if (sTitle != null)
         {

@@ -15,13 +15,13 @@ public class ItemManager
 		{
 			var itemInfo = m_itemInfoList[i];
 
-			if (group != eItemGroup.All)
+			if (group != eItemGroup.ITEMGROUP_NULL)
 			{
 				if (itemInfo.m_dbItem.Group != group)
 						continue;
 			}
 
-			if (itemInfo.m_equipType == eItemEquiptType.NONE)
+			if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 				++num;
 		}
 

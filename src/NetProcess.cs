@@ -20,7 +20,7 @@ public class NetProcess
         short nProtoID = packet.GetID();
         switch (nProtoID)
         {
-            case (short)NetProtocol.eGame.GAME_CHAT_ACK: GAME_CHAT_ACK(packet); break;
+            case (short)Protocol.eGame.GAME_CHAT_ACK: GAME_CHAT_ACK(packet); break;
             default: return false;
         }
 

@@ -31,124 +31,124 @@ public class StageLobby : StageBase
 		
 		switch(id)
 		{			
-		case PACKET.GAME_DUNGEON_START_ACK:
+		case (short)Protocol.eGame.GAME_DUNGEON_START_ACK:
 			GAME_DUNGEON_START_ACK(packet);
 			return true;
 		// Team
-		case PACKET.GAME_CHARACTER_TEAM_CHANGE_ACK:
+		case (short)Protocol.eGame.GAME_CHARACTER_TEAM_CHANGE_ACK:
 			GAME_CHARACTER_TEAM_CHANGE_ACK(packet);
 			return true;
-		case PACKET.GAME_CHARACTER_LEADER_CHANGE_ACK:
+		case (short)Protocol.eGame.GAME_CHARACTER_LEADER_CHANGE_ACK:
 			GAME_CHARACTER_LEADER_CHANGE_ACK(packet);
 			return true;
 		// Shop
-		case PACKET.GAME_BUY_PRODUCT_ACK:
+		case (short)Protocol.eGame.GAME_BUY_PRODUCT_ACK:
 			GAME_BUY_PRODUCT_ACK(packet);
 			return true;
-		case PACKET.GAME_BUY_USER_CHARACTER_SLOT_ACK:
+		case (short)Protocol.eGame.GAME_BUY_USER_CHARACTER_SLOT_ACK:
 			GAME_BUY_USER_CHARACTER_SLOT_ACK(packet);
 			return true;
 
-		case PACKET.GAME_BUY_CHARACTER_ACK:
+		case (short)Protocol.eGame.GAME_BUY_CHARACTER_ACK:
 			GAME_BUY_CHARACTER_ACK(packet);
 			return true;
 		// Inven
-		case PACKET.GAME_SELL_CHARACTER_ACK:
+		case (short)Protocol.eGame.GAME_SELL_CHARACTER_ACK:
 			GAME_SELL_CHARACTER_ACK(packet);
 			return true;
 
-		case PACKET.GAME_ITEM_EQUIP_CHANGE_ACK:
+		case (short)Protocol.eGame.GAME_ITEM_EQUIP_CHANGE_ACK:
 			GAME_ITEM_EQUIP_CHANGE_ACK(packet);
 			return true;
 
-		case PACKET.GAME_SELL_ITEM_ACK:
+		case (short)Protocol.eGame.GAME_SELL_ITEM_ACK:
 			GAME_SELL_ITEM_ACK(packet);
 			return true;
 
-		case PACKET.GAME_ITEM_LEVELUP_ACK:
+		case (short)Protocol.eGame.GAME_ITEM_LEVELUP_ACK:
 			GAME_ITEM_LEVELUP_ACK(packet);
 			return true;
 
-		case PACKET.GAME_ITEM_ENCHANTUP_ACK:
+		case (short)Protocol.eGame.GAME_ITEM_ENCHANTUP_ACK:
 			GAME_ITEM_ENCHANTUP_ACK(packet);
 			return true;
 
-		case PACKET.GAME_BUY_ITEM_SLOT_ACK:
+		case (short)Protocol.eGame.GAME_BUY_ITEM_SLOT_ACK:
 			GAME_BUY_ITEM_SLOT_ACK(packet);
 			return true;
 
-		case PACKET.GAME_ITEM_MIX_ACK:
+		case (short)Protocol.eGame.GAME_ITEM_MIX_ACK:
 			GAME_ITEM_MIX_ACK(packet);
 			return true;
 
-		case PACKET.GAME_ITEM_UPGRADE_ACK:
+		case (short)Protocol.eGame.GAME_ITEM_UPGRADE_ACK:
 			GAME_ITEM_UPGRADE_ACK(packet);
 			return true;
 
-		case PACKET.GAME_HERO_ENCHANTUP_ACK:
+		case (short)Protocol.eGame.GAME_HERO_ENCHANTUP_ACK:
 			GAME_HERO_ENCHANTUP_ACK(packet);
 			return true;
 
-		case PACKET.GAME_HERO_MIX_ACK:
+		case (short)Protocol.eGame.GAME_HERO_MIX_ACK:
 			GAME_HERO_MIX_ACK(packet);
 			return true;
 
 		// Friend
-		case PACKET.GAME_FRIEND_RECOMMAND_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_RECOMMAND_ACK:
 			GAME_FRIEND_RECOMMAND_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_SEARCH_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_SEARCH_ACK:
 			GAME_FRIEND_SEARCH_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_ADD_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_ADD_ACK:
 			GAME_FRIEND_ADD_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_ACCEPT_ADD_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_ACCEPT_ADD_ACK:
 			GAME_FRIEND_ACCEPT_ADD_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_ACCEPT_DEL_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_ACCEPT_DEL_ACK:
 			GAME_FRIEND_ACCEPT_DEL_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_DEL_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_DEL_ACK:
 			GAME_FRIEND_DEL_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_HEART_SEND_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_HEART_SEND_ACK:
 			GAME_FRIEND_HEART_SEND_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_VIEW_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_VIEW_ACK:
 			GAME_FRIEND_VIEW_ACK(packet);
 			return true;
 
-		case PACKET.GAME_FRIEND_CHARACTER_LIST_ACK:
+		case (short)Protocol.eGame.GAME_FRIEND_CHARACTER_LIST_ACK:
 			GAME_FRIEND_CHARACTER_LIST_ACK(packet);
 			return true;
 
 		// Post
-		case PACKET.GAME_POST_RECV_ACK:
+		case (short)Protocol.eGame.GAME_POST_RECV_ACK:
 			GAME_POST_RECV_ACK(packet);
 			return true;
 
 		//Arena
-		case PACKET.GAME_ARENA_START_ACK:
+		case (short)Protocol.eGame.GAME_ARENA_START_ACK:
 			GAME_ARENA_START_ACK(packet);
 			return true;
 
-		case PACKET.GAME_ARENA_RANKING_LIST_ACK:
+		case (short)Protocol.eGame.GAME_ARENA_RANKING_LIST_ACK:
 			GAME_ARENA_RANKING_LIST_ACK(packet);
 			return true;
 
-		case PACKET.GAME_REVIEW_ACK:
+		case (short)Protocol.eGame.GAME_REVIEW_ACK:
 			GAME_REVIEW_ACK(packet);
 			return true;
 
-		case PACKET.GAME_COUPON_ACK:
+		case (short)Protocol.eGame.GAME_COUPON_ACK:
 			GAME_COUPON_ACK(packet);
 			return true;
 		}
@@ -225,7 +225,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int ticket = 0;
 			long server_time = 0;
@@ -242,14 +242,14 @@ public class StageLobby : StageBase
 			// so the refill countdown follows the server clock.
 			TimeManager.Instance().SetDungeonTicket(TimeManager.Instance().GetCurrentTick(), server_time);
 	
-			StageManager.Instance().ChangeStage(eStage.Game);
+			StageManager.Instance().ChangeStage(eStage.Game, false);
 		}
-		else if (result == (byte)ePacketResult.PACKETRESULT_DB_ERROR)
+		else if (result == Protocol.DatabaseError)
 		{
             string text = TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotFoundID");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text);
 		}
-		else if ((int)ePacketResult.PACKETRESULT_DUNGEON_TICKET == result)
+		else if ((int)Protocol.eGame.GAME_DUNGEON_START_NOTTICKET == result)
 		{
             string text = TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotDungeonTicket");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text);
@@ -270,7 +270,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
      
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte teamType = 0;
 			byte changeType = 0;
@@ -319,17 +319,17 @@ public class StageLobby : StageBase
 
                     if (player_info.unitSlot == out_slot)
                     {
-                        if (teamType == (byte)eTeamType.TEAMTYPE_DUNGEON)
+                        if (teamType == (byte)ETeamType.TeamType_Dungeon)
                         {
                             player_info.team = 0;
                             player_info.teamPos = 0;
                         }
-                        else if (teamType == (byte)eTeamType.TEAMTYPE_PVP)
+                        else if (teamType == (byte)ETeamType.TeamType_Pvp)
                         {
                             player_info.teamPvp = 0;
                             player_info.teamPvpPos = 0;
                         }
-                        else if (teamType == (byte)eTeamType.TEAMTYPE_ALL)
+                        else if (teamType == (byte)ETeamType.TeamType_All)
                         {
                             player_info.team = 0;
                             player_info.teamPos = 0;
@@ -349,17 +349,17 @@ public class StageLobby : StageBase
 	
 				if (player_info.unitSlot == in_slot)
 				{
-					if (teamType == (byte)eTeamType.TEAMTYPE_DUNGEON)
+					if (teamType == (byte)ETeamType.TeamType_Dungeon)
 					{
 						player_info.team = in_team;
 						player_info.teamPos = in_pos;
 					}
-					else if (teamType == (byte)eTeamType.TEAMTYPE_PVP)
+					else if (teamType == (byte)ETeamType.TeamType_Pvp)
 					{
 						player_info.teamPvp = in_team;
 						player_info.teamPvpPos = in_pos;
 					}
-					else if (teamType == (byte)eTeamType.TEAMTYPE_ALL)
+					else if (teamType == (byte)ETeamType.TeamType_All)
 					{
 						player_info.team = in_team;
 						player_info.teamPos = in_pos;
@@ -373,7 +373,7 @@ public class StageLobby : StageBase
 			// Only the dungeon team is shown in the lobby, so a PvP-only change leaves the spawned
 			// characters as they are. in_team 1 means the unit joins the team; any other value
 			// removes its character.
-			if (teamType == (byte)eTeamType.TEAMTYPE_DUNGEON || teamType == (byte)eTeamType.TEAMTYPE_ALL)
+			if (teamType == (byte)ETeamType.TeamType_Dungeon || teamType == (byte)ETeamType.TeamType_All)
 			{
 				if (in_team == 1)
 				{
@@ -411,7 +411,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int			unit_id = 0; 
 
@@ -435,7 +435,7 @@ public class StageLobby : StageBase
 
 		TableShop.Param param = TableMgr.Instance().m_tableShop.FindProduct((int)product_id);
 
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			if (param != null)
 			{
@@ -535,7 +535,7 @@ public class StageLobby : StageBase
 				SingletonUi<GuiLobbyTopBarAds>.Instance.Refresh();
 			}
 		}
-		else if ((param != null) && (result == (byte)ePacketResult.PACKETRESULT_COST_ERROR))
+		else if ((param != null) && (result == (byte)Protocol.eGame.GAME_BUY_PRODUCT_NOTHAVEPRICE))
 		{
 			if (param.PriceType == eShopPriceType.ShopPriceType_Luby)
 			{
@@ -563,7 +563,7 @@ public class StageLobby : StageBase
 		
 		pak.Pop(ref result);
 
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{		
 			pak.Pop(ref item_id);
 			pak.Pop(ref unit_slot);
@@ -608,7 +608,7 @@ public class StageLobby : StageBase
 		// first row of that type in the shop table.
 		TableShop.Param param = TableMgr.Instance().m_tableShop.FindProduct(eShopProductType.ShopProductType_ItemSlot);
 
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			if (param != null)
 			{
@@ -630,7 +630,7 @@ public class StageLobby : StageBase
 			}
 			SingletonUi<GuiBuyCharacterSlot>.Instance.Close();
 		}
-		else if (result == (byte)ePacketResult.PACEKTRESULT_LIMIT_ITEM_SLOT)
+		else if (result == (byte)Protocol.eGame.GAME_BUY_ITEM_SLOT_LIMIT)
 		{
 			if (param.PriceType == eShopPriceType.ShopPriceType_Luby)
 			{
@@ -650,7 +650,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			ushort slot = 0;
 			pak.Pop(ref slot);
@@ -688,7 +688,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte change = 0;
 			pak.Pop(ref change);
@@ -714,7 +714,7 @@ public class StageLobby : StageBase
 					{
 						playerInfo.m_itemList[inEquipPos] = 0;
 					}
-					else if (inEquipType == (byte)eItemEquiptType.ItemEquiptType_Character)
+					else if (inEquipType == (byte)eItemEquiptType.ItemEquiptType_Unit)
 					{
 						playerInfo.m_itemList[inEquipPos] = inItemSlot;
 					}
@@ -753,7 +753,7 @@ public class StageLobby : StageBase
 					{
 						playerInfo.m_itemList[inEquipPos] = 0;
 					}
-					else if (inEquipType == (byte)eItemEquiptType.ItemEquiptType_Character)
+					else if (inEquipType == (byte)eItemEquiptType.ItemEquiptType_Unit)
 					{
 						playerInfo.m_itemList[inEquipPos] = inItemSlot;
 					}
@@ -774,7 +774,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			ushort slot = 0;
 			pak.Pop(ref slot);
@@ -812,7 +812,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int gold = 0;
 			int level = 0;
@@ -858,7 +858,7 @@ public class StageLobby : StageBase
 		pak.Pop(ref result);
 
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			List<ItemInfo> listItemInfo = SingletonUi<GuiSmithy>.Instance.GetSrcItemInfoList();
 			
@@ -890,7 +890,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int gold = 0;
 			int item_id = 0;
@@ -950,7 +950,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int item_id = 0;
 			ushort item_slot = 0;
@@ -996,7 +996,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte success = 0;
 			int gold = 0;
@@ -1053,7 +1053,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int gold = 0;
 			int new_unit_id = 0;
@@ -1106,7 +1106,7 @@ public class StageLobby : StageBase
 
 		SingletonUi<GuiLobbyFriend>.Instance.ClearRecommand();
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte recommand_count = 0;
 			int user_index = 0;
@@ -1152,7 +1152,7 @@ public class StageLobby : StageBase
 
 		SingletonUi<GuiLobbyFriend>.Instance.ClearRecommand();
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int user_index = 0;
 			int user_level = 0;
@@ -1184,7 +1184,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int user_index = 0;
 			pak.Pop(ref user_index);
@@ -1200,7 +1200,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int user_index = 0;
 			pak.Pop(ref user_index);
@@ -1227,7 +1227,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int user_index = 0;
 			pak.Pop(ref user_index);
@@ -1255,7 +1255,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int user_index = 0;
 			pak.Pop(ref user_index);
@@ -1280,7 +1280,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			int user_index = 0;
 			long time = 0;
@@ -1327,7 +1327,7 @@ public class StageLobby : StageBase
 		// leave the previous friend's team on screen.
 		UnitManager.Instance().AllRemoveFriendPlayer();
 	
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte teamSize = 0;
 			pak.Pop(ref teamSize);
@@ -1398,7 +1398,7 @@ public class StageLobby : StageBase
 		byte leader = 0;
 		// One buffer is reused for every character. Each slot is copied into the new PlayerInfo,
 		// so later entries do not overwrite earlier ones.
-		ushort[] itemList = new ushort[(int)eEquipmentSlot.EquipmentSlot_Max];
+		ushort[] itemList = new ushort[10];
 		byte enchant = 0;
 		
 		UnitManager.Instance().ClearFriendCharacterInfo();
@@ -1415,14 +1415,14 @@ public class StageLobby : StageBase
 			pak.Pop(ref teamPvpPos);
 			pak.Pop(ref leader);
 			pak.Pop(ref enchant);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Weapon]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Armor]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Helmet]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Gauntlet]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Belt]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Boot]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Ring]);
-			pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Necklace]);
+			pak.Pop(ref itemList[1]);
+			pak.Pop(ref itemList[2]);
+			pak.Pop(ref itemList[3]);
+			pak.Pop(ref itemList[4]);
+			pak.Pop(ref itemList[5]);
+			pak.Pop(ref itemList[6]);
+			pak.Pop(ref itemList[7]);
+			pak.Pop(ref itemList[8]);
 			
 			PlayerInfo info = new PlayerInfo();
 			info.unitSlot = unitSlot;
@@ -1435,14 +1435,14 @@ public class StageLobby : StageBase
 			info.teamPvpPos = teamPvpPos;
 			info.leader = leader;
 			info.enchant = enchant;
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Weapon] = itemList[(int)eEquipmentSlot.EquipmentSlot_Weapon];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Armor] = itemList[(int)eEquipmentSlot.EquipmentSlot_Armor];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Helmet] = itemList[(int)eEquipmentSlot.EquipmentSlot_Helmet];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Gauntlet] = itemList[(int)eEquipmentSlot.EquipmentSlot_Gauntlet];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Belt] = itemList[(int)eEquipmentSlot.EquipmentSlot_Belt];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Boot] = itemList[(int)eEquipmentSlot.EquipmentSlot_Boot];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Ring] = itemList[(int)eEquipmentSlot.EquipmentSlot_Ring];
-			info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Necklace] = itemList[(int)eEquipmentSlot.EquipmentSlot_Necklace];			
+			info.m_itemList[1] = itemList[1];
+			info.m_itemList[2] = itemList[2];
+			info.m_itemList[3] = itemList[3];
+			info.m_itemList[4] = itemList[4];
+			info.m_itemList[5] = itemList[5];
+			info.m_itemList[6] = itemList[6];
+			info.m_itemList[7] = itemList[7];
+			info.m_itemList[8] = itemList[8];			
 		
 			UnitManager.Instance().AddFriendCharacterInfo(info);
 		}
@@ -1459,12 +1459,12 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte type = 0;
 			pak.Pop(ref type);
 
-			if (type == (byte)ePostProductType.PostProductType_Heart)
+			if (type == (byte)ePostItemType.PostItemType_Heart)
 			{
 				UserInfoManager.Instance().m_heart += 2;
 				SingletonUi<GuiLobbyTopBar>.Instance.Refresh();
@@ -1504,7 +1504,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 		
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			string name = string.Empty;
 			byte team_size = 0;
@@ -1518,7 +1518,7 @@ public class StageLobby : StageBase
 			byte teamPvp = 0;
 			byte teamPvpPos = 0;
 			byte leader = 0;
-			ushort[] itemList = new ushort[(int)eEquipmentSlot.EquipmentSlot_Max];
+			ushort[] itemList = new ushort[10];
 			byte enchant = 0;
 			
 			// Both the opponent's info and any spawned opponent characters are cleared, so units
@@ -1537,14 +1537,14 @@ public class StageLobby : StageBase
 				pak.Pop(ref teamPvpPos);
 				pak.Pop(ref leader);
 				pak.Pop(ref enchant);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Weapon]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Armor]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Helmet]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Gauntlet]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Belt]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Boot]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Ring]);
-				pak.Pop(ref itemList[(int)eEquipmentSlot.EquipmentSlot_Necklace]);
+				pak.Pop(ref itemList[1]);
+				pak.Pop(ref itemList[2]);
+				pak.Pop(ref itemList[3]);
+				pak.Pop(ref itemList[4]);
+				pak.Pop(ref itemList[5]);
+				pak.Pop(ref itemList[6]);
+				pak.Pop(ref itemList[7]);
+				pak.Pop(ref itemList[8]);
 
 				TableCharacter.Param param_char = TableMgr.Instance().m_tableCharacter.FindUnit(unitID);
 				
@@ -1561,14 +1561,14 @@ public class StageLobby : StageBase
 				info.teamPvpPos = teamPvpPos;
 				info.leader = 0;
 				info.enchant = enchant;
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Weapon] = itemList[(int)eEquipmentSlot.EquipmentSlot_Weapon];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Armor] = itemList[(int)eEquipmentSlot.EquipmentSlot_Armor];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Helmet] = itemList[(int)eEquipmentSlot.EquipmentSlot_Helmet];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Gauntlet] = itemList[(int)eEquipmentSlot.EquipmentSlot_Gauntlet];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Belt] = itemList[(int)eEquipmentSlot.EquipmentSlot_Belt];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Boot] = itemList[(int)eEquipmentSlot.EquipmentSlot_Boot];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Ring] = itemList[(int)eEquipmentSlot.EquipmentSlot_Ring];
-				info.m_itemList[(int)eEquipmentSlot.EquipmentSlot_Necklace] = itemList[(int)eEquipmentSlot.EquipmentSlot_Necklace];
+				info.m_itemList[1] = itemList[1];
+				info.m_itemList[2] = itemList[2];
+				info.m_itemList[3] = itemList[3];
+				info.m_itemList[4] = itemList[4];
+				info.m_itemList[5] = itemList[5];
+				info.m_itemList[6] = itemList[6];
+				info.m_itemList[7] = itemList[7];
+				info.m_itemList[8] = itemList[8];
 
                 // Stats are computed from the equipment and enchant before the unit joins the
                 // enemy list.
@@ -1587,7 +1587,7 @@ public class StageLobby : StageBase
 
 			TimeManager.Instance().SetDungeonTicket(TimeManager.Instance().GetCurrentTick(), server_time);
 
-			StageManager.Instance().ChangeStage(eStage.Game);
+			StageManager.Instance().ChangeStage(eStage.Game, false);
 		}
 	}
 
@@ -1596,7 +1596,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
 			byte count = 0;
 
@@ -1633,7 +1633,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
         
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
             // Marks the review as done and gives a 10000 gold reward locally.
             UserInfoManager.Instance().m_storeReview = true;
@@ -1653,7 +1653,7 @@ public class StageLobby : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
         
-		if (result == (byte)ePacketResult.PACKETRESULT_SUCCESS)
+		if (result == Protocol.ResultOK)
 		{
             int cash = 0;
             int gold = 0;
@@ -1674,17 +1674,17 @@ public class StageLobby : StageBase
             string text = TableMgr.Instance().GetString("text_coupon_success");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(text);
 		}
-        else if ((int)ePacketResult.PACKETRESULT_COUPON_NOT_EXIST ==  result)
+        else if ((int)Protocol.eGame.GAME_COUPON_NOTEXIST ==  result)
         {
             string text = TableMgr.Instance().GetString("text_coupon_notExist");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(text);
         }
-        else if ((int)ePacketResult.PACKETRESULT_COUPON_ALREADY ==  result)
+        else if ((int)Protocol.eGame.GAME_COUPON_ALREADY ==  result)
         {
             string text = TableMgr.Instance().GetString("text_coupon_alreay");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(text);
         }
-        else if ((int)ePacketResult.PACKETRESULT_COUPON_FP_MILEAGE ==  result)
+        else if ((int)Protocol.eGame.GAME_COUPON_FP_MILEAGE ==  result)
         {
             string text = TableMgr.Instance().GetString("text_coupon_only_accunt");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(text);
@@ -2130,9 +2130,9 @@ public class StageLobby : StageBase
 		// already open.
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if (SingletonUiSystem<GuiAppQuit>.Instance.IsOpen() ==false)
+			if (SingletonUiSystem<GuiMsgBox>.Instance.IsOpen() ==false)
 			{		
-				SingletonUiSystem<GuiAppQuit>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_Quit"),App.Instance().gameObject,"Quit");
+				SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_Quit"),App.Instance().gameObject,"Quit", string.Empty, GuiMsgBox.eType.OK_CANCEL);
 			}
 		}
 

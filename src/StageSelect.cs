@@ -22,9 +22,9 @@ public class StageSelect : StageBase
 	{
 		// The IsOpen check stops repeated Escape presses from opening the quit prompt again while
 		// it is already showing.
-		if (Input.GetKeyDown(KeyCode.Escape) && !SingletonUiSystem<GuiAppQuit>.Instance.IsOpen())
+		if (Input.GetKeyDown(KeyCode.Escape) && !SingletonUiSystem<GuiMsgBox>.Instance.IsOpen())
 		{
-			SingletonUiSystem<GuiAppQuit>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_Quit"), App.Instance().gameObject, "Quit", string.Empty);
+			SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_Quit"), App.Instance().gameObject, "Quit", string.Empty, GuiMsgBox.eType.OK_CANCEL);
 		}
 	}
 	

@@ -50,11 +50,11 @@ public class StageTitle : StageBase
     {
         switch (pak.GetInt("id"))
         {
-            case (int)eWEB.APPVERSIONCHECK_ACK: WEB_APPVERSIONCHECK_ACK(pak); return true;
-            case (int)eWEB.SERVERCHECK_ACK: WEB_SERVERCHECK_ACK(pak); return true;
+            case (int)WebProtocol.eWeb.WEB_APPVERSIONCHECK_ACK: WEB_APPVERSIONCHECK_ACK(pak); return true;
+            case (int)WebProtocol.eWeb.WEB_SERVERCHECK_ACK: WEB_SERVERCHECK_ACK(pak); return true;
 
-            case (int)eWEB.IOS_APPVERSIONCHECK_ACK : WEB_IOS_APPVERSIONCHECK_ACK(pak); return true;
-            case (int)eWEB.IOS_SERVERCHECK_ACK : WEB_IOS_SERVERCHECK_ACK(pak); return true;
+            case (int)WebProtocol.eWeb.WEB_IOS_APPVERSIONCHECK_ACK : WEB_IOS_APPVERSIONCHECK_ACK(pak); return true;
+            case (int)WebProtocol.eWeb.WEB_IOS_SERVERCHECK_ACK : WEB_IOS_SERVERCHECK_ACK(pak); return true;
         }
         return false;
     }
@@ -156,16 +156,16 @@ public class StageTitle : StageBase
         Int16 id = packet.GetID();
         switch (id)
         {
-            case (Int16)ePacketID.GAME_PLAYERKEY_ACK: GAME_PLAYERKEY_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_USERNEW_ACK: GAME_USERNEW_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_USERNEW_GUEST_ACK: GAME_USERNEW_GUEST_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_LOGIN_ACK: GAME_LOGIN_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_DUNGEON_TICKET_REGEN_ACK: GAME_DUNGEON_TICKET_REGEN_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_ITEMLIST_ACK: GAME_ITEMLIST_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_USERNICKNAME_ACK: GAME_USERNICKNAME_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_FRIEND_LIST_ACK: GAME_FRIEND_LIST_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_DUNGEON_RECORD_ACK: GAME_DUNGEON_RECORD_ACK(packet); return true;
-            case (Int16)ePacketID.GAME_POST_LIST_ACK: GAME_POST_LIST_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_PLAYERKEY_ACK: GAME_PLAYERKEY_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_USERNEW_ACK: GAME_USERNEW_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_USERNEW_GUEST_ACK: GAME_USERNEW_GUEST_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_LOGIN_ACK: GAME_LOGIN_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_DUNGEON_TICKET_REGEN_ACK: GAME_DUNGEON_TICKET_REGEN_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_ITEMLIST_ACK: GAME_ITEMLIST_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_USERNICKNAME_ACK: GAME_USERNICKNAME_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_FRIEND_LIST_ACK: GAME_FRIEND_LIST_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_DUNGEON_RECORD_ACK: GAME_DUNGEON_RECORD_ACK(packet); return true;
+            case (Int16)Protocol.eGame.GAME_POST_LIST_ACK: GAME_POST_LIST_ACK(packet); return true;
 
         }
         return false;
@@ -195,22 +195,22 @@ public class StageTitle : StageBase
             Application.platform == RuntimePlatform.IPhonePlayer)
         {
             if (type == EUserAccountType.GUEST)
-                NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userUID, (uint)eVersion.curr);
+                NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userUID, AppDef.ANDROID_STORE_VERSION);
             else
-                NetGameServer.Instance().GAME_LOGIN_REQ(strID, strPwd, (uint)eVersion.curr);
+                NetGameServer.Instance().GAME_LOGIN_REQ(strID, strPwd, AppDef.ANDROID_STORE_VERSION);
         }
         else
         {
             if (SingletonUiSystem<GuiTitle>.Instance.SubState == GuiTitle.ESubState.JOIN)
             {
-                NetGameServer.Instance().GAME_USERNEW_REQ(strID, strPwd, (uint)eVersion.curr);
+                NetGameServer.Instance().GAME_USERNEW_REQ(strID, strPwd, AppDef.ANDROID_STORE_VERSION);
             }
             else
             {
                 if (type == EUserAccountType.GUEST)
-                    NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userUID, (uint)eVersion.curr);
+                    NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userUID, AppDef.ANDROID_STORE_VERSION);
                 else
-                    NetGameServer.Instance().GAME_LOGIN_REQ(strID, strPwd, (uint)eVersion.curr);
+                    NetGameServer.Instance().GAME_LOGIN_REQ(strID, strPwd, AppDef.ANDROID_STORE_VERSION);
             }
         }
     }
@@ -234,7 +234,7 @@ public class StageTitle : StageBase
                     UserInfoManager.Instance().m_userIndex = userIndex;
                     UserInfoManager.Instance().SetLocalInfo(userID, userID, userID, EUserAccountType.GUEST);
 
-                    NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userID, (uint)eVersion.curr);
+                    NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userID, AppDef.ANDROID_STORE_VERSION);
                 }
                 break;
             case 1:
@@ -267,7 +267,7 @@ public class StageTitle : StageBase
                     EUserAccountType type = EUserAccountType.GOOGLE;
 
                     UserInfoManager.Instance().GetLocalInfo(ref userID, ref userPW, ref userUID, ref type);
-                    NetGameServer.Instance().GAME_LOGIN_REQ(userID, userPW, (uint)eVersion.curr);
+                    NetGameServer.Instance().GAME_LOGIN_REQ(userID, userPW, AppDef.ANDROID_STORE_VERSION);
                 }
                 break;
             case 1:
@@ -431,7 +431,7 @@ public class StageTitle : StageBase
                         UnitManager.Instance().RefreshStat(playerInfo);
                         UnitManager.Instance().AddMyCharacterInfo(playerInfo);
 
-                        if (playerInfo.team == (Int16)UnitTEAM.DUNGEON)
+                        if (playerInfo.team == (Int16)ETeamType.TeamType_Dungeon)
                         {
                             unit = UnitManager.Instance().AddMyPlayer(characterUnit);
                             if (unit != null)
@@ -458,9 +458,9 @@ public class StageTitle : StageBase
                     UserInfoManager.Instance().GetLocalInfo(ref userID, ref userPW, ref userUID, ref type);
 
                     if (type == EUserAccountType.GUEST)
-                        NetGameServer.Instance().GAME_USERNEW_GUEST_REQ((uint)eVersion.curr);
+                        NetGameServer.Instance().GAME_USERNEW_GUEST_REQ(AppDef.ANDROID_STORE_VERSION);
                     else
-                        NetGameServer.Instance().GAME_USERNEW_REQ(userID, userPW, (uint)eVersion.curr);
+                        NetGameServer.Instance().GAME_USERNEW_REQ(userID, userPW, AppDef.ANDROID_STORE_VERSION);
                 }
                 return;
         }
@@ -663,7 +663,7 @@ public class StageTitle : StageBase
         }
 
         UserInfoManager.Instance().m_login = true;
-        StageManager.Instance().ChangeStage(eStage.Lobby);
+        StageManager.Instance().ChangeStage(eStage.Lobby, false);
     }
 
     void Awake()
@@ -732,10 +732,10 @@ public class StageTitle : StageBase
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && SingletonUiSystem<GuiAppQuit>.Instance.IsOpen() == false)
+        if (Input.GetKeyDown(KeyCode.Escape) && SingletonUiSystem<GuiMsgBox>.Instance.IsOpen() == false)
         {
             string str = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Quit");
-            SingletonUiSystem<GuiAppQuit>.Instance.Open(str, App.Instance().gameObject, "Quit", string.Empty);
+            SingletonUiSystem<GuiMsgBox>.Instance.Open(str, App.Instance().gameObject, "Quit", string.Empty, GuiMsgBox.eType.OK_CANCEL);
         }
     }
 

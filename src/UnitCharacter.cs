@@ -429,7 +429,7 @@ public class UnitCharacter : Unit
                 {
                     Unit monster = null;
 
-                    if (UserInfoManager.Instance().m_eGameMode == UserInfoManager.eGameMode.Stage)
+                    if (UserInfoManager.Instance().m_eGameMode == EGameMode.GameMode_Dungeon)
                         monster = UnitManager.Instance().GetRandomMonster();
                     else if (this.IsMine() == true)
                         monster = UnitManager.Instance().GetRandomEnemyHero();

@@ -176,6 +176,7 @@ public class Protocol
 
         GAME_BUY_ITEM_SLOT_REQ  = (GameFirst + 54),
         GAME_BUY_ITEM_SLOT_ACK = (GameFirst + 55),
+        GAME_BUY_ITEM_SLOT_LIMIT = 1,
 
         GAME_ITEM_MIX_REQ = (GameFirst + 56),
         GAME_ITEM_MIX_ACK = (GameFirst + 57),
@@ -256,6 +257,9 @@ public class Protocol
 
         GAME_COUPON_REQ = (GameFirst + 108),
         GAME_COUPON_ACK = (GameFirst + 109),
+        GAME_COUPON_NOTEXIST = 1,
+        GAME_COUPON_ALREADY = 2,
+        GAME_COUPON_FP_MILEAGE = 3,
 
         GAME_HERO_ENCHANTUP_REQ = (GameFirst + 110),
         GAME_HERO_ENCHANTUP_ACK = (GameFirst + 111),
