@@ -436,7 +436,7 @@ public class GuiInventory : SingletonUi<GuiInventory>
 			// ones are added to the grid.
 			UnityEngine.Object.DestroyImmediate(childList[i].gameObject);
 		}
-		// Only unequipped (inventory) items are collected. Their total fills the slot counter whatever tab
+		// Only unequipped items are collected. Their total fills the slot counter whatever tab
 		// is chosen, so the counter compares against slot capacity and not against the rows shown.
 		List<ItemInfo> list = new List<ItemInfo>();
 		for (int j = 0; j < ItemManager.Instance().GetItemInfoList().Count; j++)
