@@ -17,10 +17,10 @@ public class AppDef {
 	
 	public const bool USE_ASSET_BUNDLE = false;
 
-    public const string LOGIN_SERVER_IP = "203.0.113.10";
-	public const int LOGIN_SERVER_PORT = 10002;
-	public const string WEB_SERVER_URL = "http://203.0.113.10:10000/DevilSlayer/Server/";
-	public const string PATCH_URL = "http://203.0.113.10:10000/DevilSlayer/Patch/Android/";
+    public static string LOGIN_SERVER_IP = "203.0.113.10";
+	public static int LOGIN_SERVER_PORT = 10002;
+	public static string WEB_SERVER_URL = "http://203.0.113.10:10000/DevilSlayer/Server/";
+	public static string PATCH_URL = "http://203.0.113.10:10000/DevilSlayer/Patch/Android/";
     public const string STORE_URL = 
         "https://play.google.com/store/apps/details?id=com.example.devilslayer";
     public const string STORE_IOS_URL = "itms-apps://itunes.apple.com/app/id0000000000";

@@ -243,7 +243,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
 
         // 로그인 서버로 조인
         NetGameServer.Instance().Disconnect();
-        NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+        NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
 
     }
 
@@ -277,7 +277,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
                             UserInfoManager.Instance().SetLocalInfo(acToken.UserId, acToken.UserId, token, accountType);
 
                             NetGameServer.Instance().Disconnect();
-                            NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+                            NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
                             return;
                         }
                     }
@@ -288,7 +288,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
                 if (string.IsNullOrEmpty(token) == false)
                 {
                     NetGameServer.Instance().Disconnect();
-                    NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+                    NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
 
                     return;
                 }
@@ -304,7 +304,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         {
             // 자동 접속
             NetGameServer.Instance().Disconnect();
-            NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+            NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
         }
     }
 
@@ -329,7 +329,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
                     UserInfoManager.Instance().SetLocalInfo(acToken.UserId, acToken.UserId, string.Empty, EUserAccountType.FACEBOOK);
 
                     NetGameServer.Instance().Disconnect();
-                    NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+                    NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
                 }
             }
         }
@@ -345,7 +345,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         UserInfoManager.Instance().SetLocalInfo(userIndex, userPw, token, EUserAccountType.GUEST);
 
         NetGameServer.Instance().Disconnect();
-        NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+        NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
     }
 
     void AuthCallback(Facebook.Unity.ILoginResult result)
@@ -362,6 +362,6 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         UserInfoManager.Instance().SetLocalInfo(acToken.UserId, acToken.UserId, string.Empty, EUserAccountType.FACEBOOK);
 
         NetGameServer.Instance().Disconnect();
-        NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+        NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
     }
 }

@@ -545,6 +545,7 @@ public class StageTitle : StageBase
 
         if (result == 0)
         {
+            UserInfoManager.Instance().SetUserNickName(SingletonUi<GuiUserNickName>.Instance.NickName);
             SingletonUi<GuiUserNickName>.Instance.Close();
 
             NetGameServer.Instance().GAME_ITEMLIST_REQ(0);

@@ -21,7 +21,7 @@ public class WebPacketStream : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("pak", pak.GetData());
 
-        string webUrl = string.Format("{0}{1}", "http://203.0.113.52:10000/DevilSlayer/Server/", "Main.php");
+        string webUrl = string.Format("{0}{1}", AppDef.WEB_SERVER_URL, "Main.php");
 
         WWW www = new WWW(webUrl, form);
 
