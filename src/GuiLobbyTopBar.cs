@@ -8,15 +8,15 @@ public class GuiLobbyTopBar : SingletonUi<GuiLobbyTopBar>
 {
 	#region SERIALIZE_PROPERTY
 	[SerializeField]
-	private UILabel m_gold;
+	protected UILabel m_gold;
 	[SerializeField]
-	private UILabel m_cash;
+	protected UILabel m_cash;
 	[SerializeField]
-	private UILabel m_heart;
+	protected UILabel m_heart;
 	[SerializeField]
-	private UILabel m_ticket;
+	protected UILabel m_ticket;
 	[SerializeField]
-	private UILabel m_ticketTime;
+	protected UILabel m_ticketTime;
 	#endregion
 
 	#region PUBLIC_FUNC

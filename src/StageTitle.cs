@@ -917,7 +917,7 @@ public class StageTitle : StageBase
             m_CurrFileName.text = string.Format("{0}({1}/{2})",  "최신 리소스를 확인중입니다...", i + 1, m_PatchInfoList.Count );
 
             PatchInfo info = m_PatchInfoList[i];
-            string fileURL = string.Format("{0}{1}", "http://203.0.113.10:10000/DevilSlayer/Patch/Android/", info.m_Name);
+            string fileURL = string.Format("{0}{1}", AppDef.PATCH_URL, info.m_Name);
             yield return StartCoroutine(DownloadFile(fileURL, info.m_Name, info.m_Version, info.m_Crc ));
         }
 
