@@ -398,6 +398,8 @@ public class UnitManager : MonoBehaviour
 			m_monsterPool.Remove(monster);
 			monster.gameObject.SetActive(true);
 			monster.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.white);
+			// The entry run starts at once in Create, so the last battle's target must not end it.
+			monster.TargetSpawnPos = null;
 		}
 		else
 		{
