@@ -242,7 +242,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
 
         // 로그인 서버로 조인
         NetGameServer.Instance().Disconnect();
-        NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+        NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
 
     }
 
@@ -276,7 +276,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
                             UserInfoManager.Instance().SetLocalInfo(acToken.UserId, acToken.UserId, token, accountType);
 
                             NetGameServer.Instance().Disconnect();
-                            NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+                            NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
                             return;
                         }
                     }
@@ -287,7 +287,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
                 if (string.IsNullOrEmpty(token) == false)
                 {
                     NetGameServer.Instance().Disconnect();
-                    NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+                    NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
 
                     return;
                 }
@@ -303,7 +303,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         {
             // 자동 접속
             NetGameServer.Instance().Disconnect();
-            NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+            NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
         }
     }
 
@@ -328,7 +328,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
                     UserInfoManager.Instance().SetLocalInfo(acToken.UserId, acToken.UserId, string.Empty, EUserAccountType.FACEBOOK);
 
                     NetGameServer.Instance().Disconnect();
-                    NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+                    NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
                 }
             }
         }
@@ -344,7 +344,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         UserInfoManager.Instance().SetLocalInfo(userIndex, userPw, token, EUserAccountType.GUEST);
 
         NetGameServer.Instance().Disconnect();
-        NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+        NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
     }
 
     void AuthCallback(Facebook.Unity.ILoginResult result)
@@ -361,6 +361,6 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         UserInfoManager.Instance().SetLocalInfo(acToken.UserId, acToken.UserId, string.Empty, EUserAccountType.FACEBOOK);
 
         NetGameServer.Instance().Disconnect();
-        NetGameServer.Instance().Connect("203.0.113.52", 10002); // Join
+        NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
     }
 }
