@@ -8,7 +8,7 @@ namespace UnityEngine {
 		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		static string s_pendingLevel;
 		static AsyncOperation s_pendingOp;
-		static bool s_inFrame;
+		static bool s_inFrame, s_loading;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static string DataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
 		public static bool QuitRequested;
@@ -25,7 +25,7 @@ namespace UnityEngine {
 			Time.s_time += Time.deltaTime;
 			Time.frameCount++;
 			Time.realtimeSinceStartup = Time.frameCount / 60f;
-			Each(mb => { if (!mb.m_started) { mb.m_started = true; mb.Call("Start"); } });
+			Each(mb => { if (!mb.m_started) { mb.m_started = true; mb.Call("OnApplicationPause", false); mb.Call("Start"); } });
 			Each(mb => { if (mb.m_started) mb.Call("Update"); });
 			Coroutine.Pump();
 			Each(mb => { if (mb.m_started) mb.Call("LateUpdate"); });
@@ -44,17 +44,18 @@ namespace UnityEngine {
 						if (c is MonoBehaviour mb && mb.m_enabled && !mb.m_destroyed && go.activeInHierarchy) f(mb);
 		}
 
-		// Inside a frame the load happens at its end, as in Unity.
+		// Inside a frame (or a scene build) the load happens at the frame's end, as in Unity.
 		internal static AsyncOperation LoadLevel(string name) {
 			var op = new AsyncOperation { m_done = false };
-			if (s_inFrame) { s_pendingLevel = name; s_pendingOp = op; } else { s_pendingOp = op; Load(name); }
+			if (s_inFrame || s_loading) { s_pendingLevel = name; s_pendingOp = op; } else { s_pendingOp = op; Load(name); }
 			return op;
 		}
 		static void Load(string name) {
 			if (!s_scenes.TryGetValue(name, out Action build)) { Debug.LogError("Scene '" + name + "' is not registered"); return; }
 			foreach (GameObject go in RootObjects()) if (!go.m_keep) go.Kill();
 			Application.loadedLevelName = name;
-			build();
+			s_loading = true;
+			try { build(); } finally { s_loading = false; }
 			if (s_pendingOp != null) s_pendingOp.m_done = true;
 			s_pendingOp = null;
 		}
@@ -78,7 +79,7 @@ namespace UnityEngine {
 			QuitRequested = false;
 			s_pendingLevel = null;
 			s_pendingOp = null;
-			s_inFrame = false;
+			s_inFrame = s_loading = false;
 			Application.loadedLevelName = "";
 		}
 	}

@@ -83,13 +83,6 @@ namespace UnityEngine {
 		public static GameObject FindGameObjectWithTag(string tag) => s_live.Find(g => g.tag == tag && g.activeInHierarchy);
 		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => s_live.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		public static GameObject Find(string name) {
-			string[] p = name.TrimStart('/').Split(new[] { '/' }, 2);
-			GameObject g = s_live.Find(o => o.name == p[0] && o.activeInHierarchy && (p.Length == 1 || o.transform.m_parent == null));
-			if (g == null || p.Length == 1) return g;
-			Transform t = g.transform.Find(p[1]);
-			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
-		}
 
 		internal void Kill() {
 			if (m_destroyed) return;
@@ -190,7 +183,7 @@ namespace UnityEngine {
 			MethodInfo m = Find(target.GetType(), name, args == null ? 0 : args.Length);
 			if (m == null) return false;
 			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); }
 			return true;
 		}
 	}
