@@ -106,12 +106,12 @@ namespace UnityEngine {
 		static void CopyFields(object s, object d, Dictionary<object, object> map) {
 			for (Type t = s.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(All))
-					if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && Copyable(f.FieldType)) f.SetValue(d, Map(f.GetValue(s), map));
+					if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Copyable(f.FieldType)) f.SetValue(d, Map(f.GetValue(s), map));
 		}
 		// Copied: values, strings, engine objects (remapped), arrays and List<>, [Serializable] own classes; others keep the constructor's value.
 		static bool Copyable(Type t) => t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsArray
 			|| t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)
-			|| t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Namespace?.StartsWith("System") != true;
+			|| t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("System") != true;
 		static object Map(object v, Dictionary<object, object> map) {
 			if (v == null || v is string || v.GetType().IsValueType) return v;
 			if (map.TryGetValue(v, out object m)) return m;

@@ -113,9 +113,12 @@ namespace UnityEngine {
 		}
 		static object Convert(string v, Type t, GameObject root) {
 			if (t == typeof(string)) return v.Replace("\\n", "\n");
-			if (t == typeof(GameObject)) return Node(root, v, false);
-			if (t == typeof(Transform)) return Node(root, v, false)?.transform;
-			if (typeof(Component).IsAssignableFrom(t)) return Node(root, v, false)?.GetComponent(t);
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) {
+				GameObject g = Node(root, v, false);
+				Object o = g == null ? null : t == typeof(GameObject) ? g : g.GetComponent(t);
+				if (o == null) Debug.LogError(root.name + ": no " + t.Name + " at " + v);
+				return o;
+			}
 			if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(v, t);
 			if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
 				Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
