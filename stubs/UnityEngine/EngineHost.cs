@@ -52,12 +52,13 @@ namespace UnityEngine {
 		}
 		static void Load(string name) {
 			if (!s_scenes.TryGetValue(name, out Action build)) { Debug.LogError("Scene '" + name + "' is not registered"); return; }
+			AsyncOperation op = s_pendingOp;
+			s_pendingOp = null;
 			foreach (GameObject go in RootObjects()) if (!go.m_keep) go.Kill();
 			Application.loadedLevelName = name;
 			s_loading = true;
 			try { build(); } finally { s_loading = false; }
-			if (s_pendingOp != null) s_pendingOp.m_done = true;
-			s_pendingOp = null;
+			if (op != null) op.m_done = true;
 		}
 
 		public static void Reset() {

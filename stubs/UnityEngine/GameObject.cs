@@ -168,7 +168,7 @@ namespace UnityEngine {
 		}
 	}
 
-	// Messages found by name on the script's class or its bases, public or not; an exception is logged, as Unity does.
+	// Messages found by name on the script's class or its bases, public or not; one returning IEnumerator runs as a coroutine; an exception is logged, as Unity does.
 	static class Messages {
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_cache = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static MethodInfo Find(Type type, string name, int argc) {
@@ -182,7 +182,7 @@ namespace UnityEngine {
 		internal static bool Invoke(MonoBehaviour target, string name, object[] args) {
 			MethodInfo m = Find(target.GetType(), name, args == null ? 0 : args.Length);
 			if (m == null) return false;
-			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+			try { if (m.Invoke(target, m.GetParameters().Length == 0 ? null : args) is IEnumerator e) target.StartCoroutine(e); }
 			catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); }
 			return true;
 		}
