@@ -8,7 +8,8 @@ namespace UnityEngine {
 		static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		static string s_pendingLevel;
 		static AsyncOperation s_pendingOp;
-		static bool s_inFrame, s_loading;
+		static bool s_inFrame;
+		internal static bool s_loading;   // a scene builder runs: its scripts wake together when it is done
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static string DataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
 		public static bool QuitRequested;
@@ -58,6 +59,7 @@ namespace UnityEngine {
 			Application.loadedLevelName = name;
 			s_loading = true;
 			try { build(); } finally { s_loading = false; }
+			foreach (GameObject go in RootObjects()) if (go.activeInHierarchy) GameObject.Cascade(go, true, true);
 			if (op != null) op.m_done = true;
 		}
 

@@ -51,7 +51,7 @@ namespace UnityEngine {
 				if (GetComponent(r.m_type) == null) AddComponent(r.m_type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
-			if (c is MonoBehaviour mb && activeInHierarchy) mb.Wake();
+			if (c is MonoBehaviour mb && activeInHierarchy && !EngineHost.s_loading) mb.Wake();
 			return c;
 		}
 		public Component GetComponent(Type type) => m_comps.Find(type.IsInstanceOfType);
