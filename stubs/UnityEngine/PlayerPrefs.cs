@@ -19,15 +19,11 @@ namespace UnityEngine {
 
 		public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static int GetInt(string key) => GetInt(key, 0);
 		public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key) => GetFloat(key, 0);
 		public static void SetString(string key, string value) => Set(key, 's', value);
 		public static string GetString(string key, string defaultValue) => Get(key, 's') ?? defaultValue;
-		public static string GetString(string key) => GetString(key, "");
 		public static bool HasKey(string key) => Map.ContainsKey(key);
-		public static void DeleteKey(string key) { Map.Remove(key); Save(); }
 		public static void DeleteAll() { Map.Clear(); Save(); }
 		public static void Save() {
 			Directory.CreateDirectory(EngineHost.DataPath);
