@@ -386,8 +386,8 @@ public class UnitCharacter : Unit
 
     private void OnClick_Attack()
     {
-        m_state = eState.Attack;
-        this.ChangeState(m_state);
+        if (m_state == eState.Idle)
+            m_state = eState.Attack;
     }
 
     /// <summary>

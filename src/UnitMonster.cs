@@ -292,7 +292,7 @@ public class UnitMonster : Unit
 					// 원래 자리로 돌아오고 있는 중
 					else if ( backStart <= m_stateTime && backEnd >= m_stateTime )
 					{
-						UpdateTargetRun( m_tmSpawn, dataFsm.BackSpeed );
+						UpdateTargetRun( m_targetSpawnPos, dataFsm.BackSpeed );
 					}
 				}
 
