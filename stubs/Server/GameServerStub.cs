@@ -1,0 +1,189 @@
+// Stands in for the game's servers on loopback: the game, gate and chat TCP servers and the web HTTP endpoint.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+public partial class GameServerStub
+{
+	public const string Host = "127.0.0.1";
+
+	// Settings: the app-version checks report a newer version; a non-null message closes the server for maintenance.
+	public bool NewerVersion;
+	public string MaintenanceMessage;
+	// Seconds between chat lines from other users (0: none).
+	public int ChatInterval = 20;
+	// Coupon codes and what each grants once per account.
+	public Dictionary<string, int[]> Coupons = new Dictionary<string, int[]>(StringComparer.OrdinalIgnoreCase)
+	{
+		{ "WELCOME", new[] { 100, 5000, 5 } },	// luby, gold, tickets
+		{ "GOLD10K", new[] { 0, 10000, 0 } },
+	};
+
+	public int GamePort { get; private set; }
+	public int WebPort { get; private set; }
+	public int GatePort { get; private set; }
+	public int MsgPort { get; private set; }
+	public string WebUrl { get { return "http://" + Host + ":" + WebPort + "/"; } }
+
+	TcpListener m_game, m_gate, m_msg;
+	HttpListener m_web;
+	Timer m_chatTimer;
+	readonly List<ServerSession> m_sessions = new List<ServerSession>();
+	readonly Random m_random = new Random();
+
+	public void Start(int gamePort = 0, int webPort = 0, int gatePort = 0, int msgPort = 0)
+	{
+		m_game = Listen(gamePort, ServerSession.eKind.Game);
+		m_gate = Listen(gatePort, ServerSession.eKind.Gate);
+		m_msg = Listen(msgPort, ServerSession.eKind.Msg);
+		GamePort = ((IPEndPoint)m_game.LocalEndpoint).Port;
+		GatePort = ((IPEndPoint)m_gate.LocalEndpoint).Port;
+		MsgPort = ((IPEndPoint)m_msg.LocalEndpoint).Port;
+
+		if (webPort == 0)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			webPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
+		WebPort = webPort;
+		m_web = new HttpListener();
+		m_web.Prefixes.Add(WebUrl);
+		m_web.Start();
+		new Thread(WebLoop) { IsBackground = true, Name = "web stand-in" }.Start();
+
+		if (ChatInterval > 0)
+			m_chatTimer = new Timer(delegate { lock (this) ChatFromOthers(); }, null, ChatInterval * 1000, ChatInterval * 1000);
+	}
+
+	public void Stop()
+	{
+		if (m_chatTimer != null) m_chatTimer.Dispose();
+		m_game.Stop(); m_gate.Stop(); m_msg.Stop();
+		m_web.Close();
+		lock (this)
+		{
+			foreach (ServerSession s in m_sessions.ToArray())
+				s.Close();
+		}
+	}
+
+	TcpListener Listen(int port, ServerSession.eKind kind)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		new Thread(delegate ()
+		{
+			try
+			{
+				while (true)
+				{
+					ServerSession s = new ServerSession(this, listener.AcceptTcpClient(), kind);
+					lock (this) m_sessions.Add(s);
+					new Thread(s.Run) { IsBackground = true }.Start();
+				}
+			}
+			catch (Exception) { }
+		}) { IsBackground = true, Name = kind + " stand-in" }.Start();
+		return listener;
+	}
+
+	internal void Closed(ServerSession s)
+	{
+		lock (this) m_sessions.Remove(s);
+	}
+
+	// Called by a session for each frame it receives, decrypted.
+	internal void Dispatch(ServerSession s, NetPacket pak)
+	{
+		lock (this)
+		{
+			if (s.m_kind == ServerSession.eKind.Game) Game(s, pak);
+			else if (s.m_kind == ServerSession.eKind.Gate) Gate(s, pak);
+			else Msg(s, pak);
+		}
+	}
+
+	#region web
+	// The key is the client's own; a subclass is the way to its protected constant.
+	class WebKey : WebPacketStream { public const string Key = m_Key; }
+
+	void WebLoop()
+	{
+		while (m_web.IsListening)
+		{
+			HttpListenerContext ctx;
+			try { ctx = m_web.GetContext(); }
+			catch (Exception) { return; }
+			string reply;
+			using (StreamReader r = new StreamReader(ctx.Request.InputStream))
+				reply = Web(FormField(r.ReadToEnd(), "pak"));
+			byte[] bytes = System.Text.Encoding.ASCII.GetBytes(reply);
+			ctx.Response.ContentType = "text/plain";
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			ctx.Response.Close();
+		}
+	}
+
+	// A form field from a url-encoded or multipart body.
+	static string FormField(string body, string name)
+	{
+		int i = body.IndexOf("name=\"" + name + "\"");
+		if (i >= 0)
+		{
+			int start = body.IndexOf("\r\n\r\n", i) + 4;
+			return body.Substring(start, body.IndexOf("\r\n--", start) - start);
+		}
+		foreach (string pair in body.Split('&'))
+			if (pair.StartsWith(name + "="))
+				return Uri.UnescapeDataString(pair.Substring(name.Length + 1).Replace('+', ' '));
+		return string.Empty;
+	}
+
+	// Request: md5 hex + base64 of the XORed JSON, its id the enum name. Reply: base64 of the XORed JSON, its id the number.
+	string Web(string data)
+	{
+		WebPacket req = new WebPacket();
+		req.SetData(data.Length > 32 ? data.Substring(32) : string.Empty);
+		WebProtocol.eWeb id;
+		WebPacket ack;
+		try
+		{
+			req.Decode(WebKey.Key);
+			req.Deserialize();
+			if (!Enum.TryParse(req.GetString("id"), out id))
+				id = (WebProtocol.eWeb)(-1);
+		}
+		catch (Exception)
+		{
+			id = (WebProtocol.eWeb)(-1);
+		}
+		switch (id)
+		{
+			case WebProtocol.eWeb.WEB_APPVERSIONCHECK_REQ:
+			case WebProtocol.eWeb.WEB_IOS_APPVERSIONCHECK_REQ:
+				uint version = id == WebProtocol.eWeb.WEB_APPVERSIONCHECK_REQ ? AppDef.ANDROID_STORE_VERSION : AppDef.IOS_STORE_VERSION;
+				ack = new WebPacket(((int)id + 1).ToString());
+				ack.Push("clientVersion", (version + (NewerVersion ? 1 : 0)).ToString());
+				break;
+			case WebProtocol.eWeb.WEB_SERVERCHECK_REQ:
+			case WebProtocol.eWeb.WEB_IOS_SERVERCHECK_REQ:
+				ack = new WebPacket(((int)id + 1).ToString());
+				ack.Push("enable", MaintenanceMessage == null ? "1" : "0");
+				ack.Push("msg", MaintenanceMessage ?? string.Empty);
+				break;
+			default:
+				ack = new WebPacket();
+				ack.Push("msg", "unknown request");
+				break;
+		}
+		ack.Serialize();
+		ack.Encode(WebKey.Key);
+		return ack.GetData().Substring(32);
+	}
+	#endregion
+}
