@@ -5,9 +5,9 @@ using E = Protocol.eGame;
 
 public partial class GameServerStub
 {
-	// Results protocol.cs has no value for (the client's ePacketResult names them).
-	public const byte ResultNotFound = 1, ResultNoTicket = (byte)E.GAME_DUNGEON_START_NOTTICKET, ResultCostError = (byte)E.GAME_BUY_PRODUCT_NOTHAVEPRICE;
-	public const byte ResultSlotLimit = 3, ResultCouponNotExist = 4, ResultCouponAlready = 5;
+	// Refusals, with protocol.cs's values; a user, friend or post not found has none there and answers 1.
+	const byte ResultNotFound = 1, ResultNoTicket = (byte)E.GAME_DUNGEON_START_NOTTICKET, ResultCostError = (byte)E.GAME_BUY_PRODUCT_NOTHAVEPRICE;
+	const byte ResultSlotLimit = (byte)E.GAME_BUY_ITEM_SLOT_LIMIT, ResultCouponNotExist = (byte)E.GAME_COUPON_NOTEXIST, ResultCouponAlready = (byte)E.GAME_COUPON_ALREADY;
 	const int HeartCoolTime = 3600, PostLifeTime = 7 * 24 * 3600;
 	static readonly int[] ItemLevelUpPrice = { 0, Common.ITEM_LEVEL_UP_PRICE_1, Common.ITEM_LEVEL_UP_PRICE_2, Common.ITEM_LEVEL_UP_PRICE_3, Common.ITEM_LEVEL_UP_PRICE_4, Common.ITEM_LEVEL_UP_PRICE_5, Common.ITEM_LEVEL_UP_PRICE_6 };
 	static readonly int[] ItemMixPrice = { 0, Common.ITEM_MIX_PRICE_1, Common.ITEM_MIX_PRICE_2, Common.ITEM_MIX_PRICE_3, Common.ITEM_MIX_PRICE_4, Common.ITEM_MIX_PRICE_5, Common.ITEM_MIX_PRICE_6 };
@@ -20,13 +20,15 @@ public partial class GameServerStub
 	#region helpers
 	// The client's clock (TimeManager.GetCurrentTick).
 	static long Now() { return DateTime.Now.Ticks / 10000000 - 62135629200; }
-	static TableMgr Tables { get { return TableMgr.Instance(); } }
-	static int HeroGrade(int unitID) { return (int)Tables.m_tableCharacter.FindUnit(unitID).Grade; }
-	static int ItemGrade(int itemID) { return (int)Tables.m_tableItem.FindItem(itemID).Grade; }
-	static int ItemGroup(int itemID) { return (int)Tables.m_tableItem.FindItem(itemID).Group; }
+	// Taken once: the client has loaded the tables before it logs in, and its logout drops its own instance only.
+	TableMgr m_tables;
+	TableMgr Tables { get { return m_tables ?? (m_tables = TableMgr.Instance()); } }
+	int HeroGrade(int unitID) { return (int)Tables.m_tableCharacter.FindUnit(unitID).Grade; }
+	int ItemGrade(int itemID) { return (int)Tables.m_tableItem.FindItem(itemID).Grade; }
+	int ItemGroup(int itemID) { return (int)Tables.m_tableItem.FindItem(itemID).Group; }
 	static int Price(int[] byGrade, int grade) { return byGrade[Math.Clamp(grade, 1, 6)]; }
-	static int HeroLevel(ServerHero h) { return (int)Tables.m_tableCharacterLevel.GetExp2Level((int)h.m_exp, HeroGrade(h.m_unitID)); }
-	static int ItemLevel(ServerItem i) { return (int)Tables.m_tableItemLevel.GetExp2Level((int)i.m_exp, ItemGrade(i.m_itemID)); }
+	int HeroLevel(ServerHero h) { return (int)Tables.m_tableCharacterLevel.GetExp2Level((int)h.m_exp, HeroGrade(h.m_unitID)); }
+	int ItemLevel(ServerItem i) { return (int)Tables.m_tableItemLevel.GetExp2Level(i.m_exp, ItemGrade(i.m_itemID)); }
 	static bool InTeam(ServerHero h) { return h.m_team != 0 || h.m_teamPvp != 0 || h.m_leader != 0; }
 
 	static byte U8(NetPacket p) { byte v = 0; p.Pop(ref v); return v; }
@@ -325,6 +327,7 @@ public partial class GameServerStub
 				break;
 			case E.GAME_POST_LIST_REQ:
 				{
+					s.m_lobby = true;
 					a.m_posts.RemoveAll(x => x.m_expire <= Now());
 					p = new NetPacket((short)E.GAME_POST_LIST_ACK);
 					p.Push((short)a.m_posts.Count);
@@ -397,7 +400,7 @@ public partial class GameServerStub
 		++m_chatNo;
 		foreach (ServerSession s in m_sessions)
 		{
-			if (s.m_account == null || s.m_account == from || s.m_kind == ServerSession.eKind.Gate)
+			if (s.m_account == null || s.m_account == from || s.m_kind == ServerSession.eKind.Gate || (s.m_kind == ServerSession.eKind.Game && !s.m_lobby))
 				continue;
 			if (s.m_kind == ServerSession.eKind.Game && m_sessions.Exists(m => m.m_kind == ServerSession.eKind.Msg && m.m_account == s.m_account))
 				continue;
@@ -411,7 +414,7 @@ public partial class GameServerStub
 	// Now and then another user's leader gains experience or plays the arena, and says so.
 	void ChatFromOthers()
 	{
-		if (!m_sessions.Exists(s => s.m_account != null))
+		if (!m_sessions.Exists(s => s.m_lobby || (s.m_kind == ServerSession.eKind.Msg && s.m_account != null)))
 			return;
 		List<ServerAccount> others = m_accounts.FindAll(x => x.m_bot);
 		ServerAccount b = others[m_random.Next(others.Count)];

@@ -30,7 +30,7 @@ public partial class GameServerStub
 
 	TcpListener m_game, m_gate, m_msg;
 	HttpListener m_web;
-	Timer m_chatTimer;
+	System.Threading.Timer m_chatTimer;
 	readonly List<ServerSession> m_sessions = new List<ServerSession>();
 	readonly Random m_random = new Random();
 
@@ -57,7 +57,7 @@ public partial class GameServerStub
 		new Thread(WebLoop) { IsBackground = true, Name = "web stand-in" }.Start();
 
 		if (ChatInterval > 0)
-			m_chatTimer = new Timer(delegate { lock (this) ChatFromOthers(); }, null, ChatInterval * 1000, ChatInterval * 1000);
+			m_chatTimer = new System.Threading.Timer(delegate { lock (this) ChatFromOthers(); }, null, ChatInterval * 1000, ChatInterval * 1000);
 	}
 
 	public void Stop()

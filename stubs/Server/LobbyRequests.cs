@@ -401,10 +401,10 @@ public partial class GameServerStub
 				}
 			case E.GAME_DUNGEON_RESULT_REQ:
 				{
-					// The reward is the zone's row; the gold and exp the client counted are not taken.
+					// The gold and exp the client counted, up to the zone's row; a loss keeps its gold only.
 					byte success = U8(pak), stars = U8(pak);
 					short world = I16(pak), zone = I16(pak);
-					U16(pak); U16(pak);
+					int gold = U16(pak), exp = U16(pak);
 					List<ServerHero> heroes = new List<ServerHero>();
 					for (int n = I16(pak); n > 0; --n)
 					{
@@ -415,29 +415,31 @@ public partial class GameServerStub
 					if (row == null || world != s.m_world || zone != s.m_zone)
 						return Result(E.GAME_DUNGEON_RESULT_ACK, DbError);
 					s.m_world = s.m_zone = 0;
+					int key = world * 1000 + zone;
+					byte best;
+					a.m_records.TryGetValue(key, out best);
+					exp = success == 0 ? 0 : Math.Min(exp, row.ResultExp);
+					a.m_gold += Math.Min(gold, row.ResultGold);
+					a.m_exp += exp;
+					a.m_level = Tables.m_tableUserLevel.GetExp2Level(a.m_exp);
+					heroes.ForEach(h => h.m_exp += (uint)exp);
 					ServerItem drop = null;
 					if (success != 0)
 					{
-						a.m_gold += row.ResultGold;
-						a.m_exp += row.ResultExp;
-						a.m_level = Tables.m_tableUserLevel.GetExp2Level(a.m_exp);
-						heroes.ForEach(h => h.m_exp += (uint)row.ResultExp);
-						int key = world * 1000 + zone;
-						byte best;
-						a.m_records.TryGetValue(key, out best);
-						a.m_records[key] = (byte)Math.Max(best, Math.Clamp((int)stars, 1, 3));
+						a.m_records[key] = best = (byte)Math.Max(best, Math.Clamp((int)stars, 1, 3));
 						TableItem.Param item = m_random.Next(2) == 0 && InvenCount(a) < a.m_itemSlots ? PickItem(0, 1, 1) : null;
 						if (item != null)
 							drop = AddItem(a, (int)item.Index);
 					}
 					p = Result(E.GAME_DUNGEON_RESULT_ACK, OK);
-					p.Push(a.m_gold); p.Push(a.m_level); p.Push(a.m_exp);
-					p.Push((byte)heroes.Count);
+					p.Push(a.m_level); p.Push(a.m_exp); p.Push(a.m_gold);
+					p.Push((short)heroes.Count);
 					foreach (ServerHero h in heroes)
 					{
 						p.Push(h.m_slot); p.Push(h.m_exp);
 					}
-					p.Push(drop == null ? (ushort)0 : drop.m_itemID); p.Push(drop == null ? (ushort)0 : drop.m_slot);
+					p.Push(drop == null ? 0 : (int)drop.m_itemID); p.Push(drop == null ? (ushort)0 : drop.m_slot);
+					p.Push(world); p.Push(zone); p.Push(best);
 					return p;
 				}
 			case E.GAME_ARENA_RANKING_LIST_REQ:

@@ -10,6 +10,7 @@ class ServerSession
 	public ServerAccount m_account;
 	public ServerAccount m_enemy;		// arena opponent of the last start
 	public short m_world, m_zone;		// dungeon of the last start
+	public bool m_lobby;				// the login chain is done
 	readonly GameServerStub m_server;
 	readonly TcpClient m_client;
 	readonly NetworkStream m_stream;
