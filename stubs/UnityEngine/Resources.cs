@@ -100,15 +100,26 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-		// The first component on the object that has the field or settable property.
+		// The first component on the object that has the field or settable property; "a.b" sets b in the serialized object a.
 		static bool Set(GameObject go, string member, string value, GameObject root) {
 			foreach (Component c in go.m_comps)
-				for (Type t = c.GetType(); t != null; t = t.BaseType) {
-					FieldInfo f = t.GetField(member, All);
-					if (f != null) { f.SetValue(c, Convert(value, f.FieldType, root)); return true; }
-					PropertyInfo p = t.GetProperty(member, All);
-					if (p != null && p.CanWrite) { p.SetValue(c, Convert(value, p.PropertyType, root)); return true; }
+				if (Set(c, member, value, root)) return true;
+			return false;
+		}
+		static bool Set(object target, string member, string value, GameObject root) {
+			int dot = member.IndexOf('.');
+			string name = dot < 0 ? member : member.Substring(0, dot);
+			for (Type t = target.GetType(); t != null; t = t.BaseType) {
+				FieldInfo f = t.GetField(name, All);
+				if (f != null && dot >= 0) {
+					object inner = f.GetValue(target) ?? Activator.CreateInstance(f.FieldType, true);
+					f.SetValue(target, inner);
+					return Set(inner, member.Substring(dot + 1), value, root);
 				}
+				if (f != null) { f.SetValue(target, Convert(value, f.FieldType, root)); return true; }
+				PropertyInfo p = t.GetProperty(name, All);
+				if (p != null && p.CanWrite && dot < 0) { p.SetValue(target, Convert(value, p.PropertyType, root)); return true; }
+			}
 			return false;
 		}
 		static object Convert(string v, Type t, GameObject root) {
