@@ -182,6 +182,11 @@ public partial class GameServerStub
 				break;
 		}
 		ack.Serialize();
+		// The client turns each reply byte into a char, so text beyond ASCII goes as \u escapes.
+		System.Text.StringBuilder json = new System.Text.StringBuilder();
+		foreach (char c in ack.GetData())
+			json.Append(c < 128 ? c.ToString() : "\\u" + ((int)c).ToString("x4"));
+		ack.SetData(json.ToString());
 		ack.Encode(WebKey.Key);
 		return ack.GetData().Substring(32);
 	}
