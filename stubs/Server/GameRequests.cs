@@ -23,12 +23,12 @@ public partial class GameServerStub
 	// Taken once: the client has loaded the tables before it logs in, and its logout drops its own instance only.
 	TableMgr m_tables;
 	TableMgr Tables { get { return m_tables ?? (m_tables = TableMgr.Instance()); } }
-	int HeroGrade(int unitID) { return (int)Tables.m_tableCharacter.FindUnit(unitID).Grade; }
-	int ItemGrade(int itemID) { return (int)Tables.m_tableItem.FindItem(itemID).Grade; }
+	int HeroGrade(int unitID) { return Tables.m_tableCharacter.FindUnit(unitID).Grade; }
+	int ItemGrade(int itemID) { return Tables.m_tableItem.FindItem(itemID).Grade; }
 	int ItemGroup(int itemID) { return (int)Tables.m_tableItem.FindItem(itemID).Group; }
 	static int Price(int[] byGrade, int grade) { return byGrade[Math.Clamp(grade, 1, 6)]; }
-	int HeroLevel(ServerHero h) { return (int)Tables.m_tableCharacterLevel.GetExp2Level((int)h.m_exp, HeroGrade(h.m_unitID)); }
-	int ItemLevel(ServerItem i) { return (int)Tables.m_tableItemLevel.GetExp2Level(i.m_exp, ItemGrade(i.m_itemID)); }
+	int HeroLevel(ServerHero h) { return Tables.m_tableCharacterLevel.GetExp2Level((int)h.m_exp, HeroGrade(h.m_unitID)); }
+	int ItemLevel(ServerItem i) { return Tables.m_tableItemLevel.GetExp2Level(i.m_exp, ItemGrade(i.m_itemID)); }
 	static bool InTeam(ServerHero h) { return h.m_team != 0 || h.m_teamPvp != 0 || h.m_leader != 0; }
 
 	static byte U8(NetPacket p) { byte v = 0; p.Pop(ref v); return v; }
@@ -54,12 +54,12 @@ public partial class GameServerStub
 
 	TableCharacter.Param PickHero(int minGrade, int maxGrade)
 	{
-		return Pick(Tables.m_tableCharacter.m_list, r => (int)r.Grade >= minGrade && (int)r.Grade <= maxGrade) ?? Pick(Tables.m_tableCharacter.m_list, r => true);
+		return Pick(Tables.m_tableCharacter.m_list, r => r.Grade >= minGrade && r.Grade <= maxGrade) ?? Pick(Tables.m_tableCharacter.m_list, r => true);
 	}
 
 	TableItem.Param PickItem(int group, int minGrade, int maxGrade)
 	{
-		return Pick(Tables.m_tableItem.m_list, r => (group == 0 || (int)r.Group == group) && (int)r.Grade >= minGrade && (int)r.Grade <= maxGrade);
+		return Pick(Tables.m_tableItem.m_list, r => (group == 0 || (int)r.Group == group) && r.Grade >= minGrade && r.Grade <= maxGrade);
 	}
 
 	ServerAccount Find(uint index) { return m_accounts.Find(x => x.m_index == index); }
@@ -91,9 +91,11 @@ public partial class GameServerStub
 
 	static int InvenCount(ServerAccount a) { return a.m_items.FindAll(i => i.m_equipType == (byte)eItemEquiptType.ItemEquiptType_Inven).Count; }
 
-	// Tickets come back one per cool time while under the cap; the next one is due at m_ticketTime.
+	// Tickets come back one per cool time while under the cap; the next one is due at m_ticketTime (0: at the cap).
 	static void Regen(ServerAccount a)
 	{
+		if (a.m_ticketTime == 0 && a.m_ticket < Common.DUNGEON_TICKET_MAX)
+			a.m_ticketTime = Now() + (long)Common.DUNGEON_TICKET_COOLTIME;
 		while (a.m_ticket < Common.DUNGEON_TICKET_MAX && a.m_ticketTime <= Now())
 		{
 			a.m_ticket++;
@@ -101,13 +103,6 @@ public partial class GameServerStub
 		}
 		if (a.m_ticket >= Common.DUNGEON_TICKET_MAX)
 			a.m_ticketTime = 0;
-	}
-
-	static void UseTickets(ServerAccount a, int count)
-	{
-		a.m_ticket -= count;
-		if (a.m_ticket < Common.DUNGEON_TICKET_MAX && a.m_ticketTime == 0)
-			a.m_ticketTime = Now() + (long)Common.DUNGEON_TICKET_COOLTIME;
 	}
 
 	int Rank(ServerAccount a) { return 1 + m_accounts.FindAll(x => x.m_nick.Length > 0 && x.m_score > a.m_score).Count; }
@@ -127,8 +122,8 @@ public partial class GameServerStub
 	// Pays a shop row's price from the account; cash products go to billing, which is not here.
 	bool Pay(ServerAccount a, TableShop.Param row)
 	{
-		int price = (int)row.Price;
-		switch ((eShopPriceType)(int)row.PriceType)
+		int price = row.Price;
+		switch (row.PriceType)
 		{
 			case eShopPriceType.ShopPriceType_Luby: if (a.m_cash < price) return false; a.m_cash -= price; return true;
 			case eShopPriceType.ShopPriceType_Heart: if (a.m_heart < price) return false; a.m_heart -= price; return true;
@@ -158,7 +153,7 @@ public partial class GameServerStub
 			int count = m_random.Next(3, 6);
 			for (byte pos = 1; pos <= count; ++pos)
 			{
-				ServerHero h = AddHero(b, (int)PickHero(1, 3).Index);
+				ServerHero h = AddHero(b, PickHero(1, 3).Index);
 				h.m_exp = (uint)m_random.Next(0, 5000);
 				h.m_team = h.m_teamPvp = 1;
 				h.m_teamPos = h.m_teamPvpPos = pos;
@@ -173,12 +168,12 @@ public partial class GameServerStub
 	ServerAccount NewAccount()
 	{
 		EnsureOthers();
-		ServerAccount a = new ServerAccount { m_index = m_nextIndex++, m_lastTime = Now() };
+		ServerAccount a = new ServerAccount { m_index = m_nextIndex++, m_lastTime = Now(), m_gold = StartGold, m_cash = StartLuby, m_heart = StartHearts, m_ticket = StartTickets };
 		List<TableCharacter.Param> heroes = new List<TableCharacter.Param>(Tables.m_tableCharacter.m_list);
-		heroes.Sort((x, y) => (int)x.Grade != (int)y.Grade ? (int)x.Grade - (int)y.Grade : (int)x.Index - (int)y.Index);
+		heroes.Sort((x, y) => x.Grade != y.Grade ? x.Grade - y.Grade : x.Index - y.Index);
 		for (byte pos = 1; pos <= 3 && pos <= heroes.Count; ++pos)
 		{
-			ServerHero h = AddHero(a, (int)heroes[pos - 1].Index);
+			ServerHero h = AddHero(a, heroes[pos - 1].Index);
 			h.m_team = h.m_teamPvp = 1;
 			h.m_teamPos = h.m_teamPvpPos = pos;
 			h.m_leader = (byte)(pos == 1 ? 1 : 0);
@@ -187,7 +182,7 @@ public partial class GameServerStub
 		{
 			TableItem.Param row = PickItem((int)group, 1, 1);
 			if (row != null)
-				AddItem(a, (int)row.Index);
+				AddItem(a, row.Index);
 		}
 		List<ServerAccount> others = m_accounts.FindAll(x => x.m_bot);
 		a.m_friends[others[0].m_index] = others[0].m_friends[a.m_index] = Now();
@@ -310,9 +305,7 @@ public partial class GameServerStub
 					{
 						long heart;
 						a.m_heartTime.TryGetValue(x.m_index, out heart);
-						p.Push((int)x.m_index); p.Push(x.m_level); p.Push(x.m_nick); p.Push(x.m_lastTime);
-						ServerHero leader = x.Leader();
-						p.Push(leader == null ? 0 : (int)leader.m_unitID);
+						PushUser(p, x);
 						p.Push(a.m_friends[x.m_index]); p.Push(heart);
 					}
 				}
@@ -422,7 +415,7 @@ public partial class GameServerStub
 		if (m_random.Next(2) == 0 && h != null)
 		{
 			h.m_exp += (uint)m_random.Next(100, 1000);
-			Chat(b.m_nick + ": my " + Tables.m_tableCharacter.FindUnit((int)h.m_unitID).NameEng + " is level " + HeroLevel(h) + " now!", b);
+			Chat(b.m_nick + ": my " + Tables.m_tableCharacter.FindUnit(h.m_unitID).NameEng + " is level " + HeroLevel(h) + " now!", b);
 		}
 		else
 		{

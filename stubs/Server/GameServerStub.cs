@@ -13,6 +13,8 @@ public partial class GameServerStub
 	// Settings: the app-version checks report a newer version; a non-null message closes the server for maintenance.
 	public bool NewerVersion;
 	public string MaintenanceMessage;
+	// What a new account starts with.
+	public int StartGold = 10000, StartLuby = 100, StartHearts = 10, StartTickets = Common.DUNGEON_TICKET_MAX;
 	// Seconds between chat lines from other users (0: none).
 	public int ChatInterval = 20;
 	// Coupon codes and what each grants once per account.

@@ -60,7 +60,7 @@ public partial class GameServerStub
 					ServerHero h = a.Hero(I32(pak));
 					if (h == null || InTeam(h))
 						return Result(E.GAME_SELL_CHARACTER_ACK, DbError);
-					a.m_gold += (int)Tables.m_tableCharacter.FindUnit((int)h.m_unitID).SellPrice;
+					a.m_gold += Tables.m_tableCharacter.FindUnit(h.m_unitID).SellPrice;
 					RemoveHero(a, h);
 					p = Result(E.GAME_SELL_CHARACTER_ACK, OK);
 					p.Push(h.m_slot);
@@ -97,7 +97,7 @@ public partial class GameServerStub
 					ServerItem i = a.Item(I32(pak));
 					if (i == null || i.m_equipType != inven)
 						return Result(E.GAME_SELL_ITEM_ACK, DbError);
-					a.m_gold += (int)Tables.m_tableItem.FindItem((int)i.m_itemID).SellPrice;
+					a.m_gold += Tables.m_tableItem.FindItem(i.m_itemID).SellPrice;
 					a.m_items.Remove(i);
 					p = Result(E.GAME_SELL_ITEM_ACK, OK);
 					p.Push(i.m_slot);
@@ -109,9 +109,9 @@ public partial class GameServerStub
 					if (row == null)
 						return Result(E.GAME_BUY_ITEM_SLOT_ACK, DbError);
 					// The client answers this refusal with the not-enough-luby or heart message.
-					if (a.m_itemSlots + (int)row.Size > Common.ITEM_SLOT_MAX || !Pay(a, row))
+					if (a.m_itemSlots + row.Size > Common.ITEM_SLOT_MAX || !Pay(a, row))
 						return Result(E.GAME_BUY_ITEM_SLOT_ACK, ResultSlotLimit);
-					a.m_itemSlots += (byte)(int)row.Size;
+					a.m_itemSlots += (byte)row.Size;
 					return Result(E.GAME_BUY_ITEM_SLOT_ACK, OK);
 				}
 			case E.GAME_ITEM_LEVELUP_REQ:
@@ -128,7 +128,7 @@ public partial class GameServerStub
 						return Result(ack, DbError);
 					if (!levelUp)
 					{
-						if (d.m_enchant >= (int)Tables.m_tableItem.FindItem((int)d.m_itemID).EnchantMax)
+						if (d.m_enchant >= Tables.m_tableItem.FindItem(d.m_itemID).EnchantMax)
 							return Result(ack, DbError);
 						d.m_enchant++;
 						d.m_enchantRate = 0;
@@ -167,7 +167,7 @@ public partial class GameServerStub
 					a.m_gold -= cost;
 					a.m_items.Remove(d);
 					a.m_items.Remove(src);
-					ServerItem made = AddItem(a, (int)row.Index);
+					ServerItem made = AddItem(a, row.Index);
 					p = Result(ack, OK);
 					if (mix) p.Push(a.m_gold);
 					p.Push((int)made.m_itemID); p.Push(made.m_slot);
@@ -191,7 +191,7 @@ public partial class GameServerStub
 					if (mix)
 					{
 						RemoveHero(a, d);
-						ServerHero made = AddHero(a, (int)PickHero(Math.Min(grade + 1, Common.HERO_GRADE_MAX), Common.HERO_GRADE_MAX).Index);
+						ServerHero made = AddHero(a, PickHero(Math.Min(grade + 1, Common.HERO_GRADE_MAX), Common.HERO_GRADE_MAX).Index);
 						p.Push(a.m_gold); p.Push((int)made.m_unitID); p.Push((short)made.m_slot); p.Push(d.m_slot); p.Push(src.m_slot);
 						return p;
 					}
@@ -217,26 +217,26 @@ public partial class GameServerStub
 					p.Push((byte)index);
 					if (result != OK)
 						return p;
-					eShopProductType type = (eShopProductType)(int)row.Type;
+					eShopProductType type = row.Type;
 					if (hero)
 					{
 						bool advanced = type == eShopProductType.ShopProductType_HeroAdvance;
-						ServerHero h = AddHero(a, (int)PickHero(advanced ? 3 : 1, advanced ? Common.HERO_GRADE_MAX : 2).Index);
+						ServerHero h = AddHero(a, PickHero(advanced ? 3 : 1, advanced ? Common.HERO_GRADE_MAX : 2).Index);
 						p.Push((int)h.m_unitID); p.Push((short)h.m_slot);
 					}
 					else if (equip)
 					{
 						eItemGroup group = type == eShopProductType.ShopProductType_Weapon ? eItemGroup.ITEMGROUP_WEAPON : type == eShopProductType.ShopProductType_Armor ? eItemGroup.ITEMGROUP_ARMOR : eItemGroup.ITEMGROUP_ACCESSORY;
-						ServerItem i = AddItem(a, (int)(PickItem((int)group, 1, 2) ?? PickItem((int)group, 1, Common.ITEM_GRADE_MAX)).Index);
+						ServerItem i = AddItem(a, (PickItem((int)group, 1, 2) ?? PickItem((int)group, 1, Common.ITEM_GRADE_MAX)).Index);
 						p.Push((int)i.m_itemID); p.Push(i.m_slot);
 					}
 					else if (type == eShopProductType.ShopProductType_Luby)
-						a.m_cash += (int)row.Size;
+						a.m_cash += row.Size;
 					else if (type == eShopProductType.ShopProductType_Gold)
-						a.m_gold += (int)row.Size;
+						a.m_gold += row.Size;
 					else if (type == eShopProductType.ShopProductType_DungeonTicket)
 					{
-						a.m_ticket += (int)row.Size;
+						a.m_ticket += row.Size;
 						p.Push(a.m_adsTime);
 					}
 					return p;
@@ -391,7 +391,8 @@ public partial class GameServerStub
 						return Result(E.GAME_DUNGEON_START_ACK, DbError);
 					if (a.m_ticket < 1)
 						return Result(E.GAME_DUNGEON_START_ACK, ResultNoTicket);
-					UseTickets(a, 1);
+					a.m_ticket -= 1;
+					Regen(a);
 					s.m_world = world;
 					s.m_zone = zone;
 					a.m_lastWorld = world;
@@ -429,7 +430,7 @@ public partial class GameServerStub
 						a.m_records[key] = best = (byte)Math.Max(best, Math.Clamp((int)stars, 1, 3));
 						TableItem.Param item = m_random.Next(2) == 0 && InvenCount(a) < a.m_itemSlots ? PickItem(0, 1, 1) : null;
 						if (item != null)
-							drop = AddItem(a, (int)item.Index);
+							drop = AddItem(a, item.Index);
 					}
 					p = Result(E.GAME_DUNGEON_RESULT_ACK, OK);
 					p.Push(a.m_level); p.Push(a.m_exp); p.Push(a.m_gold);
@@ -467,7 +468,8 @@ public partial class GameServerStub
 					if (users.Count == 0 || !a.m_heroes.Exists(h => h.m_teamPvp == 1))
 						return Result(E.GAME_ARENA_START_ACK, ResultNotFound);
 					ServerAccount enemy = s.m_enemy = users[m_random.Next(Math.Min(3, users.Count))];
-					UseTickets(a, 2);
+					a.m_ticket -= 2;
+					Regen(a);
 					List<ServerHero> team = enemy.m_heroes.FindAll(h => h.m_teamPvp == 1);
 					p = Result(E.GAME_ARENA_START_ACK, OK);
 					p.Push(enemy.m_nick);

@@ -29,7 +29,7 @@ class ServerAccount
 	public uint m_index;
 	public string m_id, m_pw, m_guest, m_nick = string.Empty;
 	public bool m_bot, m_review;
-	public int m_level = 1, m_exp, m_ticket = Common.DUNGEON_TICKET_MAX, m_gold = 10000, m_cash = 100, m_heart = 10;
+	public int m_level = 1, m_exp, m_ticket, m_gold, m_cash, m_heart;
 	public long m_ticketTime, m_adsTime, m_lastTime;
 	public short m_charSlots = 30, m_lastWorld = 1;
 	public byte m_itemSlots = 30;
