@@ -13,6 +13,8 @@ public partial class GameServerStub
 	// Settings: the app-version checks report a newer version; a non-null message closes the server for maintenance.
 	public bool NewerVersion;
 	public string MaintenanceMessage;
+	// What a new account starts with.
+	public int StartGold = 10000, StartLuby = 100, StartHearts = 10, StartTickets = Common.DUNGEON_TICKET_MAX;
 	// Seconds between chat lines from other users (0: none).
 	public int ChatInterval = 20;
 	// Coupon codes and what each grants once per account.
@@ -182,6 +184,11 @@ public partial class GameServerStub
 				break;
 		}
 		ack.Serialize();
+		// The client turns each reply byte into a char, so text beyond ASCII goes as \u escapes.
+		System.Text.StringBuilder json = new System.Text.StringBuilder();
+		foreach (char c in ack.GetData())
+			json.Append(c < 128 ? c.ToString() : "\\u" + ((int)c).ToString("x4"));
+		ack.SetData(json.ToString());
 		ack.Encode(WebKey.Key);
 		return ack.GetData().Substring(32);
 	}
