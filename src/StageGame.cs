@@ -181,14 +181,12 @@ public class StageGame : StageBase
 			string[] names = { param.Monster, param.Monster2, param.Monster3, param.Monster4, param.Monster5 };
 			for (int i = 0; i < names.Length; i++)
 			{
-				if (string.IsNullOrEmpty(names[i]))
-					continue;
-
+				// An empty column names no monster row.
 				TableMonster.Param dataMonster = TableMgr.Instance().m_tableMonster.FindUnit(names[i]);
-				if (dataMonster == null)
+				UnitMonster monster = dataMonster == null ? null : UnitManager.Instance().SpawnMonster(dataMonster, m_stageData.GetEnemyStartSpawn(i).transform, m_stageData.GetEnemySpawn(i).transform);
+				if (monster == null)
 					continue;
 
-				UnitMonster monster = UnitManager.Instance().SpawnMonster(dataMonster, m_stageData.GetEnemyStartSpawn(i).transform, m_stageData.GetEnemySpawn(i).transform);
 				monster.UiGameUnitBar = GetGameUnitBar(monster);
 				monster.UiGameUnitBar.SetMonster(monster);
 				m_enemyList.Add(monster);
