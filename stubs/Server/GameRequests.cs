@@ -119,7 +119,7 @@ public partial class GameServerStub
 			p.Push(h == null ? (ushort)0 : h.m_items[part]);
 	}
 
-	// Pays a shop row's price from the account; cash products go to billing, which is not here.
+	// Pays a shop row's price from the account; a cash product must have passed a receipt check.
 	bool Pay(ServerAccount a, TableShop.Param row)
 	{
 		int price = row.Price;
@@ -128,6 +128,7 @@ public partial class GameServerStub
 			case eShopPriceType.ShopPriceType_Luby: if (a.m_cash < price) return false; a.m_cash -= price; return true;
 			case eShopPriceType.ShopPriceType_Heart: if (a.m_heart < price) return false; a.m_heart -= price; return true;
 			case eShopPriceType.ShopPriceType_Gold: if (a.m_gold < price) return false; a.m_gold -= price; return true;
+			case eShopPriceType.ShopPriceType_Cash: return m_paid.Remove(row.NameID);
 			case eShopPriceType.ShopPriceType_Ads: if (a.m_adsTime > Now()) return false; a.m_adsTime = Now() + (long)Common.SHOP_ADS_COOLTIME; return true;
 		}
 		return false;

@@ -16,7 +16,7 @@ public partial class GameServerStub
 	// What a new account starts with.
 	public int StartGold = 10000, StartLuby = 100, StartHearts = 10, StartTickets = Common.DUNGEON_TICKET_MAX;
 	// Seconds between chat lines from other users (0: none).
-	public int ChatInterval = 20;
+	public int ChatInterval = 30;
 	// Coupon codes and what each grants once per account.
 	public Dictionary<string, int[]> Coupons = new Dictionary<string, int[]>(StringComparer.OrdinalIgnoreCase)
 	{
@@ -35,6 +35,8 @@ public partial class GameServerStub
 	System.Threading.Timer m_chatTimer;
 	readonly List<ServerSession> m_sessions = new List<ServerSession>();
 	readonly Random m_random = new Random();
+	readonly HashSet<string> m_receipts = new HashSet<string>();	// order ids already checked
+	readonly List<string> m_paid = new List<string>();				// cash products paid and not yet bought
 
 	public void Start(int gamePort = 0, int webPort = 0, int gatePort = 0, int msgPort = 0)
 	{
@@ -121,9 +123,8 @@ public partial class GameServerStub
 			HttpListenerContext ctx;
 			try { ctx = m_web.GetContext(); }
 			catch (Exception) { return; }
-			string reply;
-			using (StreamReader r = new StreamReader(ctx.Request.InputStream))
-				reply = Web(FormField(r.ReadToEnd(), "pak"));
+			string body = new StreamReader(ctx.Request.InputStream).ReadToEnd(), reply;
+			lock (this) reply = Web(FormField(body, "pak"));
 			byte[] bytes = System.Text.Encoding.ASCII.GetBytes(reply);
 			ctx.Response.ContentType = "text/plain";
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -177,6 +178,31 @@ public partial class GameServerStub
 				ack = new WebPacket(((int)id + 1).ToString());
 				ack.Push("enable", MaintenanceMessage == null ? "1" : "0");
 				ack.Push("msg", MaintenanceMessage ?? string.Empty);
+				break;
+			case WebProtocol.eWeb.WEB_VERITY_GOOGLE_REQ:
+			case WebProtocol.eWeb.WEB_VERITY_APPLE_REQ:
+				{
+					// A store receipt passes once, for a cash product; the purchase request that follows is then paid.
+					bool apple = id == WebProtocol.eWeb.WEB_VERITY_APPLE_REQ;
+					string text = req.GetString(apple ? "receipt" : "jsonData"), product = string.Empty;
+					WebPacket receipt = new WebPacket();
+					bool verify = false;
+					try
+					{
+						receipt.SetData(apple && req.GetString("isBase64") == "1" ? System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(text)) : text);
+						receipt.Deserialize();
+						product = receipt.GetString("productId");
+						TableShop.Param row = Tables.m_tableShop.FindProduct(product);
+						verify = receipt.GetInt("purchaseState") == 0 && (!apple || req.GetString("productName") == product)
+								&& row != null && row.PriceType == eShopPriceType.ShopPriceType_Cash && m_receipts.Add(receipt.GetString("orderId"));
+						if (verify)
+							m_paid.Add(product);
+					}
+					catch (Exception) { }
+					ack = new WebPacket(((int)id + 1).ToString());
+					ack.Push("verify", verify ? "1" : "0");
+					ack.Push("productName", product);
+				}
 				break;
 			default:
 				ack = new WebPacket();

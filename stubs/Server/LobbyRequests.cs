@@ -287,7 +287,7 @@ public partial class GameServerStub
 			#region friends
 			case E.GAME_FRIEND_RECOMMAND_REQ:
 				{
-					List<ServerAccount> users = m_accounts.FindAll(x => x != a && x.m_nick.Length > 0 && !a.m_friends.ContainsKey(x.m_index));
+					List<ServerAccount> users = m_accounts.FindAll(x => x != a && x.m_nick.Length > 0 && !a.m_friends.ContainsKey(x.m_index) && !x.m_friends.ContainsKey(a.m_index));
 					p = Result(E.GAME_FRIEND_RECOMMAND_ACK, OK);
 					int count = Math.Min(users.Count, 10);
 					p.Push((byte)count);
