@@ -12,6 +12,7 @@ namespace Host
 		public static Game Boot(Settings s)
 		{
 			EngineHost.Reset();
+			UserInfoManager.Instance().Destroy();
 			EngineHost.DataPath = s.Data;
 			Application.platform = s.Platform;
 			Application.systemLanguage = s.Language;
@@ -19,6 +20,8 @@ namespace Host
 			if (s.IsLocal)
 			{
 				game.Server = new GameServerStub();
+				game.Server.NewerVersion = s.NewerVersion;
+				game.Server.MaintenanceMessage = s.Maintenance;
 				game.Server.Start(s.GamePort, s.WebPort);
 				s.GamePort = game.Server.GamePort;
 				s.WebPort = game.Server.WebPort;

@@ -13,17 +13,26 @@ namespace Host
 		public string Data = Path.Combine(Path.GetTempPath(), "game-data");
 		public int GamePort = 10002;
 		public int WebPort = 10000;
+		public bool NewerVersion;
+		public string Maintenance;
 
 		public bool IsLocal { get { return Server == "127.0.0.1" || Server == "localhost"; } }
 
 		public static Settings Parse(string[] args)
 		{
 			Settings s = new Settings();
-			for (int i = 0; i + 1 < args.Length; i += 2)
+			for (int i = 0; i < args.Length; i += 2)
 			{
+				if (args[i] == "--newer-version")
+				{
+					s.NewerVersion = true;
+					--i;
+					continue;
+				}
 				string value = args[i + 1];
 				switch (args[i])
 				{
+					case "--maintenance": s.Maintenance = value; break;
 					case "--platform": s.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value); break;
 					case "--language": s.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), value); break;
 					case "--server": s.Server = value; break;

@@ -17,7 +17,15 @@ namespace UnityEngine {
 		public static void RegisterScene(string name, Action build) => s_scenes[name] = build;
 		public static List<GameObject> RootObjects() => GameObject.s_live.FindAll(g => g.transform.m_parent == null);
 		public static void PressKey(KeyCode key) => Input.s_next.Add(key);
-		public static void Run(float seconds) { for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Step(); }
+		// Frames keep pace with the wall clock, so that replies of servers on other threads arrive in game time.
+		public static void Run(float seconds) {
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int i = 1; i <= (int)Math.Round(seconds * 60); i++) {
+				Step();
+				int ahead = i * 1000 / 60 - (int)clock.ElapsedMilliseconds;
+				if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+			}
+		}
 
 		public static void Step() {
 			s_inFrame = true;
