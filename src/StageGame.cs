@@ -276,6 +276,10 @@ public class StageGame : StageBase
 			{
 				m_arenaTime -= Time.deltaTime;
 				SingletonUi<GuiGameArena>.Instance.SetTime(m_arenaTime > 0f ? m_arenaTime : 0f);
+
+				// The header shows each side's foremost living hero, the first one once all are down.
+				SingletonUi<GuiGameArena>.Instance.SetUnit(m_heroList.Find(u => u.isAlive()) ?? m_heroList[0]);
+				SingletonUi<GuiGameArena>.Instance.SetUnit((UnitCharacter)(m_enemyList.Find(u => u.isAlive()) ?? m_enemyList[0]));
 			}
 
 			// Running out of time loses the match.
@@ -295,12 +299,6 @@ public class StageGame : StageBase
 					m_dropGold = m_dataZone.ResultGold * (m_wave + 1) / m_roundList.Count;
 					SingletonUi<GuiGameGold>.Instance.SetGold(m_dropGold);
 				}
-			}
-			else if (m_arena)
-			{
-				// The header shows each side's foremost living hero.
-				SingletonUi<GuiGameArena>.Instance.SetUnit(m_heroList.Find(u => u.isAlive()));
-				SingletonUi<GuiGameArena>.Instance.SetUnit((UnitCharacter)m_enemyList.Find(u => u.isAlive()));
 			}
 			yield return null;
 		}
