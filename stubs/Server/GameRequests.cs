@@ -170,6 +170,8 @@ public partial class GameServerStub
 	{
 		EnsureOthers();
 		ServerAccount a = new ServerAccount { m_index = m_nextIndex++, m_lastTime = Now(), m_gold = StartGold, m_cash = StartLuby, m_heart = StartHearts, m_ticket = StartTickets };
+		if (a.m_ticket < Common.DUNGEON_TICKET_MAX)
+			a.m_ticketTime = Now() + StartTicketWait;
 		List<TableCharacter.Param> heroes = new List<TableCharacter.Param>(Tables.m_tableCharacter.m_list);
 		heroes.Sort((x, y) => x.Grade != y.Grade ? x.Grade - y.Grade : x.Index - y.Index);
 		for (byte pos = 1; pos <= 3 && pos <= heroes.Count; ++pos)
@@ -337,6 +339,7 @@ public partial class GameServerStub
 				p.Push(a.m_ticket);
 				break;
 			case E.GAME_PING_REQ:
+				Pings++;
 				break;
 			#endregion
 			default:

@@ -15,6 +15,10 @@ public partial class GameServerStub
 	public string MaintenanceMessage;
 	// What a new account starts with.
 	public int StartGold = 10000, StartLuby = 100, StartHearts = 10, StartTickets = Common.DUNGEON_TICKET_MAX;
+	// Seconds until a new account's next ticket when it starts under the cap.
+	public int StartTicketWait = (int)Common.DUNGEON_TICKET_COOLTIME;
+	// Keep-alive pings received.
+	public int Pings;
 	// Seconds between chat lines from other users (0: none).
 	public int ChatInterval = 30;
 	// Coupon codes and what each grants once per account.

@@ -10,9 +10,9 @@ public sealed class Play : IDisposable
 	public readonly Game Game;
 	public string Screen;
 
-	public Play(string platform = "WindowsEditor", Action<Settings> configure = null)
+	public Play(string platform = "WindowsEditor", Action<Settings> configure = null, string language = "English")
 	{
-		Settings s = Settings.Parse(new[] { "--platform", platform, "--language", "English",
+		Settings s = Settings.Parse(new[] { "--platform", platform, "--language", language,
 			"--data", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")) });
 		s.GamePort = s.WebPort = 0;
 		if (configure != null)
