@@ -368,6 +368,11 @@ public class GuiMyCharacterList : SingletonUi<GuiMyCharacterList>
         TableCharacter.Param t1 = TableMgr.Instance().m_tableCharacter.FindUnit(a1.unitID);
         TableCharacter.Param t2 = TableMgr.Instance().m_tableCharacter.FindUnit(a2.unitID);
 
+        if (t1.Grade != t2.Grade)
+        {
+            return t2.Grade - t1.Grade;
+        }
+
         if (a1.level > a2.level)
         {
             return -1;

@@ -377,8 +377,12 @@ public class StageLobby : StageBase
 			{
 				if (in_team == 1)
 				{
-					UnitCharacter player = UnitManager.Instance().AddMyPlayer(player_info.unitID);
-					player.SetUnitInfo(player_info);
+					// A hero already on the team only moves and keeps its one unit.
+					if (UnitManager.Instance().GetMyCharacaterList().Exists(unit => unit.GetUnitInfo() == player_info) == false)
+					{
+						UnitCharacter player = UnitManager.Instance().AddMyPlayer(player_info.unitID);
+						player.SetUnitInfo(player_info);
+					}
 				}
 				else
 				{
@@ -418,6 +422,8 @@ public class StageLobby : StageBase
 			pak.Pop(ref unit_id);
 
 			UnitManager.Instance().SetLeaderCharacter(unit_id);
+			SingletonUi<GuiInventory>.Instance.SetUnitInfo(SingletonUi<GuiInventory>.Instance.GetUnitInfo());
+			SingletonUi<GuiMyCharacterList>.Instance.Refresh();
 		}
 	}
 

@@ -187,6 +187,8 @@ public partial class GameServerStub
 			if (row != null)
 				AddItem(a, row.Index);
 		}
+		StartHeroes.ForEach(x => { ServerHero h = AddHero(a, x[0]); h.m_exp = (uint)x[1]; h.m_enchant = (byte)x[2]; });
+		StartItems.ForEach(x => { ServerItem i = AddItem(a, x[0]); i.m_exp = (short)x[1]; i.m_enchant = (byte)x[2]; });
 		List<ServerAccount> others = m_accounts.FindAll(x => x.m_bot);
 		a.m_friends[others[0].m_index] = others[0].m_friends[a.m_index] = Now();
 		a.m_friends[others[1].m_index] = 0;

@@ -19,6 +19,8 @@ public partial class GameServerStub
 	public int StartTicketWait = (int)Common.DUNGEON_TICKET_COOLTIME;
 	// Keep-alive pings received.
 	public int Pings;
+	// Heroes and items a new account gets besides the starter team and items: { table id, exp, enchant } each.
+	public List<int[]> StartHeroes = new List<int[]>(), StartItems = new List<int[]>();
 	// Seconds between chat lines from other users (0: none).
 	public int ChatInterval = 30;
 	// Coupon codes and what each grants once per account.

@@ -191,7 +191,8 @@ public partial class GameServerStub
 					if (mix)
 					{
 						RemoveHero(a, d);
-						ServerHero made = AddHero(a, PickHero(Math.Min(grade + 1, Common.HERO_GRADE_MAX), Common.HERO_GRADE_MAX).Index);
+						int next = Math.Min(grade + 1, Common.HERO_GRADE_MAX);
+						ServerHero made = AddHero(a, PickHero(next, next).Index);
 						p.Push(a.m_gold); p.Push((int)made.m_unitID); p.Push((short)made.m_slot); p.Push(d.m_slot); p.Push(src.m_slot);
 						return p;
 					}
