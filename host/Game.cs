@@ -25,6 +25,7 @@ namespace Host
 				game.Server.Start(s.GamePort, s.WebPort);
 				s.GamePort = game.Server.GamePort;
 				s.WebPort = game.Server.WebPort;
+				AppDef.GATE_SERVER_PORT = game.Server.GatePort;
 			}
 			AppDef.LOGIN_SERVER_IP = s.Server;
 			AppDef.LOGIN_SERVER_PORT = s.GamePort;

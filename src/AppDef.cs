@@ -19,6 +19,7 @@ public class AppDef {
 
     public static string LOGIN_SERVER_IP = "203.0.113.10";
 	public static int LOGIN_SERVER_PORT = 10002;
+	public static int GATE_SERVER_PORT = 10001;
 	public static string WEB_SERVER_URL = "http://203.0.113.10:10000/DevilSlayer/Server/";
 	public static string PATCH_URL = "http://203.0.113.10:10000/DevilSlayer/Patch/Android/";
     public const string STORE_URL = 

@@ -43,6 +43,7 @@ public class NetGateServer : NetStreamSocket
     {
         Debug.Log("gate onConnectSuccess");
         base.onConnectSuccess(netSocket);
+        GATE_MSGSERVER_REQ();
     }
     override public void onConnectFail(NetStreamSocket netSocket)
     {

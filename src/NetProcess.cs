@@ -21,6 +21,10 @@ public class NetProcess
         switch (nProtoID)
         {
             case (short)Protocol.eGame.GAME_CHAT_ACK: GAME_CHAT_ACK(packet); break;
+            case (short)Protocol.eGate.GATE_MSGSERVER_ACK: GATE_MSGSERVER_ACK(packet); break;
+            case (short)Protocol.eMsg.MSG_PLAYERKEY_ACK: MSG_PLAYERKEY_ACK(packet); break;
+            case (short)Protocol.eMsg.MSG_LOGIN_ACK: MSG_LOGIN_ACK(packet); break;
+            case (short)Protocol.eMsg.MSG_CHAT_ACK: MSG_CHAT_ACK(packet); break;
             default: return false;
         }
 
@@ -44,6 +48,11 @@ public class NetProcess
 
         packet.Pop(ref ip);     // 접속할 ip        
         packet.Pop(ref port);   // 접속할 포트
+
+        UserInfoManager.Instance().SetMsgServerInfo(ip, (int)port);
+        StageLobby lobby = StageManager.Instance().CurrentStage as StageLobby;
+        if (lobby != null)
+            lobby.ConnectMsgServer();
     }
 
     /// <summary>

@@ -1810,6 +1810,7 @@ public class StageLobby : StageBase
 		}
 
 		SoundManager.Instance().PlayBgm("Lobby", true);
+		ConnectMsgServer();
 
 		return true;
 	}
@@ -2157,7 +2158,7 @@ public class StageLobby : StageBase
 	}
 
 
-	private void ConnectMsgServer()
+	public void ConnectMsgServer()
 	{
 		if (NetMsgServer.Instance().IsConnect() == true)
 		{
@@ -2167,10 +2168,14 @@ public class StageLobby : StageBase
 		string ip = UserInfoManager.Instance().GetMsgServerIP();
 		int port = UserInfoManager.Instance().GetMsgServerPort();
 
-		// A connection is tried if either the IP or the port is set.
+		// A connection is tried if either the IP or the port is set; otherwise the gate is asked for them.
 		if ((ip.Length>0)||(port>0))
 		{
 			NetMsgServer.Instance().Connect(ip, port);
+		}
+		else
+		{
+			NetGateServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.GATE_SERVER_PORT);
 		}
 	}
 }

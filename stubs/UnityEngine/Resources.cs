@@ -110,7 +110,7 @@ namespace UnityEngine {
 			int dot = member.IndexOf('.');
 			string name = dot < 0 ? member : member.Substring(0, dot);
 			for (Type t = target.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(name, All);
+				FieldInfo f = t == typeof(Object) ? null : t.GetField(name, All);	// not Object's own name field, so a view's m_name reaches the script
 				if (f != null && dot >= 0) {
 					object inner = f.GetValue(target) ?? Activator.CreateInstance(f.FieldType, true);
 					f.SetValue(target, inner);
