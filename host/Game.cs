@@ -22,6 +22,7 @@ namespace Host
 				game.Server = new GameServerStub();
 				game.Server.NewerVersion = s.NewerVersion;
 				game.Server.MaintenanceMessage = s.Maintenance;
+				game.Server.ChatInterval = s.ChatInterval;
 				game.Server.Start(s.GamePort, s.WebPort);
 				s.GamePort = game.Server.GamePort;
 				s.WebPort = game.Server.WebPort;

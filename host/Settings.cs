@@ -15,6 +15,7 @@ namespace Host
 		public int WebPort = 10000;
 		public bool NewerVersion;
 		public string Maintenance;
+		public int ChatInterval = 30;
 
 		public bool IsLocal { get { return Server == "127.0.0.1" || Server == "localhost"; } }
 

@@ -165,7 +165,7 @@ public partial class GameServerStub
 	}
 
 	// A new account: a starter team of three of the lowest-grade heroes (the first the leader), one item of each group,
-	// and from the other users a friend, a friend request and a heart in the post.
+	// and from the other users a friend, two friend requests and a heart in the post.
 	ServerAccount NewAccount()
 	{
 		EnsureOthers();
@@ -187,7 +187,7 @@ public partial class GameServerStub
 		}
 		List<ServerAccount> others = m_accounts.FindAll(x => x.m_bot);
 		a.m_friends[others[0].m_index] = others[0].m_friends[a.m_index] = Now();
-		a.m_friends[others[1].m_index] = 0;
+		a.m_friends[others[1].m_index] = a.m_friends[others[3].m_index] = 0;
 		a.m_posts.Add(new ServerPost { m_sender = others[2].m_nick, m_type = (byte)ePostItemType.PostItemType_Heart, m_count = 1, m_expire = Now() + PostLifeTime });
 		m_accounts.Add(a);
 		return a;
@@ -392,6 +392,7 @@ public partial class GameServerStub
 	void Chat(string line, ServerAccount from)
 	{
 		++m_chatNo;
+		ChatLines.Add(line);
 		foreach (ServerSession s in m_sessions)
 		{
 			if (s.m_account == null || s.m_account == from || s.m_kind == ServerSession.eKind.Gate || (s.m_kind == ServerSession.eKind.Game && !s.m_lobby))

@@ -17,6 +17,8 @@ public partial class GameServerStub
 	public int StartGold = 10000, StartLuby = 100, StartHearts = 10, StartTickets = Common.DUNGEON_TICKET_MAX;
 	// Seconds between chat lines from other users (0: none).
 	public int ChatInterval = 30;
+	// Every chat line said, in order.
+	public readonly List<string> ChatLines = new List<string>();
 	// Coupon codes and what each grants once per account.
 	public Dictionary<string, int[]> Coupons = new Dictionary<string, int[]>(StringComparer.OrdinalIgnoreCase)
 	{
