@@ -129,7 +129,7 @@ namespace UnityEngine {
 		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 	// Linear between the keys, held flat outside them.
-	public class AnimationCurve {
+	[Serializable] public class AnimationCurve {
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public float Evaluate(float time) {
