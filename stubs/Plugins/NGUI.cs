@@ -41,12 +41,13 @@ public class UITexture : UIWidget {
 public class UIGrid : MonoBehaviour {
 	public enum Sorting { None, Alphabetic }
 	public Sorting sorting = Sorting.None;
-	// Active children in sibling order (or by name when sorted alphabetically).
+	public bool hideInactive = true;
+	// The children (active ones only while hideInactive) in sibling order, or by name when sorted alphabetically.
 	public List<Transform> GetChildList() {
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < transform.childCount; i++) {
 			Transform child = transform.GetChild(i);
-			if (child.gameObject.activeSelf) list.Add(child);
+			if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
 		}
 		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.Compare(a.name, b.name));
 		return list;
