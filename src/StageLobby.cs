@@ -1816,6 +1816,7 @@ public class StageLobby : StageBase
 		}
 
 		SoundManager.Instance().PlayBgm("Lobby", true);
+		ConnectMsgServer();
 
 		return true;
 	}
@@ -2163,7 +2164,7 @@ public class StageLobby : StageBase
 	}
 
 
-	private void ConnectMsgServer()
+	public void ConnectMsgServer()
 	{
 		if (NetMsgServer.Instance().IsConnect() == true)
 		{
@@ -2173,10 +2174,14 @@ public class StageLobby : StageBase
 		string ip = UserInfoManager.Instance().GetMsgServerIP();
 		int port = UserInfoManager.Instance().GetMsgServerPort();
 
-		// A connection is tried if either the IP or the port is set.
+		// A connection is tried if either the IP or the port is set; otherwise the gate is asked for them.
 		if ((ip.Length>0)||(port>0))
 		{
 			NetMsgServer.Instance().Connect(ip, port);
+		}
+		else
+		{
+			NetGateServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.GATE_SERVER_PORT);
 		}
 	}
 }
