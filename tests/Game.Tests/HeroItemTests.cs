@@ -17,6 +17,16 @@ public class HeroItemTests
 		return play;
 	}
 
+	// Runs the commands, then frames until the reply shows: the text appears (or, after '!', goes).
+	static string Send(Play play, string until, params string[] lines)
+	{
+		play.Do(lines);
+		bool gone = until.StartsWith("!");
+		for (int i = 0; i < 100 && play.Screen.Contains(until.TrimStart('!')) == gone; ++i)
+			play.Do("wait 0.05");
+		return play.Screen;
+	}
+
 	static string[] Names(string screen)
 	{
 		return Regex.Matches(screen, @"GridItemCharacter\(Clone\)/Name: (\w+)").Select(m => m.Groups[1].Value).ToArray();
@@ -27,14 +37,14 @@ public class HeroItemTests
 	{
 		using (Play play = Start(10000, new[] { new[] { 4, 0, 0 } }, new int[0][]))
 		{
-			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character.OnClick_Character",
-				"click GuiInventory.OnClick_TeamOut", "wait 0.5");
+			Send(play, "![GuiInventory]", "click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character.OnClick_Character",
+				"click GuiInventory.OnClick_TeamOut");
 			Assert.DoesNotContain("Team/Hero2/", play.Screen);
 			Assert.Equal(new[] { "Knight", "Warrior", "Archer", "Mage" }, Names(play.Screen));
 			// The Mage joins at slot 2, then is put there again: the lobby keeps one unit per hero.
 			foreach (string n in new[] { "#4", "#3" })
-				play.Do("click GuiMyCharacterList_Character" + n + ".OnClick_Character", "click GuiInventory.OnClick_TeamIn",
-					"click GuiMyCharacterList_TeamCharacter#2.OnClick_Character", "wait 0.5");
+				Send(play, "!Select: ", "click GuiMyCharacterList_Character" + n + ".OnClick_Character", "click GuiInventory.OnClick_TeamIn",
+					"click GuiMyCharacterList_TeamCharacter#2.OnClick_Character");
 			Assert.Equal(new[] { "Knight", "Warrior", "Mage", "Archer" }, Names(play.Screen));
 			Assert.Contains("Team/Hero2/Level: Lv1", play.Screen);
 			Assert.Equal(3, UnitManager.Instance().GetMyCharacaterList().Count);
@@ -43,8 +53,8 @@ public class HeroItemTests
 				"toggle GuiMyCharacterList/Sort/Grade on", "click GuiMyCharacterList.OnClick_SortType Sort/Grade");
 			Assert.Contains("TabDungeon: [ ]", play.Screen);
 			Assert.Equal(new[] { "Warrior", "Knight", "Mage", "Archer" }, Names(play.Screen));
-			play.Do("click GuiMyCharacterList_Character.OnClick_Character", "click GuiInventory.OnClick_Leader",
-				"click GuiMsgBox.Click_Ok", "wait 0.5");
+			Send(play, "Info/Leader: Leader", "click GuiMyCharacterList_Character.OnClick_Character", "click GuiInventory.OnClick_Leader",
+				"click GuiMsgBox.Click_Ok");
 			Assert.Contains("Frame/Character/Info/Leader: Leader", play.Screen);
 			Assert.Equal(3, UnitManager.Instance().GetLeaderCharacter().unitID);
 		}
@@ -58,7 +68,7 @@ public class HeroItemTests
 			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character#4.OnClick_Character",
 				"click GuiInventory.OnClick_Sell");
 			Assert.Contains("Frame/Price: 400", play.Screen);
-			play.Do("click GuiCharacterSell.OnClick_Sell", "wait 0.5");
+			Send(play, "Gold: 10400", "click GuiCharacterSell.OnClick_Sell");
 			Assert.Contains("Gold: 10400", play.Screen);
 			Assert.Contains("Count: 3/30", play.Screen);
 			Assert.DoesNotContain("Mage", play.Screen);
@@ -77,12 +87,12 @@ public class HeroItemTests
 				"toggle GuiInventory/Frame/Item/Sort/Grade on", "click GuiInventory.OnClick_SortType Frame/Item/Sort/Grade");
 			Assert.Equal(new[] { "Chain Mail", "Copper Ring", "Leather Armor", "Short Sword" },
 				Regex.Matches(play.Screen, @"GridItemEquipment\(Clone\)/Name: (.+)").Select(m => m.Groups[1].Value).ToArray());
-			play.Do("click GuiInventory_Equipment#3.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_EquipIn",
-				"click GuiInventory_CharacterEquipment#5.OnClick_Slot", "wait 0.5");
+			Send(play, "Grid1/S5/Level", "click GuiInventory_Equipment#3.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_EquipIn",
+				"click GuiInventory_CharacterEquipment#5.OnClick_Slot");
 			Assert.Contains("Frame/Character/Grid1/S5/Level: Lv1", play.Screen);
 			Assert.Contains("Frame/Character/Info/Def/Value: 15", play.Screen);
 			Assert.Contains("SlotCount: 3/30", play.Screen);
-			play.Do("click GuiInventory_CharacterEquipment#5.OnClick_Slot", "click GuiInventory_ItemPopup.OnClick_EquipOut", "wait 0.5");
+			Send(play, "S5/IconEmpty", "click GuiInventory_CharacterEquipment#5.OnClick_Slot", "click GuiInventory_ItemPopup.OnClick_EquipOut");
 			Assert.Contains("Frame/Character/Grid1/S5/IconEmpty: Armor", play.Screen);
 			Assert.Contains("Frame/Character/Info/Def/Value: 10", play.Screen);
 			Assert.Contains("SlotCount: 4/30", play.Screen);
@@ -96,7 +106,7 @@ public class HeroItemTests
 		{
 			play.Do("click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Sell");
 			Assert.Contains("Frame/Price: 100", play.Screen);
-			play.Do("click GuiItemSell.OnClick_Sell", "wait 0.5");
+			Send(play, "Gold: 10100", "click GuiItemSell.OnClick_Sell");
 			Assert.Contains("Gold: 10100", play.Screen);
 			Assert.Contains("SlotCount: 2/30", play.Screen);
 			Assert.DoesNotContain("Short Sword", play.Screen);
@@ -110,7 +120,7 @@ public class HeroItemTests
 		{
 			play.Do("click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory.OnClick_ItemSlotAdd");
 			Assert.Contains("Frame/SlotFrame/After/Value: 35", play.Screen);
-			play.Do("click GuiBuyCharacterSlot.OnClick_BuyCharacterSlotSize", "wait 0.5");
+			Send(play, "Purchase complete.", "click GuiBuyCharacterSlot.OnClick_BuyCharacterSlotSize");
 			Assert.Contains("Purchase complete.", play.Screen);
 			Assert.Contains("SlotCount: 3/35", play.Screen);
 			Assert.Contains("Cash: 90", play.Screen);
@@ -124,18 +134,18 @@ public class HeroItemTests
 		using (Play play = Start(30000, new int[0][], new[] { sword, sword, sword30, sword30, sword30 }))
 		{
 			// The weapon tab lists three level-30 swords, then the level-1 ones.
-			play.Do("click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment#4.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_LevelUp",
-				"click GuiSmithy_Equipment#4.OnClick_Equipment", "click GuiSmithy_LevelUp.OnClick_LevelUp", "wait 0.5");
+			Send(play, "Gold: 29500", "click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment#4.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_LevelUp",
+				"click GuiSmithy_Equipment#4.OnClick_Equipment", "click GuiSmithy_LevelUp.OnClick_LevelUp");
 			Assert.Contains("FrameLevelUp/Level: Lv 7/30", play.Screen);
 			Assert.Contains("Gold: 29500", play.Screen);
-			play.Do("click GuiSmithy.Close", "click GuiInventory_Equipment#4.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Enchant",
-				"click GuiSmithy_Equipment#4.OnClick_Equipment", "click GuiSmithy_Enchant.OnClick_Enchant", "wait 0.5");
+			Send(play, "+1/3", "click GuiSmithy.Close", "click GuiInventory_Equipment#4.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Enchant",
+				"click GuiSmithy_Equipment#4.OnClick_Equipment", "click GuiSmithy_Enchant.OnClick_Enchant");
 			Assert.Contains("FrameEnchant/Level: +1/3", play.Screen);
-			play.Do("click GuiSmithy.Close", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Upgrade",
-				"click GuiSmithy_Upgrade.OnClick_Upgrade", "wait 0.5");
+			Send(play, "[GuiShopResultEquipment]", "click GuiSmithy.Close", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Upgrade",
+				"click GuiSmithy_Upgrade.OnClick_Upgrade");
 			Assert.Contains("[GuiShopResultEquipment]\n  Frame/Name: Long Sword", play.Screen);
-			play.Do("click GuiShopResultEquipment.OnClick_Ok", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Mix",
-				"click GuiSmithy_Equipment.OnClick_Equipment", "click GuiSmithy_Mix.OnClick_Mix", "wait 0.5");
+			Send(play, "Gold: 19500", "click GuiShopResultEquipment.OnClick_Ok", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Mix",
+				"click GuiSmithy_Equipment.OnClick_Equipment", "click GuiSmithy_Mix.OnClick_Mix");
 			Assert.Contains("[GuiShopResultEquipment]\n  Frame/Name: Long Sword", play.Screen);
 			Assert.Contains("Gold: 19500", play.Screen);
 			Assert.Equal(new[] { 102, 102, 101 }, ItemManager.Instance().GetItemInfoList().Where(i => i.m_dbItem.Group == eItemGroup.ITEMGROUP_WEAPON)
@@ -153,17 +163,17 @@ public class HeroItemTests
 			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character#6.OnClick_Character",
 				"click GuiInventory.OnClick_CharacterEnchant", "click GuiSmithyHero_Hero#4.OnClick_Equipment");
 			Assert.Contains("Success rate 100%", play.Screen);
-			play.Do("click GuiSmithyHero_Enchant.OnClick_Enchant", "wait 0.5");
+			Send(play, "[GuiEnchatResultHero]", "click GuiSmithyHero_Enchant.OnClick_Enchant");
 			Assert.Contains("Frame/Success: Success", play.Screen);
 			Assert.Contains("Frame/Hero/Enchant: +1", play.Screen);
 			Assert.Contains("Gold: 49500", play.Screen);
 			// A grade-1 material never lifts a grade-6 hero.
-			play.Do("click GuiEnchatResultHero.Close", "click GuiSmithyHero.Close", "click GuiMyCharacterList_Character#7.OnClick_Character",
-				"click GuiInventory.OnClick_CharacterEnchant", "click GuiSmithyHero_Hero#3.OnClick_Equipment", "click GuiSmithyHero_Enchant.OnClick_Enchant", "wait 0.5");
+			Send(play, "[GuiEnchatResultHero]", "click GuiEnchatResultHero.Close", "click GuiSmithyHero.Close", "click GuiMyCharacterList_Character#7.OnClick_Character",
+				"click GuiInventory.OnClick_CharacterEnchant", "click GuiSmithyHero_Hero#3.OnClick_Equipment", "click GuiSmithyHero_Enchant.OnClick_Enchant");
 			Assert.Contains("Frame/Fail: Failed", play.Screen);
 			Assert.Contains("Gold: 19500", play.Screen);
-			play.Do("click GuiEnchatResultHero.Close", "click GuiSmithyHero.Close", "click GuiMyCharacterList_Character#4.OnClick_Character",
-				"click GuiInventory.OnClick_CharacterMix", "click GuiSmithyHero_Hero.OnClick_Equipment", "click GuiSmithyHero_Mix.OnClick_Mix", "wait 0.5");
+			Send(play, "[GuiMixResultHero]", "click GuiEnchatResultHero.Close", "click GuiSmithyHero.Close", "click GuiMyCharacterList_Character#4.OnClick_Character",
+				"click GuiInventory.OnClick_CharacterMix", "click GuiSmithyHero_Hero.OnClick_Equipment", "click GuiSmithyHero_Mix.OnClick_Mix");
 			Assert.Matches(@"\[GuiMixResultHero\]\n  Frame/Name: (Warrior|Mage)", play.Screen);
 			Assert.Contains("Gold: 9500", play.Screen);
 			Assert.Equal(5, UnitManager.Instance().GetMyAllCharacaterInfoList().Count);
@@ -193,8 +203,8 @@ public class HeroItemTests
 			play.Do("click GuiMsgBox.Click_Ok", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_LevelUp",
 				"click GuiSmithy_Equipment.OnClick_Equipment", "click GuiSmithy_LevelUp.OnClick_LevelUp");
 			Assert.Contains("Msg: Not enough gold.", play.Screen);
-			play.Do("click GuiMsgBox.Click_Ok", "click GuiSmithy.Close", "click GuiInventory.OnClick_ItemSlotAdd",
-				"click GuiBuyCharacterSlot.OnClick_BuyCharacterSlotSize", "wait 0.5");
+			Send(play, "Not enough luby.", "click GuiMsgBox.Click_Ok", "click GuiSmithy.Close", "click GuiInventory.OnClick_ItemSlotAdd",
+				"click GuiBuyCharacterSlot.OnClick_BuyCharacterSlotSize");
 			Assert.Contains("Msg: Not enough luby.", play.Screen);
 			Assert.Contains("SlotCount: 4/30", play.Screen);
 		}
