@@ -17,6 +17,7 @@ public class ArenaTests
 			screen = play.Do("click GuiLobbyArena_Rank.OnButton_Visit", "wait 0.5");
 			Assert.Contains("[GuiLobbyFriendMenu]", screen);
 			Assert.Contains("Name: " + top, screen);
+			Assert.True(UnitManager.Instance().GetFriendCharacaterList().Count >= 3);
 			Assert.Contains("[GuiLobbyArena]", play.Do("click GuiLobbyFriendMenu.OnClick_Back", "wait 0.5"));
 
 			// The PvP tab takes a hero out of the PvP team; the ready panel shows the other two.
@@ -32,6 +33,7 @@ public class ArenaTests
 			Assert.Equal(18, UserInfoManager.Instance().m_dungeonTicket);
 			Assert.Equal(EGameMode.GameMode_Arena, UserInfoManager.Instance().m_eGameMode);
 			Assert.Contains(UserInfoManager.Instance().m_enemyNickName, new[] { "Aria", "Borin", "Cyra", "Dax", "Elka" });
+			Assert.NotEmpty(UnitManager.Instance().GetEnemyHeroList());
 		}
 	}
 
@@ -46,6 +48,32 @@ public class ArenaTests
 			Assert.Contains("Msg: Not enough tickets.", screen);
 			Assert.Contains("[GuiLobbyArenaReady]", screen);
 			Assert.Equal(1, UserInfoManager.Instance().m_dungeonTicket);
+		}
+	}
+
+	[Fact]
+	public void AnArenaMatchCountsDownEndsWithTheResultAndReturnsToTheArena()
+	{
+		using (Play play = new Play())
+		{
+			play.Login("arena3", "pw3");
+			string screen = play.Do("click GuiLobbyMenu.OnClick_Arena", "click GuiLobbyArena.OnClick_Ready", "click GuiLobbyArenaReady.OnButton_Start", "until GuiGameArena", "wait 2.5");
+			Assert.Contains("Player/Name: arena3", screen);
+			Assert.Contains("Enemy/Name: " + UserInfoManager.Instance().m_enemyNickName, screen);
+			Assert.Matches("Time: 09:5[6-8]", screen);
+			Assert.Equal(3, UnitManager.Instance().GetMyArenaHeroList().Count);
+
+			// One side is down well within a minute.
+			for (int i = 0; i < 60 && !screen.Contains("[GuiGameArenaResult]"); ++i)
+				screen = play.Do("wait 1");
+			UserInfoManager user = UserInfoManager.Instance();
+			bool won = user.m_recordWin == 1;
+			Assert.Equal(1, user.m_recordWin + user.m_recordLose);
+			Assert.Contains(won ? "Win: Win" : "Lose: Lose", screen);
+			Assert.Equal(0f, SingletonUi<GuiGameArena>.Instance.transform.Find(won ? "Enemy/Hp" : "Player/Hp").GetComponent<UISprite>().fillAmount);
+
+			screen = play.Do("click GuiGameArenaResult.OnButton_Quit", "until GuiLobbyArena", "wait 0.5");
+			Assert.Contains(won ? "Win: 1 wins" : "Lose: 1 losses", screen);
 		}
 	}
 }
