@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -23,6 +25,8 @@ namespace Host
 				game.Server.NewerVersion = s.NewerVersion;
 				game.Server.MaintenanceMessage = s.Maintenance;
 				game.Server.ChatInterval = s.ChatInterval;
+				game.Server.StartHeroes.AddRange(Kit(s.StartHeroes));
+				game.Server.StartItems.AddRange(Kit(s.StartItems));
 				game.Server.Start(s.GamePort, s.WebPort);
 				s.GamePort = game.Server.GamePort;
 				s.WebPort = game.Server.WebPort;
@@ -35,6 +39,12 @@ namespace Host
 			Application.LoadLevel("SceneLogo");
 			EngineHost.Step();
 			return game;
+		}
+
+		// "id:exp:enchant,..." (exp and enchant may be left out) as { id, exp, enchant } each.
+		static IEnumerable<int[]> Kit(string text)
+		{
+			return text.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(x => (x + ":0:0").Split(':').Take(3).Select(int.Parse).ToArray());
 		}
 
 		public void Dispose()

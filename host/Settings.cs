@@ -16,6 +16,7 @@ namespace Host
 		public bool NewerVersion;
 		public string Maintenance;
 		public int ChatInterval = 30;
+		public string StartHeroes = "", StartItems = "";	// a new account's extras: "id:exp:enchant,..."
 
 		public bool IsLocal { get { return Server == "127.0.0.1" || Server == "localhost"; } }
 
@@ -38,6 +39,8 @@ namespace Host
 					case "--language": s.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), value); break;
 					case "--server": s.Server = value; break;
 					case "--data": s.Data = value; break;
+					case "--start-heroes": s.StartHeroes = value; break;
+					case "--start-items": s.StartItems = value; break;
 					default: throw new ArgumentException("unknown setting " + args[i]);
 				}
 			}

@@ -3,16 +3,14 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // Lobby jobs L2-L8 and L10 as typed at the host. A new account has Knight (leader), Archer and Warrior
-// on both teams and a Short Sword, a Leather Armor and a Copper Ring; extras are { table id, exp, enchant }.
+// on both teams and a Short Sword, a Leather Armor and a Copper Ring; extras as the host's --start-heroes/--start-items.
 public class HeroItemTests
 {
-	static Play Start(int gold, int[][] heroes, int[][] items, int luby = 100)
+	static Play Start(int gold, string heroes = "", string items = "", int luby = 100)
 	{
-		Play play = new Play();
+		Play play = new Play(configure: s => { s.StartHeroes = heroes; s.StartItems = items; });
 		play.Server.StartGold = gold;
 		play.Server.StartLuby = luby;
-		play.Server.StartHeroes.AddRange(heroes);
-		play.Server.StartItems.AddRange(items);
 		play.Login();
 		return play;
 	}
@@ -35,7 +33,7 @@ public class HeroItemTests
 	[Fact]
 	public void L2_TeamsSortingAndLeader()
 	{
-		using (Play play = Start(10000, new[] { new[] { 4, 0, 0 } }, new int[0][]))
+		using (Play play = Start(10000, "4"))
 		{
 			Send(play, "![GuiInventory]", "click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character.OnClick_Character",
 				"click GuiInventory.OnClick_TeamOut");
@@ -63,7 +61,7 @@ public class HeroItemTests
 	[Fact]
 	public void L3_HeroSell()
 	{
-		using (Play play = Start(10000, new[] { new[] { 4, 0, 0 } }, new int[0][]))
+		using (Play play = Start(10000, "4"))
 		{
 			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character#4.OnClick_Character",
 				"click GuiInventory.OnClick_Sell");
@@ -78,7 +76,7 @@ public class HeroItemTests
 	[Fact]
 	public void L4_InventoryTabsSortEquipAndUnequip()
 	{
-		using (Play play = Start(10000, new int[0][], new[] { new[] { 202, 0, 0 } }))
+		using (Play play = Start(10000, items: "202"))
 		{
 			play.Do("click GuiLobbyMenu.OnClick_Inventory");
 			Assert.Contains("Frame/Character/Info/Def/Value: 10", play.Screen);
@@ -102,7 +100,7 @@ public class HeroItemTests
 	[Fact]
 	public void L5_ItemSell()
 	{
-		using (Play play = Start(10000, new int[0][], new int[0][]))
+		using (Play play = Start(10000))
 		{
 			play.Do("click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_Sell");
 			Assert.Contains("Frame/Price: 100", play.Screen);
@@ -116,7 +114,7 @@ public class HeroItemTests
 	[Fact]
 	public void L6_ItemSlotPurchase()
 	{
-		using (Play play = Start(10000, new int[0][], new int[0][]))
+		using (Play play = Start(10000))
 		{
 			play.Do("click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory.OnClick_ItemSlotAdd");
 			Assert.Contains("Frame/SlotFrame/After/Value: 35", play.Screen);
@@ -130,8 +128,7 @@ public class HeroItemTests
 	[Fact]
 	public void L7_SmithyLevelUpEnchantUpgradeAndMix()
 	{
-		int[] sword = { 101, 0, 0 }, sword30 = { 101, 1450, 0 };
-		using (Play play = Start(30000, new int[0][], new[] { sword, sword, sword30, sword30, sword30 }))
+		using (Play play = Start(30000, items: "101,101,101:1450,101:1450,101:1450"))
 		{
 			// The weapon tab lists three level-30 swords, then the level-1 ones.
 			Send(play, "Gold: 29500", "click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment#4.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_LevelUp",
@@ -156,8 +153,7 @@ public class HeroItemTests
 	[Fact]
 	public void L8_HeroEnchantSuccessAndFailureAndHeroMix()
 	{
-		int[] knight30 = { 1, 8700, 5 };
-		using (Play play = Start(50000, new[] { knight30, knight30, new[] { 2, 0, 0 }, new[] { 8, 0, 0 }, new[] { 1, 0, 0 } }, new int[0][]))
+		using (Play play = Start(50000, "1:8700:5,1:8700:5,2,8,1"))
 		{
 			// Off the team: the two level-30 Knights, then Archer, Archmage and Knight at level 1.
 			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character#6.OnClick_Character",
@@ -183,7 +179,7 @@ public class HeroItemTests
 	[Fact]
 	public void L10_CollectionListsTheTableItemsOfEachTab()
 	{
-		using (Play play = Start(10000, new int[0][], new int[0][]))
+		using (Play play = Start(10000))
 		{
 			play.Do("click GuiLobbyMenu.OnClick_AllList", "toggle GuiAllCharacterList/Frame/Tab/TabArmor on",
 				"click GuiAllCharacterList.OnClick_TabItemType Frame/Tab/TabArmor");
@@ -196,7 +192,7 @@ public class HeroItemTests
 	[Fact]
 	public void RefusalsShowTheirMessages()
 	{
-		using (Play play = Start(0, new int[0][], new[] { new[] { 101, 0, 0 } }, luby: 5))
+		using (Play play = Start(0, items: "101", luby: 5))
 		{
 			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character.OnClick_Character", "click GuiInventory.OnClick_Sell");
 			Assert.Contains("Msg: A hero in a team cannot be sold.", play.Screen);
