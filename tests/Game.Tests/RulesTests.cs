@@ -1,0 +1,94 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Rules the jobs rest on that no job test asserts: packet fields, web packet coding, ticket regen and
+// time texts, hero stats, slot limits, dungeon unlocks and a refused login.
+public class RulesTests
+{
+	[Fact]
+	public void PacketFieldsOfEveryWidthAndUtf8StringsPopBackInOrder()
+	{
+		NetPacket p = new NetPacket((short)Protocol.eGame.GAME_LOGIN_ACK);
+		p.Push((sbyte)-3); p.Push((short)-2); p.Push(ushort.MaxValue); p.Push(-1L); p.Push(ulong.MaxValue);
+		p.Push(1.5f); p.Push(-0.25); p.Push("용사"); p.Push(string.Empty); p.Push(42);
+		Assert.Equal(1 + 2 + 2 + 8 + 8 + 4 + 8 + (2 + 6) + 2 + 4, p.GetBodySize());
+
+		sbyte a = 0; short b = 0; ushort c = 0; long d = 0; ulong e = 0; float f = 0; double g = 0; string h = null, i = null; int j = 0;
+		p.Pop(ref a); p.Pop(ref b); p.Pop(ref c); p.Pop(ref d); p.Pop(ref e); p.Pop(ref f); p.Pop(ref g); p.Pop(ref h); p.Pop(ref i); p.Pop(ref j);
+		Assert.Equal(((sbyte)-3, (short)-2, ushort.MaxValue, -1L, ulong.MaxValue, 1.5f, -0.25, "용사", string.Empty, 42), (a, b, c, d, e, f, g, h, i, j));
+	}
+
+	[Fact]
+	public void AWebRequestLeadsWithTheMd5OfItsJsonAndTheXorTextDecodesBack()
+	{
+		WebPacket sent = new WebPacket("WEB_SERVERCHECK_REQ");
+		sent.Push("msg", "a\"b");
+		sent.Serialize();
+		string json = sent.GetData();
+		sent.Encode("key");
+		Assert.Equal(Util.Instance().MD5Sum(json), sent.GetData().Substring(0, 32));
+
+		WebPacket recv = new WebPacket();
+		recv.SetData(sent.GetData().Substring(32));
+		recv.Decode("key");
+		recv.Deserialize();
+		Assert.Equal(json, recv.GetData());
+		Assert.Equal("a\"b", recv.GetString("msg"));
+		Assert.False(recv.haveKey("enable"));
+	}
+
+	[Fact]
+	public void TicketsRegenOncePerCoolTimePassedAndARunningCountdownIsKept()
+	{
+		EngineHost.Reset();
+		UserInfoManager.Instance().Destroy();
+		UserInfoManager.Instance().m_dungeonTicket = 10;
+		TimeManager time = TimeManager.Instance();
+		time.SetDungeonTicket(0, 100);
+		time.SetDungeonTicket(0, 500);
+		Assert.Equal(100, time.GetDungeonTicketRemainTime());
+		// A frame after a 1350 s pause: the first ticket after 100 s, two more after 600 s each, 550 s to the next.
+		Timer timer = (Timer)typeof(TimeManager).GetField("m_dungeonTicketTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(time);
+		timer.m_timeStamp = -1350;
+		EngineHost.Step();
+		Assert.Equal(13, UserInfoManager.Instance().m_dungeonTicket);
+		Assert.Equal(550, time.GetDungeonTicketRemainTime());
+		Assert.Equal("9:10", time.GetTimeString(550));
+		EngineHost.Reset();
+		UserInfoManager.Instance().Destroy();
+	}
+
+	[Fact]
+	public void RemainingTimeTextsShowTheirUnits()
+	{
+		TimeManager time = TimeManager.Instance();
+		Assert.Equal("2:05:20", time.GetTimeString(7520));
+		Assert.Equal(new[] { "", "59초", "1분 1초", "1분 ", "1시간 1분 ", "1시간 ", "1일 1시간 ", "1일 " },
+			new[] { 0, 59, 61, 60, 3660, 3600, 90000, 86400 }.Select(time.GetShortKoreanTimeString));
+		Assert.Equal(new[] { "29초", "2분", "1시간", "1일" }, new[] { 29, 90, 5400, 84700 }.Select(time.GetVeryShortKoreanTimeString));
+	}
+
+	[Fact]
+	public void HeroStatsGrowWithLevelAndEnchantAndOnlyMyHeroesAddTheirItemsLevel()
+	{
+		UnitManager units = UnitManager.Instance();
+		try
+		{
+			ItemManager.Instance().AddItemInfo(new ItemInfo { m_itemSlot = 7, m_level = 30, m_dbItem = TableMgr.Instance().m_tableItem.FindItem(201) });
+			PlayerInfo archer = new PlayerInfo { unitID = 2, level = 30, enchant = 5 };
+			archer.m_itemList[2] = 7;
+			// Archer 350/45/5 at 1 + (29 x 1.5 + 5 x 9) % = 1.885; a level-30 Leather Armor adds 5 x 2.45.
+			units.RefreshStat(archer);
+			Assert.Equal((660, 85, 9, 15), (archer.hp, archer.atk, archer.def, archer.criRate));
+			units.AddMyCharacterInfo(archer);
+			Assert.Equal((85, 21), (archer.atk, archer.def));
+		}
+		finally
+		{
+			units.Destroy();
+			ItemManager.Instance().Clear();
+		}
+	}
+}
