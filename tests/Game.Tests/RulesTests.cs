@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -89,6 +90,62 @@ public class RulesTests
 		{
 			units.Destroy();
 			ItemManager.Instance().Clear();
+		}
+	}
+
+	[Fact]
+	public void FullSlotsRefuseABuyOrUnequipAndEquippedItemsTakeNoSlot()
+	{
+		using (Play play = new Play())
+		{
+			play.Login();
+			UserInfoManager user = UserInfoManager.Instance();
+			user.m_characterSlotSize = 3;
+			play.Do("click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabHero on", "click GuiShop.OnClick_Tab Frame/Tab/TabHero");
+			Assert.Contains("Msg: Your hero slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
+			play.Do("click GuiMsgBox.Click_Ok", "click GuiShop.Close", "click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment.OnClick_Equipment",
+				"click GuiInventory_ItemPopup.OnClick_EquipIn", "click GuiInventory_CharacterEquipment.OnClick_Slot", "wait 0.5");
+			// Two of the three items are in the bag: two slots are full, three are not.
+			user.m_equipmentSlotSize = 2;
+			Assert.Contains("Msg: Not enough equipment slots.", play.Do("click GuiInventory_CharacterEquipment.OnClick_Slot", "click GuiInventory_ItemPopup.OnClick_EquipOut"));
+			user.m_equipmentSlotSize = 3;
+			Assert.Contains("S1/IconEmpty: Weapon", play.Do("click GuiMsgBox.Click_Ok", "click GuiInventory_ItemPopup.OnClick_EquipOut", "wait 0.5"));
+			play.Do("click GuiInventory.Close", "click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabEquipment on", "click GuiShop.OnClick_Tab Frame/Tab/TabEquipment");
+			Assert.Contains("Msg: Your equipment slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
+		}
+	}
+
+	[Fact]
+	public void TheZoneAfterTheLastClearedOneOfTheLastWorldOpensAndTheTenthOpensTheNextWorld()
+	{
+		using (Play play = new Play())
+		{
+			play.Login();
+			List<UserRecordDungeonInfo> records = UserInfoManager.Instance().m_recordDungeonList;
+			for (short zone = 1; zone <= 10; zone++)
+				records.Add(new UserRecordDungeonInfo { m_worldID = 1, m_zoneID = zone, m_starCount = 1 });
+			string s = play.Do("click GuiLobbyMenu.OnClick_Dungeon", "wait 0.3", "click GuiDungeonList.OnClick_WorldNext");
+			Assert.Contains("WorldName/Label: Area 2", s);
+			Assert.DoesNotContain("Map1/Disable", s);
+			Assert.Contains("Map2/Disable: locked", s);
+			records.Add(new UserRecordDungeonInfo { m_worldID = 2, m_zoneID = 2, m_starCount = 1 });
+			s = play.Do("click GuiDungeonList.OnClick_WorldBack", "click GuiDungeonList.OnClick_WorldNext");
+			Assert.DoesNotContain("Map3/Disable", s);
+			Assert.Contains("Map4/Disable: locked", s);
+		}
+	}
+
+	[Fact]
+	public void AWrongPasswordIsRefusedAndTheRightOneThenLogsIn()
+	{
+		using (Play play = new Play())
+		{
+			play.Login("refused", "pw1");
+			play.Do("click GuiLobbyTopBar.OnClick_Option", "click GuiLobbyOption.OnClick_Logout", "click GuiMsgBox.Click_Ok", "until GuiTitle", "wait 1",
+				"input GuiTitle/Start/Local/PW pw2", "click GuiTitle.OnClick_Login", "wait 1");
+			Assert.Equal(eStage.Title, StageManager.Instance().CurrentStageID);
+			Assert.False(NetGameServer.Instance().IsConnect());
+			Assert.Contains("Name: refused", play.Do("input GuiTitle/Start/Local/PW pw1", "click GuiTitle.OnClick_Login", "until GuiLobbyMenu", "wait 0.5"));
 		}
 	}
 }
