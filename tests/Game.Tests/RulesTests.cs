@@ -148,4 +148,17 @@ public class RulesTests
 			Assert.Contains("Name: refused", play.Do("input GuiTitle/Start/Local/PW pw1", "click GuiTitle.OnClick_Login", "until GuiLobbyMenu", "wait 0.5"));
 		}
 	}
+
+	[Fact]
+	public void AStoreReceiptTheServerRefusesGrantsNothing()
+	{
+		using (Play play = new Play("Android"))
+		{
+			play.Login();
+			WebServer.Instance().WEB_VERITY_GOOGLE_REQ("{\"orderId\":\"forged\",\"productId\":\"luby_60\",\"purchaseState\":1}");
+			string s = play.Do("until GuiMsgBox", "wait 0.5");
+			Assert.Contains("Msg: Buying the wrong information", s);
+			Assert.Contains("Cash: 100", s);
+		}
+	}
 }
