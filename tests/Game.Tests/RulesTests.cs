@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Rules the jobs rest on that no job test asserts: packet fields, web packet coding, ticket regen and
-// time texts, hero stats, slot limits, dungeon unlocks and a refused login.
+// time texts, hero stats, slot limits, dungeon unlocks, a refused login and a refused store receipt.
 public class RulesTests
 {
 	[Fact]
@@ -56,7 +56,6 @@ public class RulesTests
 		EngineHost.Step();
 		Assert.Equal(13, UserInfoManager.Instance().m_dungeonTicket);
 		Assert.Equal(550, time.GetDungeonTicketRemainTime());
-		Assert.Equal("9:10", time.GetTimeString(550));
 		EngineHost.Reset();
 		UserInfoManager.Instance().Destroy();
 	}
@@ -65,7 +64,7 @@ public class RulesTests
 	public void RemainingTimeTextsShowTheirUnits()
 	{
 		TimeManager time = TimeManager.Instance();
-		Assert.Equal("2:05:20", time.GetTimeString(7520));
+		Assert.Equal(("9:10", "2:05:20"), (time.GetTimeString(550), time.GetTimeString(7520)));
 		Assert.Equal(new[] { "", "59초", "1분 1초", "1분 ", "1시간 1분 ", "1시간 ", "1일 1시간 ", "1일 " },
 			new[] { 0, 59, 61, 60, 3660, 3600, 90000, 86400 }.Select(time.GetShortKoreanTimeString));
 		Assert.Equal(new[] { "29초", "2분", "1시간", "1일" }, new[] { 29, 90, 5400, 84700 }.Select(time.GetVeryShortKoreanTimeString));
@@ -75,6 +74,7 @@ public class RulesTests
 	public void HeroStatsGrowWithLevelAndEnchantAndOnlyMyHeroesAddTheirItemsLevel()
 	{
 		UnitManager units = UnitManager.Instance();
+		ItemManager.Instance().Clear();
 		try
 		{
 			ItemManager.Instance().AddItemInfo(new ItemInfo { m_itemSlot = 7, m_level = 30, m_dbItem = TableMgr.Instance().m_tableItem.FindItem(201) });
@@ -123,12 +123,12 @@ public class RulesTests
 			play.Login();
 			List<UserRecordDungeonInfo> records = UserInfoManager.Instance().m_recordDungeonList;
 			for (short zone = 1; zone <= 10; zone++)
-				records.Add(new UserRecordDungeonInfo { m_worldID = 1, m_zoneID = zone, m_starCount = 1 });
+				records.Add(new UserRecordDungeonInfo { m_worldID = 1, m_zoneID = zone });
 			string s = play.Do("click GuiLobbyMenu.OnClick_Dungeon", "wait 0.3", "click GuiDungeonList.OnClick_WorldNext");
 			Assert.Contains("WorldName/Label: Area 2", s);
 			Assert.DoesNotContain("Map1/Disable", s);
 			Assert.Contains("Map2/Disable: locked", s);
-			records.Add(new UserRecordDungeonInfo { m_worldID = 2, m_zoneID = 2, m_starCount = 1 });
+			records.Add(new UserRecordDungeonInfo { m_worldID = 2, m_zoneID = 2 });
 			s = play.Do("click GuiDungeonList.OnClick_WorldBack", "click GuiDungeonList.OnClick_WorldNext");
 			Assert.DoesNotContain("Map3/Disable", s);
 			Assert.Contains("Map4/Disable: locked", s);
