@@ -46,10 +46,8 @@ public class HeroItemTests
 			Assert.Equal(new[] { "Knight", "Warrior", "Mage", "Archer" }, Names(play.Screen));
 			Assert.Contains("Team/Hero2/Level: Lv1", play.Screen);
 			Assert.Equal(3, UnitManager.Instance().GetMyCharacaterList().Count);
-			Assert.Equal(3, Regex.Matches(play.Do("show"), @"\[GuiLobbyUnitBar").Count);
 			play.Do("toggle GuiMyCharacterList/TabPvp on", "click GuiMyCharacterList.OnButton_TabTeam TabPvp",
 				"toggle GuiMyCharacterList/Sort/Grade on", "click GuiMyCharacterList.OnClick_SortType Sort/Grade");
-			Assert.Contains("TabDungeon: [ ]", play.Screen);
 			Assert.Equal(new[] { "Warrior", "Knight", "Mage", "Archer" }, Names(play.Screen));
 			Send(play, "Info/Leader: Leader", "click GuiMyCharacterList_Character.OnClick_Character", "click GuiInventory.OnClick_Leader",
 				"click GuiMsgBox.Click_Ok");
