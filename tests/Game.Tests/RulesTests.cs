@@ -94,6 +94,13 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void AHeroAtTheTopLevelHasAFullExpBar()
+	{
+		TableCharacterLevel table = TableMgr.Instance().m_tableCharacterLevel;
+		Assert.Equal((30, 1f), (table.GetExp2Level(9000, 1), table.GetRatioExp(9000, 1)));
+	}
+
+	[Fact]
 	public void FullSlotsRefuseABuyOrUnequipAndEquippedItemsTakeNoSlot()
 	{
 		using (Play play = new Play())
@@ -112,6 +119,10 @@ public class RulesTests
 			Assert.Contains("S1/IconEmpty: Weapon", play.Do("click GuiMsgBox.Click_Ok", "click GuiInventory_ItemPopup.OnClick_EquipOut", "wait 0.5"));
 			play.Do("click GuiInventory.Close", "click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabEquipment on", "click GuiShop.OnClick_Tab Frame/Tab/TabEquipment");
 			Assert.Contains("Msg: Your equipment slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
+			// The result panel's buy-again counts the bag's items of every kind.
+			user.m_equipmentSlotSize = 4;
+			play.Do("click GuiMsgBox.Click_Ok", "click GuiShop_Product.OnClick_Buy", "click GuiMsgBox.Click_Ok", "until GuiShopResultEquipment", "wait 0.5");
+			Assert.Contains("Msg: Your equipment slots are full.", play.Do("click GuiShopResultEquipment.OnClick_ReBuy"));
 		}
 	}
 
