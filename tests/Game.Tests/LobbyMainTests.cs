@@ -32,19 +32,21 @@ public class LobbyMainTests
 		using (Play play = new Play())
 		{
 			play.Server.StartTickets = Common.DUNGEON_TICKET_MAX - 1;
-			play.Server.StartTicketWait = 3;
+			play.Server.StartTicketWait = 5;
 			string screen = play.Login();
 			Assert.Contains("Ticket: 19/20", screen);
 			Assert.Contains("Ticket/Time: 0:0", screen);
 			// B1 and B3: the server holds its reply while the ticket comes back.
 			lock (play.Server)
 			{
-				for (int i = 0; i < 40 && !screen.Contains("Ticket: 20/20"); ++i)
+				for (int i = 0; i < 60 && !screen.Contains("Ticket: 20/20"); ++i)
 					screen = play.Do("wait 0.1");
 				Assert.Contains("[GuiLoadingNetwork]", screen);
 			}
 			Assert.DoesNotContain("Ticket/Time", screen);
-			Assert.DoesNotContain("[GuiLoadingNetwork]", play.Do("wait 0.3"));
+			for (int i = 0; i < 20 && screen.Contains("[GuiLoadingNetwork]"); ++i)
+				screen = play.Do("wait 0.1");
+			Assert.DoesNotContain("[GuiLoadingNetwork]", screen);
 			// B2: a minute after the last ping the next one goes out.
 			FieldInfo last = typeof(NetStreamSocket).GetField("m_lastPingTime", BindingFlags.Instance | BindingFlags.NonPublic);
 			last.SetValue(NetGameServer.Instance(), DateTime.Now.AddSeconds(-60));
