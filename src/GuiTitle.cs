@@ -213,32 +213,39 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
     //--------------------------------------------------------------------
     public void OnClick_Login()
     {
-        if (string.IsNullOrEmpty(m_userID.value))
+        Login(m_userID.value, m_userPW.value);
+    }
+
+    //--------------------------------------------------------------------
+    // The sign-up popup checks, saves and connects the same way.
+    public void Login(string userID, string userPW)
+    {
+        if (string.IsNullOrEmpty(userID))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotID"));
             return;
         }
 
-        if (string.IsNullOrEmpty(m_userPW.value))
+        if (string.IsNullOrEmpty(userPW))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotPW"));
             return;
         }
 
-        if( !TextManager.Instance().IsEnglishNumber(m_userID.value))
+        if( !TextManager.Instance().IsEnglishNumber(userID))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotHangulID"));
             return;
         }
 
-        if (!TextManager.Instance().IsEnglishNumber(m_userPW.value))
+        if (!TextManager.Instance().IsEnglishNumber(userPW))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotHangulPW"));
             return;
         }
 
         // 계정 테이블에 로컬 세이브
-        UserInfoManager.Instance().SetLocalInfo(m_userID.value, m_userPW.value, string.Empty, EUserAccountType.NULL);
+        UserInfoManager.Instance().SetLocalInfo(userID, userPW, string.Empty, EUserAccountType.NULL);
 
         // 로그인 서버로 조인
         NetGameServer.Instance().Disconnect();

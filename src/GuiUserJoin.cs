@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Sign-up popup: the ID and password are checked and saved as the title's login does, then the
-/// connect goes out in the JOIN sub state, so the player key reply asks for a new account.
+/// Sign-up popup: the title's login checks, saves and connects in the JOIN sub state, so the player
+/// key reply asks for a new account.
 /// </summary>
 public class GuiUserJoin : SingletonUi<GuiUserJoin>
 {
@@ -37,35 +37,8 @@ public class GuiUserJoin : SingletonUi<GuiUserJoin>
 	#region BUTTON
 	public void OnClick_Join()
 	{
-		if (string.IsNullOrEmpty(m_userID.value))
-		{
-			GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotID"));
-			return;
-		}
-
-		if (string.IsNullOrEmpty(m_userPW.value))
-		{
-			GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotPW"));
-			return;
-		}
-
-		if (!TextManager.Instance().IsEnglishNumber(m_userID.value))
-		{
-			GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotHangulID"));
-			return;
-		}
-
-		if (!TextManager.Instance().IsEnglishNumber(m_userPW.value))
-		{
-			GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotHangulPW"));
-			return;
-		}
-
-		UserInfoManager.Instance().SetLocalInfo(m_userID.value, m_userPW.value, string.Empty, EUserAccountType.NULL);
 		SingletonUiSystem<GuiTitle>.Instance.SubState = GuiTitle.ESubState.JOIN;
-
-		NetGameServer.Instance().Disconnect();
-		NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT);
+		SingletonUiSystem<GuiTitle>.Instance.Login(m_userID.value, m_userPW.value);
 	}
 
 	/// <summary>
