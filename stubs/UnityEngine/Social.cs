@@ -11,6 +11,4 @@ namespace UnityEngine {
 		public static SocialPlatforms.ISocialPlatform Active { get; set; }
 	}
 }
-namespace UnityEngine.Assertions {
-	public static class Assert { public static void IsTrue(bool condition) { if (!condition) Debug.LogError("Assertion failed"); } }
-}
+namespace UnityEngine.Assertions { public static class Assert {} }   // only named by `using` (GuiTitle.cs, NetMsgDef.cs)
