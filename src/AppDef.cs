@@ -21,7 +21,7 @@ public class AppDef {
 	public static int LOGIN_SERVER_PORT = 10002;
 	public static int GATE_SERVER_PORT = 10001;
 	public static string WEB_SERVER_URL = "http://203.0.113.10:10000/DevilSlayer/Server/";
-	public static string PATCH_URL = "http://203.0.113.10:10000/DevilSlayer/Patch/Android/";
+	public const string PATCH_URL = "http://203.0.113.10:10000/DevilSlayer/Patch/Android/";
     public const string STORE_URL = 
         "https://play.google.com/store/apps/details?id=com.example.devilslayer";
     public const string STORE_IOS_URL = "itms-apps://itunes.apple.com/app/id0000000000";
