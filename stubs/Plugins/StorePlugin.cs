@@ -9,11 +9,10 @@ using UnityEngine;
 public static class StorePlugin
 {
 	public static bool PayNext;		// set by a test: the next purchase is paid
-	public static bool KeepScreenOn;
 	static GameObject m_receiver;
 
 	public static void Init(GameObject receiver) { m_receiver = receiver; }
-	public static void SleepMode(bool keepOn) { KeepScreenOn = keepOn; }
+	public static void SleepMode(bool keepOn) {}		// no screen here to keep on
 	public static void VersionName() { Send("OnVersionName", AppVersion()); }
 	public static void MarketVersion() { Send("OnMarketVersion", AppVersion()); }
 	public static void WebPage(string url) { Debug.Log("WebPage: " + url); }
