@@ -8,15 +8,15 @@ public class GuiLobbyTopBar : SingletonUi<GuiLobbyTopBar>
 {
 	#region SERIALIZE_PROPERTY
 	[SerializeField]
-	protected UILabel m_gold;
+	private UILabel m_gold;
 	[SerializeField]
-	protected UILabel m_cash;
+	private UILabel m_cash;
 	[SerializeField]
-	protected UILabel m_heart;
+	private UILabel m_heart;
 	[SerializeField]
-	protected UILabel m_ticket;
+	private UILabel m_ticket;
 	[SerializeField]
-	protected UILabel m_ticketTime;
+	private UILabel m_ticketTime;
 	#endregion
 
 	#region PUBLIC_FUNC
@@ -61,7 +61,7 @@ public class GuiLobbyTopBar : SingletonUi<GuiLobbyTopBar>
 		m_ticketTime.text = (ticket >= Common.DUNGEON_TICKET_MAX || remain <= 0) ? string.Empty : TimeManager.Instance().GetTimeString(remain);
 	}
 
-	protected void Update()
+	void Update()
 	{
 		RefreshTicket();
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The currency bar shown over every lobby menu other than the main screen; the same display as
-/// GuiLobbyTopBar, found under its own name. The bar's fields are protected so this view sets them.
+/// GuiLobbyTopBar, found under its own name.
 /// </summary>
 public class GuiLobbyTopBarAds : GuiLobbyTopBar
 {
