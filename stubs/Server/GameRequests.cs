@@ -71,6 +71,16 @@ public partial class GameServerStub
 		return h;
 	}
 
+	// On both teams at that position; the first leads.
+	static ServerHero AddTeamHero(ServerAccount a, int unitID, byte pos)
+	{
+		ServerHero h = AddHero(a, unitID);
+		h.m_team = h.m_teamPvp = 1;
+		h.m_teamPos = h.m_teamPvpPos = pos;
+		h.m_leader = (byte)(pos == 1 ? 1 : 0);
+		return h;
+	}
+
 	static ServerItem AddItem(ServerAccount a, int itemID)
 	{
 		ServerItem i = new ServerItem { m_slot = a.m_nextSlot++, m_itemID = (ushort)itemID };
@@ -153,13 +163,7 @@ public partial class GameServerStub
 			b.m_lastTime = Now() - m_random.Next(60, 86400);
 			int count = m_random.Next(3, 6);
 			for (byte pos = 1; pos <= count; ++pos)
-			{
-				ServerHero h = AddHero(b, PickHero(1, 3).Index);
-				h.m_exp = (uint)m_random.Next(0, 5000);
-				h.m_team = h.m_teamPvp = 1;
-				h.m_teamPos = h.m_teamPvpPos = pos;
-				h.m_leader = (byte)(pos == 1 ? 1 : 0);
-			}
+				AddTeamHero(b, PickHero(1, 3).Index, pos).m_exp = (uint)m_random.Next(0, 5000);
 			m_accounts.Add(b);
 		}
 	}
@@ -175,12 +179,7 @@ public partial class GameServerStub
 		List<TableCharacter.Param> heroes = new List<TableCharacter.Param>(Tables.m_tableCharacter.m_list);
 		heroes.Sort((x, y) => x.Grade != y.Grade ? x.Grade - y.Grade : x.Index - y.Index);
 		for (byte pos = 1; pos <= 3 && pos <= heroes.Count; ++pos)
-		{
-			ServerHero h = AddHero(a, heroes[pos - 1].Index);
-			h.m_team = h.m_teamPvp = 1;
-			h.m_teamPos = h.m_teamPvpPos = pos;
-			h.m_leader = (byte)(pos == 1 ? 1 : 0);
-		}
+			AddTeamHero(a, heroes[pos - 1].Index, pos);
 		foreach (eItemGroup group in new[] { eItemGroup.ITEMGROUP_WEAPON, eItemGroup.ITEMGROUP_ARMOR, eItemGroup.ITEMGROUP_ACCESSORY })
 		{
 			TableItem.Param row = PickItem((int)group, 1, 1);
