@@ -3,7 +3,7 @@ using System;
 namespace Host
 {
 	// dotnet run --project host -- [--platform WindowsEditor|Android|IPhonePlayer] [--language English|Korean|Japanese] [--server 127.0.0.1] [--data DIR]
-	// the server stand-in: [--newer-version] [--maintenance MESSAGE]
+	// the server stand-in: [--newer-version] [--maintenance MESSAGE] [--start-heroes id:exp:enchant,...] [--start-items id:exp:enchant,...]
 	public static class Program
 	{
 		public static int Main(string[] args)

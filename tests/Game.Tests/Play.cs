@@ -21,7 +21,6 @@ public sealed class Play : IDisposable
 		Screen = Game.Shell.Screen();
 	}
 
-
 	public GameServerStub Server { get { return Game.Server; } }
 
 	// Runs the commands in order and returns the last screen; a command that fails fails the test.
