@@ -14,9 +14,6 @@ public class EventDelegate {
 		list.Add(added);
 		return added;
 	}
-	public static void Execute(List<EventDelegate> list) {
-		if (list != null) foreach (EventDelegate del in list.ToArray()) del.m_callback();
-	}
 }
 
 public abstract class UIRect : MonoBehaviour { public virtual float alpha { get; set; } = 1f; }
@@ -97,8 +94,6 @@ public class UIInput : MonoBehaviour {
 		set { m_value = value ?? ""; if (label != null) label.text = m_value; }
 	}
 	public bool isSelected { get; set; }
-	// The host's enter key: fires onSubmit as NGUI does on return.
-	public void Submit() { EventDelegate.Execute(onSubmit); }
 }
 
 public class UICamera : MonoBehaviour {

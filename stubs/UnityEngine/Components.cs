@@ -43,7 +43,7 @@ namespace UnityEngine {
 		public Material sharedMaterial { get => m_shared ??= m_material ?? new Material(); set => m_shared = value; }
 	}
 	public class MeshRenderer : Renderer {}
-	public class ParticleEmitter : Component { public bool emit { get; set; } = true; }
+	public class ParticleEmitter : Component {}
 	public sealed class ParticleSystem : Component {
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;

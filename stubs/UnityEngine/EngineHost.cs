@@ -106,7 +106,6 @@ namespace UnityEngine {
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int targetFrameRate { get; set; } = -1;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string persistentDataPath => EngineHost.DataPath;
 		public static void Quit() {
 			EngineHost.QuitRequested = true;
 			EngineHost.Each(mb => mb.Call("OnApplicationQuit"));
@@ -119,7 +118,6 @@ namespace UnityEngine {
 	public sealed class Time {
 		internal static double s_time;
 		public static float deltaTime => timeScale / 60f;
-		public static float unscaledDeltaTime => 1 / 60f;
 		public static float time => (float)s_time;
 		public static float timeScale { get; set; } = 1;
 		public static float realtimeSinceStartup { get; internal set; }
@@ -136,7 +134,6 @@ namespace UnityEngine {
 
 	public sealed class Debug {
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine(message);
 		public static void LogError(object message) => Console.Error.WriteLine(message);
 		public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
 	}

@@ -82,7 +82,6 @@ namespace UnityEngine {
 
 		public static GameObject FindGameObjectWithTag(string tag) => s_live.Find(g => g.tag == tag && g.activeInHierarchy);
 		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => s_live.FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
 		internal void Kill() {
 			if (m_destroyed) return;
@@ -133,7 +132,6 @@ namespace UnityEngine {
 			get => m_enabled;
 			set { if (m_enabled != value) { m_enabled = value; (this as MonoBehaviour)?.Toggled(); } }
 		}
-		public bool isActiveAndEnabled => m_enabled && m_go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -147,7 +145,6 @@ namespace UnityEngine {
 			}
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
 		public void StopAllCoroutines() => Coroutine.StopAll(this);
 
 		internal bool Call(string name) => Messages.Invoke(this, name, null);

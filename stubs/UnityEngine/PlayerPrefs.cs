@@ -23,8 +23,6 @@ namespace UnityEngine {
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) => Set(key, 's', value);
 		public static string GetString(string key, string defaultValue) => Get(key, 's') ?? defaultValue;
-		public static bool HasKey(string key) => Map.ContainsKey(key);
-		public static void DeleteAll() { Map.Clear(); Save(); }
 		public static void Save() {
 			Directory.CreateDirectory(EngineHost.DataPath);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Map));
