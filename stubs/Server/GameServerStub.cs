@@ -161,7 +161,6 @@ public partial class GameServerStub
 		WebPacket req = new WebPacket();
 		req.SetData(data.Length > 32 ? data.Substring(32) : string.Empty);
 		WebProtocol.eWeb id;
-		WebPacket ack;
 		try
 		{
 			req.Decode(WebKey.Key);
@@ -173,17 +172,17 @@ public partial class GameServerStub
 		{
 			id = (WebProtocol.eWeb)(-1);
 		}
+		// The reply's id is the request's plus one.
+		WebPacket ack = new WebPacket(((int)id + 1).ToString());
 		switch (id)
 		{
 			case WebProtocol.eWeb.WEB_APPVERSIONCHECK_REQ:
 			case WebProtocol.eWeb.WEB_IOS_APPVERSIONCHECK_REQ:
 				uint version = id == WebProtocol.eWeb.WEB_APPVERSIONCHECK_REQ ? AppDef.ANDROID_STORE_VERSION : AppDef.IOS_STORE_VERSION;
-				ack = new WebPacket(((int)id + 1).ToString());
 				ack.Push("clientVersion", (version + (NewerVersion ? 1 : 0)).ToString());
 				break;
 			case WebProtocol.eWeb.WEB_SERVERCHECK_REQ:
 			case WebProtocol.eWeb.WEB_IOS_SERVERCHECK_REQ:
-				ack = new WebPacket(((int)id + 1).ToString());
 				ack.Push("enable", MaintenanceMessage == null ? "1" : "0");
 				ack.Push("msg", MaintenanceMessage ?? string.Empty);
 				break;
@@ -207,7 +206,6 @@ public partial class GameServerStub
 							m_paid.Add(product);
 					}
 					catch (Exception) { }
-					ack = new WebPacket(((int)id + 1).ToString());
 					ack.Push("verify", verify ? "1" : "0");
 					ack.Push("productName", product);
 				}
