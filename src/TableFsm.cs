@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using JsonFx.Json;
 
 /// <summary>
-/// Attack timing per unit and state. Move/Back and DelayFrame values are animation frames;
+/// Attack timing per unit and state. The Move/Back start and end values are animation frames;
 /// CollisionStart and SoundStart are seconds.
 /// </summary>
 public class TableFsm : ScriptableObject 
