@@ -217,31 +217,31 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
     }
 
     //--------------------------------------------------------------------
-    // The sign-up popup checks, saves and connects the same way.
-    public void Login(string userID, string userPW)
+    // The sign-up popup checks, saves and connects the same way; false when the input is refused.
+    public bool Login(string userID, string userPW)
     {
         if (string.IsNullOrEmpty(userID))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotID"));
-            return;
+            return false;
         }
 
         if (string.IsNullOrEmpty(userPW))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotPW"));
-            return;
+            return false;
         }
 
         if( !TextManager.Instance().IsEnglishNumber(userID))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotHangulID"));
-            return;
+            return false;
         }
 
         if (!TextManager.Instance().IsEnglishNumber(userPW))
         {
             GuiMsgBox.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotHangulPW"));
-            return;
+            return false;
         }
 
         // 계정 테이블에 로컬 세이브
@@ -250,7 +250,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
         // 로그인 서버로 조인
         NetGameServer.Instance().Disconnect();
         NetGameServer.Instance().Connect(AppDef.LOGIN_SERVER_IP, AppDef.LOGIN_SERVER_PORT); // Join
-
+        return true;
     }
 
     //--------------------------------------------------------------------

@@ -37,8 +37,9 @@ public class GuiUserJoin : SingletonUi<GuiUserJoin>
 	#region BUTTON
 	public void OnClick_Join()
 	{
-		SingletonUiSystem<GuiTitle>.Instance.SubState = GuiTitle.ESubState.JOIN;
-		SingletonUiSystem<GuiTitle>.Instance.Login(m_userID.value, m_userPW.value);
+		// The connect answers in a later frame, so the sub state is set in time.
+		if (SingletonUiSystem<GuiTitle>.Instance.Login(m_userID.value, m_userPW.value))
+			SingletonUiSystem<GuiTitle>.Instance.SubState = GuiTitle.ESubState.JOIN;
 	}
 
 	/// <summary>
