@@ -46,11 +46,12 @@ public partial class GameServerStub
 	readonly HashSet<string> m_receipts = new HashSet<string>();	// order ids already checked
 	readonly List<string> m_paid = new List<string>();				// cash products paid and not yet bought
 
-	public void Start(int gamePort = 0, int webPort = 0, int gatePort = 0, int msgPort = 0)
+	// Port 0 takes a free one; the gate and chat servers always do.
+	public void Start(int gamePort, int webPort)
 	{
 		m_game = Listen(gamePort, ServerSession.eKind.Game);
-		m_gate = Listen(gatePort, ServerSession.eKind.Gate);
-		m_msg = Listen(msgPort, ServerSession.eKind.Msg);
+		m_gate = Listen(0, ServerSession.eKind.Gate);
+		m_msg = Listen(0, ServerSession.eKind.Msg);
 		GamePort = ((IPEndPoint)m_game.LocalEndpoint).Port;
 		GatePort = ((IPEndPoint)m_gate.LocalEndpoint).Port;
 		MsgPort = ((IPEndPoint)m_msg.LocalEndpoint).Port;
