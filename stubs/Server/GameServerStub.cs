@@ -46,11 +46,12 @@ public partial class GameServerStub
 	readonly HashSet<string> m_receipts = new HashSet<string>();	// order ids already checked
 	readonly List<string> m_paid = new List<string>();				// cash products paid and not yet bought
 
-	public void Start(int gamePort = 0, int webPort = 0, int gatePort = 0, int msgPort = 0)
+	// Port 0 takes a free one; the gate and chat servers always do.
+	public void Start(int gamePort, int webPort)
 	{
 		m_game = Listen(gamePort, ServerSession.eKind.Game);
-		m_gate = Listen(gatePort, ServerSession.eKind.Gate);
-		m_msg = Listen(msgPort, ServerSession.eKind.Msg);
+		m_gate = Listen(0, ServerSession.eKind.Gate);
+		m_msg = Listen(0, ServerSession.eKind.Msg);
 		GamePort = ((IPEndPoint)m_game.LocalEndpoint).Port;
 		GatePort = ((IPEndPoint)m_gate.LocalEndpoint).Port;
 		MsgPort = ((IPEndPoint)m_msg.LocalEndpoint).Port;
@@ -161,7 +162,6 @@ public partial class GameServerStub
 		WebPacket req = new WebPacket();
 		req.SetData(data.Length > 32 ? data.Substring(32) : string.Empty);
 		WebProtocol.eWeb id;
-		WebPacket ack;
 		try
 		{
 			req.Decode(WebKey.Key);
@@ -173,17 +173,17 @@ public partial class GameServerStub
 		{
 			id = (WebProtocol.eWeb)(-1);
 		}
+		// The reply's id is the request's plus one.
+		WebPacket ack = new WebPacket(((int)id + 1).ToString());
 		switch (id)
 		{
 			case WebProtocol.eWeb.WEB_APPVERSIONCHECK_REQ:
 			case WebProtocol.eWeb.WEB_IOS_APPVERSIONCHECK_REQ:
 				uint version = id == WebProtocol.eWeb.WEB_APPVERSIONCHECK_REQ ? AppDef.ANDROID_STORE_VERSION : AppDef.IOS_STORE_VERSION;
-				ack = new WebPacket(((int)id + 1).ToString());
 				ack.Push("clientVersion", (version + (NewerVersion ? 1 : 0)).ToString());
 				break;
 			case WebProtocol.eWeb.WEB_SERVERCHECK_REQ:
 			case WebProtocol.eWeb.WEB_IOS_SERVERCHECK_REQ:
-				ack = new WebPacket(((int)id + 1).ToString());
 				ack.Push("enable", MaintenanceMessage == null ? "1" : "0");
 				ack.Push("msg", MaintenanceMessage ?? string.Empty);
 				break;
@@ -207,7 +207,6 @@ public partial class GameServerStub
 							m_paid.Add(product);
 					}
 					catch (Exception) { }
-					ack = new WebPacket(((int)id + 1).ToString());
 					ack.Push("verify", verify ? "1" : "0");
 					ack.Push("productName", product);
 				}
