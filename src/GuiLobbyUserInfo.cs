@@ -48,8 +48,17 @@ public class GuiLobbyUserInfo : SingletonUi<GuiLobbyUserInfo>
 		m_userExp.value = ratio;
 	}
 
+	/// <summary>
+	/// A null path clears the icon.
+	/// </summary>
 	public void SetLeaderIcon(string path)
 	{
+		if (path == null)
+		{
+			m_leaderIcon.mainTexture = null;
+			return;
+		}
+
 		m_leaderIcon.mainTexture = AssetBundleManager.Instance().Load(path, typeof(Texture)) as Texture;
 	}
 	#endregion
