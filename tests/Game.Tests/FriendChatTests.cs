@@ -73,7 +73,9 @@ public class FriendChatTests
 			OpenFriends(play, "TabFriendFind");
 			Assert.Contains("[GuiMsgBox]", play.Do("click GuiLobbyFriend_FindRecommand.OnClick_Serarch"));
 			play.Do("click GuiMsgBox.Click_Ok", "input GuiLobbyFriend_FindRecommand/Input Nobody", "click GuiLobbyFriend_FindRecommand.OnClick_Serarch");
-			Assert.Empty(Names(play.Do("wait 0.5"), "FindRecommand/Scroll View/Grid/GridFriend"));
+			for (int i = 0; i < 30 && Names(play.Screen, "FindRecommand/Scroll View/Grid/GridFriend").Length > 0; ++i)
+				play.Do("wait 0.1");
+			Assert.Empty(Names(play.Screen, "FindRecommand/Scroll View/Grid/GridFriend"));
 		}
 	}
 

@@ -34,6 +34,14 @@ public sealed class Play : IDisposable
 		return Screen;
 	}
 
+	// Runs frames until the screen shows that text (at most 6 s) and returns the screen.
+	public string WaitFor(string text)
+	{
+		for (int i = 0; i < 60 && !Screen.Contains(text); ++i)
+			Do("wait 0.1");
+		return Screen;
+	}
+
 	// A new ID account logged in on the desktop title, in the lobby.
 	public string Login(string id = "tester1", string pw = "pass1")
 	{

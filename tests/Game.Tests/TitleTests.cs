@@ -140,11 +140,14 @@ public class TitleTests
 		{
 			play.Login();
 			play.Server.Stop();
-			Assert.Contains("Msg: The connection to the server was lost.", play.Do("wait 0.5"));
-			Assert.Contains("[GuiTitle]", play.Do("click GuiMsgBox.Click_Ok", "wait 1"));
-			play.Do("click GuiMsgBox.Click_Ok", "input GuiTitle/Start/Local/ID abc", "input GuiTitle/Start/Local/PW abc", "click GuiTitle.OnClick_Login");
-			Assert.Contains("Msg: Could not connect to the server. Try again?", play.Do("wait 0.5"));
-			Assert.Contains("Msg: Could not connect to the server. Try again?", play.Do("click GuiMsgBox.Click_Ok", "wait 0.5"));
+			Assert.Contains("Msg: The connection to the server was lost.", play.WaitFor("connection to the server was lost"));
+			play.Do("click GuiMsgBox.Click_Ok");
+			Assert.Contains("[GuiTitle]", play.WaitFor("[GuiTitle]"));
+			play.Do("wait 1", "click GuiMsgBox.Click_Ok", "input GuiTitle/Start/Local/ID abc", "input GuiTitle/Start/Local/PW abc", "click GuiTitle.OnClick_Login");
+			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
+			play.Do("click GuiMsgBox.Click_Ok");
+			Assert.DoesNotContain("Could not connect", play.Screen);
+			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
 			Assert.DoesNotContain("Could not connect", play.Do("click GuiMsgBox.Click_Cancel"));
 		}
 	}
