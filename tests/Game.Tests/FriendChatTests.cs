@@ -85,6 +85,8 @@ public class FriendChatTests
 		using (Play play = new Play(configure: s => s.ChatInterval = 1))
 		{
 			play.Login();
+			for (int i = 0; i < 30 && !NetMsgServer.Instance().IsConnect(); ++i)
+				play.Do("wait 0.1");
 			Assert.True(NetMsgServer.Instance().IsConnect());
 			Assert.Matches(@"GuiChatNotice\]\n  Root/Label: \w+: ", play.Do("wait 1.5"));
 			OpenFriends(play, "TabFriendList");
