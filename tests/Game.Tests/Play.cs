@@ -10,6 +10,13 @@ public sealed class Play : IDisposable
 	public readonly Game Game;
 	public string Screen;
 
+	// The sockets' callbacks run on the thread pool: let them start at once, as on the host's own
+	// threads, rather than wait for the pool to grow while a test sleeps between frames.
+	static Play()
+	{
+		System.Threading.ThreadPool.SetMinThreads(16, 16);
+	}
+
 	public Play(string platform = "WindowsEditor", Action<Settings> configure = null, string data = null, string language = "English")
 	{
 		Settings s = Settings.Parse(new[] { "--platform", platform, "--language", language,
