@@ -73,8 +73,7 @@ public class FriendChatTests
 			OpenFriends(play, "TabFriendFind");
 			Assert.Contains("[GuiMsgBox]", play.Do("click GuiLobbyFriend_FindRecommand.OnClick_Serarch"));
 			play.Do("click GuiMsgBox.Click_Ok", "input GuiLobbyFriend_FindRecommand/Input Nobody", "click GuiLobbyFriend_FindRecommand.OnClick_Serarch");
-			for (int i = 0; i < 30 && Names(play.Screen, "FindRecommand/Scroll View/Grid/GridFriend").Length > 0; ++i)
-				play.Do("wait 0.1");
+			play.Until(() => Names(play.Screen, "FindRecommand/Scroll View/Grid/GridFriend").Length == 0);
 			Assert.Empty(Names(play.Screen, "FindRecommand/Scroll View/Grid/GridFriend"));
 		}
 	}
@@ -85,8 +84,7 @@ public class FriendChatTests
 		using (Play play = new Play(configure: s => s.ChatInterval = 1))
 		{
 			play.Login();
-			for (int i = 0; i < 30 && !NetMsgServer.Instance().IsConnect(); ++i)
-				play.Do("wait 0.1");
+			play.Until(() => NetMsgServer.Instance().IsConnect());
 			Assert.True(NetMsgServer.Instance().IsConnect());
 			Assert.Matches(@"GuiChatNotice\]\n  Root/Label: \w+: ", play.Do("wait 1.5"));
 			OpenFriends(play, "TabFriendList");

@@ -20,9 +20,7 @@ public class HeroItemTests
 	{
 		play.Do(lines);
 		bool gone = until.StartsWith("!");
-		for (int i = 0; i < 100 && play.Screen.Contains(until.TrimStart('!')) == gone; ++i)
-			play.Do("wait 0.05");
-		return play.Screen;
+		return play.Until(() => play.Screen.Contains(until.TrimStart('!')) != gone);
 	}
 
 	static string[] Names(string screen)

@@ -41,12 +41,17 @@ public sealed class Play : IDisposable
 		return Screen;
 	}
 
-	// Runs frames until the screen shows that text (at most 6 s) and returns the screen.
+	// Runs frames until the condition holds (at most 6 s), for a reply of the server.
+	public string Until(Func<bool> shown)
+	{
+		for (int i = 0; i < 120 && !shown(); ++i)
+			Do("wait 0.05");
+		return Screen;
+	}
+
 	public string WaitFor(string text)
 	{
-		for (int i = 0; i < 60 && !Screen.Contains(text); ++i)
-			Do("wait 0.1");
-		return Screen;
+		return Until(() => Screen.Contains(text));
 	}
 
 	// A new ID account logged in on the desktop title, in the lobby.

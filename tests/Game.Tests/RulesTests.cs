@@ -7,13 +7,6 @@ using Xunit;
 // Rules the jobs rest on that no job test asserts.
 public class RulesTests
 {
-	// Frames until the server's reply shows, for at most 3 s.
-	static void Until(Play play, System.Func<bool> shown)
-	{
-		for (int i = 0; i < 60 && !shown(); i++)
-			play.Do("wait 0.05");
-	}
-
 	[Fact]
 	public void PacketFieldsOfEveryWidthAndUtf8StringsPopBackInOrder()
 	{
@@ -118,13 +111,13 @@ public class RulesTests
 			Assert.Contains("Msg: Your hero slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
 			play.Do("click GuiMsgBox.Click_Ok", "click GuiShop.Close", "click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment.OnClick_Equipment",
 				"click GuiInventory_ItemPopup.OnClick_EquipIn", "click GuiInventory_CharacterEquipment.OnClick_Slot");
-			Until(play, () => play.Screen.Contains("S1/Level"));
+			play.Until(() => play.Screen.Contains("S1/Level"));
 			// Two of the three items are in the bag: two slots are full, three are not.
 			user.m_equipmentSlotSize = 2;
 			Assert.Contains("Msg: Not enough equipment slots.", play.Do("click GuiInventory_CharacterEquipment.OnClick_Slot", "click GuiInventory_ItemPopup.OnClick_EquipOut"));
 			user.m_equipmentSlotSize = 3;
 			play.Do("click GuiMsgBox.Click_Ok", "click GuiInventory_ItemPopup.OnClick_EquipOut");
-			Until(play, () => play.Screen.Contains("S1/IconEmpty"));
+			play.Until(() => play.Screen.Contains("S1/IconEmpty"));
 			Assert.Contains("SlotCount: 3/3", play.Screen);
 			play.Do("click GuiInventory.Close", "click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabEquipment on", "click GuiShop.OnClick_Tab Frame/Tab/TabEquipment");
 			Assert.Contains("Msg: Your equipment slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
@@ -163,7 +156,7 @@ public class RulesTests
 			play.Login("refused", "pw1");
 			play.Do("click GuiLobbyTopBar.OnClick_Option", "click GuiLobbyOption.OnClick_Logout", "click GuiMsgBox.Click_Ok", "until GuiTitle", "wait 1",
 				"input GuiTitle/Start/Local/PW pw2", "click GuiTitle.OnClick_Login", "wait 0.5");
-			Until(play, () => !NetGameServer.Instance().IsConnect());
+			play.Until(() => !NetGameServer.Instance().IsConnect());
 			Assert.Equal(eStage.Title, StageManager.Instance().CurrentStageID);
 			Assert.False(NetGameServer.Instance().IsConnect());
 			Assert.Contains("Name: refused", play.Do("input GuiTitle/Start/Local/PW pw1", "click GuiTitle.OnClick_Login", "until GuiLobbyMenu", "wait 0.5"));
