@@ -16,6 +16,7 @@ namespace Host
 			EngineHost.Reset();
 			UserInfoManager.Instance().Destroy();
 			StorePlugin.PayNext = false;	// unpaid unless the run's own test sets it
+			StorePlugin.NewerVersion = s.NewerVersion;
 			EngineHost.DataPath = s.Data;
 			Application.platform = s.Platform;
 			Application.systemLanguage = s.Language;

@@ -18,7 +18,7 @@ namespace Host
 		public int ChatInterval = 30;
 		public string StartHeroes = "", StartItems = "";	// a new account's extras: "id:exp:enchant,..."
 
-		public bool IsLocal { get { return Server == "127.0.0.1" || Server == "localhost"; } }
+		public bool IsLocal { get { return Server == "127.0.0.1"; } }
 
 		public static Settings Parse(string[] args)
 		{
@@ -37,7 +37,7 @@ namespace Host
 					case "--maintenance": s.Maintenance = value; break;
 					case "--platform": s.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value); break;
 					case "--language": s.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), value); break;
-					case "--server": s.Server = value; break;
+					case "--server": s.Server = value == "localhost" ? "127.0.0.1" : value; break;
 					case "--data": s.Data = value; break;
 					case "--start-heroes": s.StartHeroes = value; break;
 					case "--start-items": s.StartItems = value; break;

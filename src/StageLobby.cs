@@ -306,8 +306,9 @@ public class StageLobby : StageBase
 					UnitCharacter unit = list[i];
 		
 					// The outgoing unit's spawned character is removed first, so the lobby never
-					// shows both the old and the new unit at one position.
-					if (unit.GetUnitInfo().unitSlot == out_slot)
+					// shows both the old and the new unit at one position; as below, only the
+					// dungeon team is shown in the lobby.
+					if (unit.GetUnitInfo().unitSlot == out_slot && (teamType == (byte)ETeamType.TeamType_Dungeon || teamType == (byte)ETeamType.TeamType_All))
 					{
 						UnitManager.Instance().RemoveMyPlayer(unit);
 						break;

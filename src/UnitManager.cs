@@ -166,7 +166,21 @@ public class UnitManager : MonoBehaviour
 
 	public void DelMyCharacterInfo(int unitSlot)
 	{
-		m_myCharacterInfoList.RemoveAll(info => info.unitSlot == unitSlot);
+		PlayerInfo info = FindMyCharacterInfo(unitSlot);
+		if (info == null)
+			return;
+
+		// Its worn items go back to the bag, as the server puts them.
+		foreach (ushort itemSlot in info.m_itemList)
+		{
+			ItemInfo item = ItemManager.Instance().FindItemInfo(itemSlot);
+			if (item != null)
+			{
+				item.m_equipType = eItemEquiptType.ItemEquiptType_Inven;
+				item.m_characterSlot = 0;
+			}
+		}
+		m_myCharacterInfoList.Remove(info);
 	}
 
 	public PlayerInfo FindMyCharacterInfo(int unitSlot)

@@ -1,5 +1,5 @@
 // Stands in for the rest of the Facebook SDK for Unity (src/Facebook/Unity holds the other parts):
-// initialising succeeds and logging in signs in one local user, whose id the host sets in FB.UserId.
+// initialising succeeds and logging in signs in one local user, whose id is FB.UserId.
 using System.Collections.Generic;
 
 namespace Facebook.Unity {
@@ -12,7 +12,7 @@ namespace Facebook.Unity {
 	}
 	public delegate void InitDelegate();
 	public static class FB {
-		public static string UserId = "fb-local-user"; // the account that logging in signs in (host setting)
+		public static string UserId = "fb-local-user"; // the account that logging in signs in
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null) {

@@ -1,12 +1,12 @@
-// Stands in for the Google Play Games plug-in: the platform signs in one local user, whose id the
-// host sets in PlayGamesPlatform.UserId. Also Play services' Status, named by src/Com/.../Result.cs.
+// Stands in for the Google Play Games plug-in: the platform signs in one local user, whose id is
+// PlayGamesPlatform.UserId. Also Play services' Status, named by src/Com/.../Result.cs.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames {
 	public class PlayGamesPlatform : ISocialPlatform {
-		public static string UserId = "gpg-local-user"; // the account that Authenticate signs in (host setting)
+		public static string UserId = "gpg-local-user"; // the account that Authenticate signs in
 		static PlayGamesPlatform s_instance;
 		public static PlayGamesPlatform Instance => s_instance ?? (s_instance = new PlayGamesPlatform());
 		readonly LocalUser m_localUser = new LocalUser();

@@ -2,17 +2,36 @@
 // tweens run over their duration. Nothing is drawn; the host reads labels and toggles as text.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public class EventDelegate {
 	public delegate void Callback();
 	Callback m_callback;
+	string m_methodName;	// wired by a view: the handler of that name on the nearest component at or above the sender
 	public EventDelegate(Callback callback) { m_callback = callback; }
+	public EventDelegate(string methodName) { m_methodName = methodName; }
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback) {
 		foreach (EventDelegate del in list) if (del.m_callback == callback) return del;
 		EventDelegate added = new EventDelegate(callback);
 		list.Add(added);
 		return added;
+	}
+	public static void Execute(List<EventDelegate> list, GameObject sender) {
+		foreach (EventDelegate del in list.ToArray())
+			if (del.m_callback != null) del.m_callback();
+			else if (!Call(del.m_methodName, sender)) Debug.LogError("no handler " + del.m_methodName + " above " + sender.name);
+	}
+	// A view's handler gets the sender's object when it takes one, as the inspector's parameter hands it.
+	static bool Call(string methodName, GameObject sender) {
+		for (Transform t = sender.transform; t != null; t = t.parent)
+			foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>()) {
+				MethodInfo method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (method == null) continue;
+				method.Invoke(target, method.GetParameters().Length == 0 ? null : new object[] { sender });
+				return true;
+			}
+		return false;
 	}
 }
 
@@ -71,14 +90,17 @@ public class UIButton : MonoBehaviour { public bool isEnabled { get; set; } = tr
 public class UIToggle : MonoBehaviour {
 	static readonly List<UIToggle> s_active = new List<UIToggle>();
 	public int group;   // toggles sharing a non-zero group are exclusive: turning one on turns the others off
+	public List<EventDelegate> onChange = new List<EventDelegate>();	// run on each change of value, on and off
 	bool m_value;
 	public bool value {
 		get => m_value;
 		set {
-			m_value = value;
 			if (value && group != 0)
-				foreach (UIToggle other in s_active)
-					if (other != this && other != null && other.group == group) other.m_value = false;
+				foreach (UIToggle other in s_active.ToArray())
+					if (other != this && other != null && other.group == group) other.value = false;
+			if (m_value == value) return;
+			m_value = value;
+			EventDelegate.Execute(onChange, gameObject);
 		}
 	}
 	void OnEnable() { s_active.Add(this); }

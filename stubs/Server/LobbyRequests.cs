@@ -222,7 +222,7 @@ public partial class GameServerStub
 					if (hero)
 					{
 						bool advanced = type == eShopProductType.ShopProductType_HeroAdvance;
-						ServerHero h = AddHero(a, PickHero(advanced ? 3 : 1, advanced ? Common.HERO_GRADE_MAX : 2).Index);
+						ServerHero h = AddHero(a, PickHero(advanced ? 3 : 1, advanced ? 4 : 2).Index);
 						p.Push((int)h.m_unitID); p.Push((short)h.m_slot);
 					}
 					else if (equip)

@@ -150,6 +150,8 @@ namespace UnityEngine {
 				for (int i = 0; i < keys.Length; i++) keys[i] = new Keyframe(n[2 * i], n[2 * i + 1]);
 				return new AnimationCurve(keys);
 			}
+			ConstructorInfo named = t.GetConstructor(new[] { typeof(string) });	// a plug-in's own type made from its text, such as a wired handler
+			if (named != null) return named.Invoke(new object[] { v });
 			return System.Convert.ChangeType(v, t, CultureInfo.InvariantCulture);
 		}
 	}

@@ -12,8 +12,7 @@ public class FriendChatTests
 
 	static string OpenFriends(Play play, string tab)
 	{
-		play.Do("click GuiLobbyMenu.OnClick_Friend", "toggle GuiLobbyFriend/Frame/Tab/" + tab + " on");
-		return play.Do("click GuiLobbyFriend.OnClick_TabMenu Frame/Tab/" + tab, "wait 0.5");
+		return play.Do("click GuiLobbyMenu.OnClick_Friend", "toggle GuiLobbyFriend/Frame/Tab/" + tab + " on", "wait 0.5");
 	}
 
 	[Fact]
@@ -35,10 +34,10 @@ public class FriendChatTests
 			play.Do("click GuiLobbyFriend_FindRecommand_GridFriend.OnClick_Add", "wait 0.5", "click GuiLobbyFriend_FindRecommand.OnClick_Refresh", "wait 0.5");
 			Assert.Equal(new[] { "Dax", "Elka" }, Names(play.Screen, "FindRecommand/Scroll View/Grid/GridFriend").OrderBy(n => n));
 
-			play.Do("toggle GuiLobbyFriend/Frame/ViewFriendList/Sort/TabSortConnectTime on", "click GuiLobbyFriend_List.OnClick_TabSort Sort/TabSortConnectTime");
+			play.Do("toggle GuiLobbyFriend/Frame/ViewFriendList/Sort/TabSortConnectTime on");
 			string[] byTime = UserInfoManager.Instance().m_friendList.OrderByDescending(f => f.m_lastTime).Select(f => f.m_userName).ToArray();
 			Assert.Equal(byTime, Names(play.Screen, "ViewFriendList/Scroll View/Grid/GridItemFriend"));
-			play.Do("toggle GuiLobbyFriend/Frame/ViewFriendList/Sort/TabSortName on", "click GuiLobbyFriend_List.OnClick_TabSort Sort/TabSortName");
+			play.Do("toggle GuiLobbyFriend/Frame/ViewFriendList/Sort/TabSortName on");
 
 			Assert.Contains("Heart: 11", play.Do("click GuiLobbyFriend_List_Friend.OnClick_HeartSend", "wait 0.5"));
 			play.Do("click GuiLobbyFriend_List.OnClick_HeartAllSend", "click GuiMsgBox.Click_Ok");

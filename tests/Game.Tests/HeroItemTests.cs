@@ -44,10 +44,14 @@ public class HeroItemTests
 			Assert.Equal(new[] { "Knight", "Warrior", "Mage", "Archer" }, Names(play.Screen));
 			Assert.Contains("Team/Hero2/Level: Lv1", play.Screen);
 			Assert.Equal(3, UnitManager.Instance().GetMyCharacaterList().Count);
-			play.Do("toggle GuiMyCharacterList/TabPvp on", "click GuiMyCharacterList.OnButton_TabTeam TabPvp",
-				"toggle GuiMyCharacterList/Sort/Grade on", "click GuiMyCharacterList.OnClick_SortType Sort/Grade");
+			play.Do("toggle GuiMyCharacterList/TabPvp on", "toggle GuiMyCharacterList/Sort/Grade on");
 			Assert.Equal(new[] { "Warrior", "Knight", "Mage", "Archer" }, Names(play.Screen));
-			Send(play, "Info/Leader: Leader", "click GuiMyCharacterList_Character.OnClick_Character", "click GuiInventory.OnClick_Leader",
+			// A PvP swap leaves the lobby's dungeon team as it is.
+			Send(play, "!Select: ", "click GuiMyCharacterList_Character#3.OnClick_Character", "click GuiInventory.OnClick_TeamIn",
+				"click GuiMyCharacterList_TeamCharacter#1.OnClick_Character");
+			Assert.Equal(new[] { "Mage", "Warrior", "Knight", "Archer" }, Names(play.Screen));
+			Assert.Equal(3, UnitManager.Instance().GetMyCharacaterList().Count);
+			Send(play, "Info/Leader: Leader", "click GuiMyCharacterList_Character#2.OnClick_Character", "click GuiInventory.OnClick_Leader",
 				"click GuiMsgBox.Click_Ok");
 			Assert.Contains("Frame/Character/Info/Leader: Leader", play.Screen);
 			Assert.Equal(3, UnitManager.Instance().GetLeaderCharacter().unitID);
@@ -59,13 +63,18 @@ public class HeroItemTests
 	{
 		using (Play play = Start(10000, "4"))
 		{
-			play.Do("click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character#4.OnClick_Character",
-				"click GuiInventory.OnClick_Sell");
+			// The Mage wears the Short Sword, which goes back to the bag when he is sold.
+			Send(play, "SlotCount: 2/30", "click GuiLobbyMenu.OnClick_MyCharacterList", "click GuiMyCharacterList_Character#4.OnClick_Character",
+				"click GuiInventory_Equipment.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_EquipIn", "click GuiInventory_CharacterEquipment.OnClick_Slot");
+			play.Do("click GuiInventory.OnClick_Sell");
 			Assert.Contains("Frame/Price: 400", play.Screen);
 			Send(play, "Gold: 10400", "click GuiCharacterSell.OnClick_Sell");
 			Assert.Contains("Gold: 10400", play.Screen);
 			Assert.Contains("Count: 3/30", play.Screen);
 			Assert.DoesNotContain("Mage", play.Screen);
+			play.Do("click GuiMyCharacterList.Close", "click GuiLobbyMenu.OnClick_Inventory", "toggle GuiInventory/Frame/Item/Tab/TabTotal on");
+			Assert.Contains("SlotCount: 3/30", play.Screen);
+			Assert.Contains("Name: Short Sword", play.Screen);
 		}
 	}
 
@@ -77,8 +86,7 @@ public class HeroItemTests
 			play.Do("click GuiLobbyMenu.OnClick_Inventory");
 			Assert.Contains("Frame/Character/Info/Def/Value: 10", play.Screen);
 			Assert.Single(Regex.Matches(play.Screen, @"GridItemEquipment\(Clone\)/Name"));
-			play.Do("toggle GuiInventory/Frame/Item/Tab/TabTotal on", "click GuiInventory.OnClick_Tab Frame/Item/Tab/TabTotal",
-				"toggle GuiInventory/Frame/Item/Sort/Grade on", "click GuiInventory.OnClick_SortType Frame/Item/Sort/Grade");
+			play.Do("toggle GuiInventory/Frame/Item/Tab/TabTotal on", "toggle GuiInventory/Frame/Item/Sort/Grade on");
 			Assert.Equal(new[] { "Chain Mail", "Copper Ring", "Leather Armor", "Short Sword" },
 				Regex.Matches(play.Screen, @"GridItemEquipment\(Clone\)/Name: (.+)").Select(m => m.Groups[1].Value).ToArray());
 			Send(play, "Grid1/S5/Level", "click GuiInventory_Equipment#3.OnClick_Equipment", "click GuiInventory_ItemPopup.OnClick_EquipIn",
@@ -177,8 +185,7 @@ public class HeroItemTests
 	{
 		using (Play play = Start(10000))
 		{
-			play.Do("click GuiLobbyMenu.OnClick_AllList", "toggle GuiAllCharacterList/Frame/Tab/TabArmor on",
-				"click GuiAllCharacterList.OnClick_TabItemType Frame/Tab/TabArmor");
+			play.Do("click GuiLobbyMenu.OnClick_AllList", "toggle GuiAllCharacterList/Frame/Tab/TabArmor on");
 			Assert.Contains("FrameItem/ItemCount/Count: 3/3", play.Screen);
 			Assert.Equal(TableMgr.Instance().m_tableItem.m_list.Where(r => r.Group == eItemGroup.ITEMGROUP_ARMOR).Select(r => r.Icon),
 				SingletonUi<GuiAllCharacterList>.Instance.GetComponentsInChildren<GuiAllCharacterList_Character>().Select(c => c.transform.Find("Icon").GetComponent<UITexture>().mainTexture.name));

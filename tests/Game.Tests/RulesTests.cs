@@ -107,7 +107,7 @@ public class RulesTests
 			play.Login();
 			UserInfoManager user = UserInfoManager.Instance();
 			user.m_characterSlotSize = 3;
-			play.Do("click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabHero on", "click GuiShop.OnClick_Tab Frame/Tab/TabHero");
+			play.Do("click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabHero on");
 			Assert.Contains("Msg: Your hero slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
 			play.Do("click GuiMsgBox.Click_Ok", "click GuiShop.Close", "click GuiLobbyMenu.OnClick_Inventory", "click GuiInventory_Equipment.OnClick_Equipment",
 				"click GuiInventory_ItemPopup.OnClick_EquipIn", "click GuiInventory_CharacterEquipment.OnClick_Slot");
@@ -119,7 +119,7 @@ public class RulesTests
 			play.Do("click GuiMsgBox.Click_Ok", "click GuiInventory_ItemPopup.OnClick_EquipOut");
 			play.Until(() => play.Screen.Contains("S1/IconEmpty"));
 			Assert.Contains("SlotCount: 3/3", play.Screen);
-			play.Do("click GuiInventory.Close", "click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabEquipment on", "click GuiShop.OnClick_Tab Frame/Tab/TabEquipment");
+			play.Do("click GuiInventory.Close", "click GuiLobbyMenu.OnClick_Shop", "toggle GuiShop/Frame/Tab/TabEquipment on");
 			Assert.Contains("Msg: Your equipment slots are full.", play.Do("click GuiShop_Product.OnClick_Buy"));
 			// The result panel's buy-again counts the bag's items of every kind.
 			user.m_equipmentSlotSize = 4;

@@ -7,9 +7,9 @@ public class ShopPostOptionTests
 {
 	const string Ok = "click GuiMsgBox.Click_Ok";
 
-	static string Tab(string panel, string handler, string tab)
+	static string Tab(string panel, string tab)
 	{
-		return "toggle " + panel + "/Frame/Tab/" + tab + " on\nclick " + panel + "." + handler + " Frame/Tab/" + tab;
+		return "toggle " + panel + "/Frame/Tab/" + tab + " on";
 	}
 
 	static string Do(Play play, string lines)
@@ -24,7 +24,7 @@ public class ShopPostOptionTests
 		{
 			play.Login();
 			int heroes = UnitManager.Instance().GetMyAllCharacaterInfoList().Count;
-			Do(play, "click GuiLobbyMenu.OnClick_Shop\n" + Tab("GuiShop", "OnClick_Tab", "TabHero"));
+			Do(play, "click GuiLobbyMenu.OnClick_Shop\n" + Tab("GuiShop", "TabHero"));
 			Assert.Contains("Buy Hero Summon?", play.Do("click GuiShop_Product.OnClick_Buy"));
 			string screen = play.Do(Ok, "until GuiShopResultCharacter", "wait 0.5");
 			Assert.Contains("Gold: 5000", screen);
@@ -33,12 +33,12 @@ public class ShopPostOptionTests
 			Assert.Equal(heroes + 2, UnitManager.Instance().GetMyAllCharacaterInfoList().Count);
 			Assert.Contains("Not enough gold.", play.Do("click GuiShopResultCharacter.OnClick_ReBuy"));
 
-			Do(play, Ok + "\nclick GuiShopResultCharacter.OnClick_Ok\n" + Tab("GuiShop", "OnClick_Tab", "TabEquipment"));
+			Do(play, Ok + "\nclick GuiShopResultCharacter.OnClick_Ok\n" + Tab("GuiShop", "TabEquipment"));
 			screen = play.Do("click GuiShop_Product#3.OnClick_Buy", Ok, "until GuiShopResultEquipment", "wait 0.5");
 			Assert.Contains("Cash: 70", screen);
 			Assert.Contains("[GuiShopResultEquipment]\n  Frame/Name: ", screen);
 
-			Do(play, "click GuiShopResultEquipment.OnClick_Ok\n" + Tab("GuiShop", "OnClick_Tab", "TabDungeonTicket"));
+			Do(play, "click GuiShopResultEquipment.OnClick_Ok\n" + Tab("GuiShop", "TabDungeonTicket"));
 			screen = play.Do("click GuiShop_Product#2.OnClick_Buy", Ok, "wait 1");
 			Assert.Contains("5 Tickets purchased.", screen);
 			Assert.Contains("Heart: 0", screen);
@@ -59,7 +59,7 @@ public class ShopPostOptionTests
 			Assert.Contains("Next free ticket in ", play.Do(Ok));
 			Assert.Contains("The free ticket is not ready yet.", play.Do("click GuiShop_Product.OnClick_Buy"));
 
-			Do(play, Ok + "\n" + Tab("GuiShop", "OnClick_Tab", "TabLuby"));
+			Do(play, Ok + "\n" + Tab("GuiShop", "TabLuby"));
 			screen = play.Do("click GuiShop_Product.OnClick_Buy", Ok, "wait 1");
 			Assert.Contains("Cash: 100", screen);
 			Assert.DoesNotContain("GuiMsgBox", screen);
@@ -78,7 +78,7 @@ public class ShopPostOptionTests
 		using (Play play = new Play())
 		{
 			play.Login();
-			string screen = Do(play, "click GuiLobbyMenu.OnButton_Post\n" + Tab("GuiLobbyPost", "OnClick_TabMenu", "TabHeart"));
+			string screen = play.Do("click GuiLobbyMenu.OnButton_Post");
 			Assert.Contains("GridItemProduct(Clone)/Desc: Heart x1", screen);
 			screen = play.Do("click GuiLobbyPost_Product.OnClick_Recv", "wait 1");
 			Assert.Contains("Heart: 12", screen);
@@ -91,7 +91,6 @@ public class ShopPostOptionTests
 	public void OptionsKeepTheSoundAndVibrationTogglesAcrossRunsAndLogOutToTheTitle()
 	{
 		string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		string off = "\nclick GuiLobbyOption.OnClick_Tab{0} {0}/Off";
 		using (Play play = new Play(data: data))
 		{
 			play.Login();
@@ -99,7 +98,7 @@ public class ShopPostOptionTests
 			Assert.Contains("Version: Version: 1.0.0", screen);
 			Assert.Contains("Bgm/On: [x]", screen);
 			foreach (string kind in new[] { "Bgm", "Sfx", "Vibration" })
-				Do(play, "toggle GuiLobbyOption/" + kind + "/Off on" + string.Format(off, kind));
+				play.Do("toggle GuiLobbyOption/" + kind + "/Off on");
 			Assert.Equal(1, SoundManager.Instance().IsBgmMute());
 		}
 		using (Play play = new Play(data: data))
@@ -144,7 +143,7 @@ public class ShopPostOptionTests
 		using (Play play = new Play())
 		{
 			play.Login();
-			Assert.Contains("TabAchievement: [x]", Do(play, "click GuiLobbyMenu.OnClick_Quest\n" + Tab("GuiLobbyQuest", "OnClick_Tab", "TabAchievement")));
+			Assert.Contains("TabAchievement: [x]", Do(play, "click GuiLobbyMenu.OnClick_Quest\n" + Tab("GuiLobbyQuest", "TabAchievement")));
 			Assert.Contains("GridItem(Clone)/Day: 28", play.Do("click GuiLobbyQuest.Close", "click GuiLobbyMenuEvent.OnClick_Attendance"));
 			Assert.Contains("[GuiShopPackage]", play.Do("click GuiLobbyAttendance.Close", "click GuiLobbyMenuEvent.OnClick_Package"));
 			Assert.Contains("[GuiLobbyDayDungeon]", play.Do("click GuiShopPackage.Close", "click GuiLobbyMenu.OnClick_Battle", "click GuiLobbyBattleList.OnClick_DayDungeon"));

@@ -16,10 +16,13 @@ public class TitleTests
 		}
 	}
 
-	[Fact]
-	public void ANewerVersionOnTheServerShowsTheNewVersionBox()
+	// Android asks the store for the market version, the other platforms the web server.
+	[Theory]
+	[InlineData("WindowsEditor")]
+	[InlineData("Android")]
+	public void ANewerVersionShowsTheNewVersionBox(string platform)
 	{
-		using (Play play = new Play(configure: s => s.NewerVersion = true))
+		using (Play play = new Play(platform, s => s.NewerVersion = true))
 		{
 			play.Do("until GuiMsgBox");
 			Assert.Contains("A new version is out", play.Do("wait 1"));
