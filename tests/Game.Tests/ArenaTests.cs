@@ -20,6 +20,12 @@ public class ArenaTests
 			Assert.True(UnitManager.Instance().GetFriendCharacaterList().Count >= 3);
 			Assert.Contains("[GuiLobbyArena]", play.Do("click GuiLobbyFriendMenu.OnClick_Back", "wait 0.5"));
 
+			// The options' BGM pair is a toggle group of its own: the ranking tab stays on.
+			screen = play.Do("click GuiLobbyTopBarAds.OnClick_Option", "toggle GuiLobbyOption/Bgm/Off on", "click GuiLobbyOption.Close");
+			Assert.Contains("TabRankingAll: [x]", screen);
+			Assert.Contains("TabRankingFriend: [x]", play.Do("toggle GuiLobbyArena/Frame/Tab/TabRankingFriend on"));
+			Assert.Contains("TabRankingAll: [ ]", play.Screen);
+
 			// The PvP tab takes a hero out of the PvP team; the ready panel shows the other two.
 			play.Do("click GuiLobbyArena.OnClick_Ready", "click GuiLobbyArenaReady.OnButton_Hero");
 			Assert.Contains("TabPvp: [x]", play.Screen);
