@@ -124,6 +124,7 @@ public class AssetBundleManager : MonoBehaviour
 				bundle.Unload( allObjects );
 			}
 		}
+		m_DictAssetBundle.Clear();
         
 		GC.Collect();
 	}

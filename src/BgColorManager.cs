@@ -129,9 +129,6 @@ public class BgColorManager : MonoBehaviour
                 if (m_curColor.a > m_color.a)
                 {
                     m_curColor.a = m_color.a;
-                    // Stay is entered only when alpha reaches the target; if the fade time runs
-                    // out first the state stays FadeIn and Update keeps calling this with no
-                    // further change.
                     m_state = BgColor.State.Stay;
                 }
             }
@@ -144,6 +141,11 @@ public class BgColorManager : MonoBehaviour
             m_mat.SetFloat("_Emis", 0.0f);
 
             m_curFadeInSecond += Time.deltaTime;
+        }
+        else
+        {
+            // The fade time ran out just short of the target alpha.
+            m_state = BgColor.State.Stay;
         }
     }
     void ProcessStay()
@@ -182,6 +184,11 @@ public class BgColorManager : MonoBehaviour
             m_mat.SetFloat("_Emis", 0.0f);
 
             m_curFadeOutSecond += Time.deltaTime;
+        }
+        else
+        {
+            // The fade time ran out just above zero alpha.
+            Stop();
         }
     }
 

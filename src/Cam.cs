@@ -28,6 +28,10 @@ public class Cam {
 		m_offset.z = 0f;
 	}
 	void Clear() {
+		// A shake still running is undone first, so the rest position never takes its offset.
+		if (m_dataCamFx != null) {
+			Camera.main.transform.position = m_pos;
+		}
 		m_dataCamFx = null;
 		m_processTime = 0f;
 		m_pos = Camera.main.transform.position;

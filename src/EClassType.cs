@@ -41,7 +41,7 @@ public enum SyncType {
 	None 		= 0,
 	Attack 		= 1,
 	Skill 		= 4,
-	All			= 3,
+	All			= 5,
 }
 
 public enum eSoundType {

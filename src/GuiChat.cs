@@ -93,7 +93,7 @@ public class GuiChat : SingletonUi< GuiChat >
         else
         {
             // At the cap the first grid child is taken as the oldest, given the new text and
-            // re-added, so no objects are created or destroyed once 50 lines exist.
+            // moved to the end, so no objects are created or destroyed once 50 lines exist.
             List< Transform > childList = m_msgGrid.GetChildList();
             Transform oldItem = childList[0];
             if (oldItem != null)
@@ -106,6 +106,7 @@ public class GuiChat : SingletonUi< GuiChat >
                     itemLabel.text = msg;
                 }
 
+                oldItem.SetAsLastSibling();
                 m_msgGrid.AddChild(oldItem.transform);
             }
         }

@@ -51,6 +51,7 @@ public class GuiGameResult_GridUnit : MonoBehaviour
         TableCharacter.Param param = TableMgr.Instance().m_tableCharacter.FindUnit(m_unitInfo.unitID);
 
         SetIcon(param.IconPath + param.Icon);
+        SetStar(param.Grade);
         SetLevel(unitInfo.level);
 
         // Experience is turned into a 0..1 bar ratio from the current exp and the unit's grade.

@@ -255,8 +255,8 @@ public class GuiInventory : SingletonUi<GuiInventory>
 				this.m_characterEquipmentList.Add(component);
 			}
 		}
-		// With no hero selected, only display widgets are cleared. m_unitInfo stays null, and the
-		// button handlers that do not test for it would read a null reference.
+		// With no hero selected, only display widgets are cleared and the team and leader buttons
+		// hidden; m_unitInfo stays null, and the sell and smithy handlers allow for that.
 		if (this.m_unitInfo == null)
 		{
 			this.m_lvName.gameObject.SetActive(false);
@@ -535,6 +535,10 @@ public class GuiInventory : SingletonUi<GuiInventory>
 
 	public void OnClick_Sell()
 	{
+		if (this.m_unitInfo == null)
+		{
+			return;
+		}
 		// Heroes in either the dungeon or the PvP team, or the leader, are refused before the sell
 		// window opens.
 		if (this.m_unitInfo.team > 0 || this.m_unitInfo.teamPvp > 0)

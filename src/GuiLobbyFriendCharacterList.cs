@@ -49,8 +49,8 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
 		{
 			SetUnitInfo( list[ 0 ] );
 		}
-		// With an empty list m_unitInfo stays null on the first open, and Refresh_Unit reads
-		// m_unitInfo.unitID.
+		// With an empty list m_unitInfo stays null on the first open, and Refresh_Unit leaves the
+		// placeholders.
 		Refresh();
 	}
 	
@@ -151,10 +151,15 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
 	}
 
 	/// <summary>
-	/// Redraws the eight equipment slots from m_unitInfo; m_unitInfo must not be null.
+	/// Redraws the eight equipment slots from m_unitInfo; with no unit selected it does nothing.
 	/// </summary>
 	public void Refresh_Unit()
 	{
+		if( m_unitInfo == null )
+		{
+			return;
+		}
+
 		// 캐릭터 & 장비
 		TableCharacter.Param unitTable = TableMgr.Instance().m_tableCharacter.FindUnit( m_unitInfo.unitID );
 		// Item list indices 1 to 8 map to slots 0 to 7; index 0 is never read. An ID of 0 or less
@@ -270,14 +275,16 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
 			SetLvName( m_unitInfo.level, 30, unitCharacterTable.NameEng,  m_unitInfo.enchant );
 		}
 		
+		SetStar( unitCharacterTable.Grade );
+		
 		float ratio = TableMgr.Instance().m_tableCharacterLevel.GetRatioExp( m_unitInfo.exp, unitCharacterTable.Grade );
 		SetExp( ratio );
 		
-		// These lines use m_rtCharacter even when the pool returned null, in which case they
-		// throw.
-		m_totalHp.text =  m_rtCharacter.GetUnitInfo().hp.ToString();
-		m_totalAtk.text = m_rtCharacter.GetUnitInfo().atk.ToString();
-		m_totalDef.text = m_rtCharacter.GetUnitInfo().def.ToString();
+		// The model's SetUnitInfo refreshed these stats on m_unitInfo itself; without a model they
+		// are shown as they came.
+		m_totalHp.text =  m_unitInfo.hp.ToString();
+		m_totalAtk.text = m_unitInfo.atk.ToString();
+		m_totalDef.text = m_unitInfo.def.ToString();
 	}
 	
 	private void SetLvName( int curLevel, int maxLevel, string name, int enchant )
@@ -354,13 +361,17 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
     }
     
     /// <summary>
-    /// Compares level and then Name, the same as SortByLevel; the grade table rows are fetched but
-    /// not compared.
+    /// Higher grade first, then higher level, then table Name.
     /// </summary>
     static public int SortByGrade( PlayerInfo a1, PlayerInfo a2 )
     {
 		TableCharacter.Param unitCharacterTable1 = TableMgr.Instance().m_tableCharacter.FindUnit( a1.unitID );
 		TableCharacter.Param unitCharacterTable2 = TableMgr.Instance().m_tableCharacter.FindUnit( a2.unitID );
+		
+		if( unitCharacterTable1.Grade != unitCharacterTable2.Grade )
+		{
+			return unitCharacterTable2.Grade - unitCharacterTable1.Grade;
+		}
 		
 		if( a1.level > a2.level )
 		{

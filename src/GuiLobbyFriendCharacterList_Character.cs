@@ -57,6 +57,7 @@ public class GuiLobbyFriendCharacterList_Character : MonoBehaviour
 	
 		// The icon path is IconPath and Icon joined with nothing in between.
 		SetIcon( unitCharacterTable.IconPath + unitCharacterTable.Icon );
+		SetStar( unitCharacterTable.Grade );
 		SetName( unitCharacterTable.Name );
 		SetLevel( unitInfo.level );
 		SetEnchant( unitInfo.enchant );

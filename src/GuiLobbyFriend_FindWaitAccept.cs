@@ -47,9 +47,8 @@ public class GuiLobbyFriend_FindWaitAccept : MonoBehaviour
 				continue;
 			}
 			
-			// The check runs before the increment, so up to 51 rows are made even though the label
-			// shows a cap of 50.
-			if( count > 50 )
+			// At most 50 rows, the cap the label shows.
+			if( count >= 50 )
 			{
 				break;
 			}

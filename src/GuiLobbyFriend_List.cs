@@ -107,9 +107,8 @@ public class GuiLobbyFriend_List : MonoBehaviour
             if(user.m_acceptTime == 0)
                 continue;
             
-            // The check runs before the increment, so up to 51 rows can be made although the label
-            // shows a limit of 50.
-            if(total_friend_count > 50)
+            // At most 50 rows, the limit the label shows.
+            if(total_friend_count >= 50)
                 break;
             
             total_friend_count++;

@@ -66,17 +66,14 @@ public class GuiShop_Product : MonoBehaviour
 			
         m_desc.text = m_dbProduct.Info;
 
-		// If the bundle returns no texture, the icon keeps its previous state and texture, so a
-		// reused entry can show the last product's icon.
+		// If the bundle returns no texture, the icon is hidden, so a reused entry never shows the
+		// last product's icon.
 		if( !string.IsNullOrEmpty( m_dbProduct.Icon ) )
 		{
 			string path         = m_dbProduct.IconPath + m_dbProduct.Icon;
 			Texture tex         = AssetBundleManager.Instance().Load(path, typeof(Texture)) as Texture;
-			if(tex != null)
-			{
-				m_icon.gameObject.SetActive(true);
-				m_icon.mainTexture  = tex;
-			}
+			m_icon.gameObject.SetActive(tex != null);
+			m_icon.mainTexture  = tex;
 		}
 		else
 		{

@@ -23,6 +23,10 @@ public class GuiUVAnim : MonoBehaviour
     {
         // If there is no UITexture, Update returns early and the object stays static.
         m_uiTexture = gameObject.GetComponent<UITexture>();
+        if (!m_uiTexture)
+        {
+            return;
+        }
 
         // Start from the texture's current offset so scrolling continues from the authored UV
         // position.

@@ -31,6 +31,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
     // 초기화
     public virtual void Clear()
     {
+        Array.Clear(m_data, 0, 2);                          // 패킷 크기
         Array.Clear(m_data, m_offsetBody, 2);               // 바디 앞 2바이트
         Array.Clear(m_data, m_offsetHead, m_headSize);      // 헤더를 0으로 채움
         m_offsetPush = 0;
@@ -163,7 +164,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
 
     public void Push(byte[] arg, UInt16 length) 
     {
-        if (m_offsetPush + length > 5400) {
+        if (m_offsetBody + m_offsetPush + length > 5400) {
             return;
         }
 
@@ -184,6 +185,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
         if (size >= 512 || size == 0)
         {
             arg = string.Empty;
+            m_offsetPop += size;
             return;
         }
         byte[] ret = new byte[size];

@@ -185,6 +185,7 @@ public class NetStreamSocket : MonoBehaviour
     {
         m_isSending = false;
         m_isConnected = false;
+        m_recvSize = 0;
 
         if (m_socket != null)
         {
@@ -281,8 +282,11 @@ public class NetStreamSocket : MonoBehaviour
 
         try
         {
+            // A socket whose connect failed cannot connect again, so a retry starts on a new one.
             if (IsConnect() == true)
                 Disconnect();
+            else
+                ClearSocket();
 
             IPAddress ipAddr = IPAddress.Parse(m_ip);
 
@@ -443,7 +447,10 @@ public class NetStreamSocket : MonoBehaviour
 
     public void ReSend()
     {
-        Send(m_sendPak);
+        // Send encrypts in place, so the kept plain copy is sent through a new packet.
+        NetPacket pak = new NetPacket();
+        pak.Copy(m_sendPak);
+        Send(pak);
     }
     #endregion
 
@@ -452,6 +459,7 @@ public class NetStreamSocket : MonoBehaviour
     {
         pak.NetStreamSocket = this;
         pak.SetNumber(0);
+        m_sendPak.Copy(pak);
 
         if (m_socket == null)
             return;
@@ -482,6 +490,8 @@ public class NetStreamSocket : MonoBehaviour
         catch (System.Exception)
         {
             Debug.Log("error Send");
+            m_isSending = false;
+            PushSendFaild();
 
             if (m_enableLoadingNetwork == true)
                 SingletonUiSystem<GuiLoadingNetwork>.Instance.Close();

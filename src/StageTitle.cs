@@ -1011,6 +1011,8 @@ public class StageTitle : StageBase
             {
                 PlayGamesPlatform.Instance.SignOut();
             }
+            // Without the platform's account the ID login is offered, as on the desktop.
+            SingletonUiSystem<GuiTitle>.Instance.ChangeState(GuiTitle.eState.Login);
         }
     }
     IEnumerator StateStart()

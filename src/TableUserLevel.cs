@@ -69,7 +69,7 @@ public class TableUserLevel : ScriptableObject
 		}
 		
 		Param lastParam = m_list[m_list.Count-1];
-		// At max level start and max are equal, so the division below is 0/0 and returns NaN.
+		// At max level start and max are equal, and the bar is full.
 		if (exp >= lastParam.Exp)
 		{
 			startExp = lastParam.Exp;
@@ -78,6 +78,10 @@ public class TableUserLevel : ScriptableObject
 		
 		int realpoint = exp - startExp;
 		int realMax = maxExp - startExp;
+		if (realMax <= 0)
+		{
+			return 1.0f;
+		}
 		
 		return ((float)realpoint / (float)realMax);
 	}

@@ -50,10 +50,11 @@ public class TimeManager : MonoBehaviour {
 	private const long m_diffTick = 621356292000000000/10000000;
 	
 	/// <summary>
-	/// Only the dungeon ticket timer is advanced each frame.
+	/// Both timers are advanced each frame.
 	/// </summary>
 	void Update() {
 		UpdateDungeonTicketTimer();
+		UpdateShopAdsTimer();
 	}
 	
 	public void SetDungeonTicket(long now, long dest) {
@@ -123,6 +124,13 @@ public class TimeManager : MonoBehaviour {
 		}
 		
 		return Mathf.RoundToInt(m_dungeonTicketTimer.m_remainTime);
+	}
+	private void UpdateShopAdsTimer() {
+		// A plain countdown to zero, where SetShopAds can start it again.
+		if(m_shopAdsTimer.m_remainTime <= 0) return;
+		float currentTime = Time.realtimeSinceStartup;
+		m_shopAdsTimer.m_remainTime = Mathf.Max(0, m_shopAdsTimer.m_remainTime - (currentTime - m_shopAdsTimer.m_timeStamp));
+		m_shopAdsTimer.m_timeStamp = currentTime;
 	}
 
 	public DateTime ConvertSDateToDate(SDateTime sDate)

@@ -38,7 +38,10 @@ public class WebPacketStream : MonoBehaviour
         {
             SingletonUiSystem<GuiLoadingNetwork>.Instance.Close();
 
-            SingletonUiSystem<GuiMsgBox>.Instance.Open(www.error, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
+            string error = string.IsNullOrEmpty(www.error) ? TableMgr.Instance().GetString("TEXT_GuiMsgBox_Disconnect") : www.error;
+            SingletonUiSystem<GuiMsgBox>.Instance.Open(error, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
+
+            www.Dispose();
         }
         else
         {
@@ -57,17 +60,23 @@ public class WebPacketStream : MonoBehaviour
 
     private void OnHttpRecv(WebPacket pak)
     {
-        pak.Decode(m_Key);
-        pak.Deserialize();
-
-        if (WebProcess.Instance().CheckPacket(pak) == false)
+        try
         {
-            StageBase stage = StageManager.Instance().CurrentStage;
-            if (stage != null)
-                stage.DispatchWebPacket(pak);
-        }
+            pak.Decode(m_Key);
+            pak.Deserialize();
 
-        SingletonUiSystem<GuiLoadingNetwork>.Instance.Close();
+            if (WebProcess.Instance().CheckPacket(pak) == false)
+            {
+                StageBase stage = StageManager.Instance().CurrentStage;
+                if (stage != null)
+                    stage.DispatchWebPacket(pak);
+            }
+        }
+        finally
+        {
+            // A reply that does not decode still closes the overlay.
+            SingletonUiSystem<GuiLoadingNetwork>.Instance.Close();
+        }
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ public class WebProcess
     {
         if(pak.haveKey("id") == false)
         {
-            CLog.Log("error:" + pak.GetString("msg"));
+            CLog.Log("error:" + (pak.haveKey("msg") ? pak.GetString("msg") : string.Empty));
 			SingletonUiSystem<GuiMsgBox>.Instance.Open("패킷 에러", null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
             return true;
         }

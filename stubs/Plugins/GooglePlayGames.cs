@@ -1,5 +1,5 @@
 // Stands in for the Google Play Games plug-in: the platform signs in one local user, whose id is
-// PlayGamesPlatform.UserId. Also Play services' Status, named by src/Com/.../Result.cs.
+// PlayGamesPlatform.UserId (null: the sign-in is cancelled). Also Play services' Status, named by src/Com/.../Result.cs.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -20,8 +20,8 @@ namespace GooglePlayGames {
 			public bool authenticated { get; set; }
 			public string id => authenticated ? UserId : "";
 			public void Authenticate(Action<bool> callback) {
-				authenticated = true;
-				callback?.Invoke(true);
+				authenticated = UserId != null;
+				callback?.Invoke(authenticated);
 			}
 		}
 	}

@@ -40,6 +40,7 @@ namespace UnityEngine {
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			GameObject.Toggle(gameObject, was);
 		}
+		public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
 		public int childCount => m_children.Count;
 		public Transform GetChild(int index) => m_children[index];
 		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();

@@ -102,6 +102,9 @@ public class DungeonBattleTests
 			Assert.Contains("Success/StarGroup/Star1: *", s);
 			Assert.Contains("Gold: 100", s);
 			Assert.Equal(3, s.Split('\n').Count(l => l.Contains("GridUnit(Clone)/Level: Lv")));
+			// Each hero shows the one star of its grade: Knight and Archer 1, Warrior 2.
+			Assert.Equal(new[] { "Star1", "Star1", "Star2" }, Object.FindObjectsOfType<GuiGameResult_GridUnit>()
+				.SelectMany(u => u.transform.Find("StarGroup").Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)).OrderBy(n => n));
 			Assert.Equal(ItemManager.Instance().GetItemInfoList().Count > items, s.Contains("GridItem(Clone)/Name:"));
 			Assert.Equal(50, UserInfoManager.Instance().m_userExp);
 			Assert.Equal(10100, UserInfoManager.Instance().m_gold);

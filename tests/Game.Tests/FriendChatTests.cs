@@ -53,6 +53,8 @@ public class FriendChatTests
 			Assert.True(team.Count >= 3 && team.All(u => u.isSpawn()));
 			s = play.Do("click GuiLobbyFriendMenu.OnClick_CharacterList", "wait 0.5");
 			Assert.Equal(team.Count, Regex.Matches(s, @"GridUnit\(Clone\)/Level: ").Count);
+			// The grade sort puts a higher grade first, whatever the levels.
+			Assert.True(GuiLobbyFriendCharacterList.SortByGrade(new PlayerInfo { unitID = 1, level = 30 }, new PlayerInfo { unitID = 3, level = 1 }) > 0);
 
 			play.Do("click GuiLobbyFriendCharacterList.Close", "click GuiLobbyFriendMenu.OnClick_Back");
 			OpenFriends(play, "TabFriendList");
@@ -96,6 +98,11 @@ public class FriendChatTests
 			play.Do("click GuiChat.OnClick_ChatSend", "wait 0.5");
 			Assert.Equal(said, play.Server.ChatLines.Count(l => l.StartsWith("tester1")));
 			Assert.Single(Regex.Matches(play.Screen, "Item\\(Clone\\): tester1"));
+			// Past the 50-line cap the oldest row takes the newest line at the end.
+			for (int i = 0; i <= 50; i++)
+				GuiChat.Instance.AddMsg("line " + i);
+			string[] rows = Regex.Matches(play.Game.Shell.Screen(), @"Item\(Clone\): (.*)").Select(m => m.Groups[1].Value).ToArray();
+			Assert.Equal((50, "line 50"), (rows.Length, rows[rows.Length - 1]));
 		}
 	}
 }

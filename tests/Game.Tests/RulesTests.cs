@@ -55,8 +55,39 @@ public class RulesTests
 		EngineHost.Step();
 		Assert.Equal(13, UserInfoManager.Instance().m_dungeonTicket);
 		Assert.Equal(550, time.GetDungeonTicketRemainTime());
+		// The shop's ad countdown runs down too, and a new target is taken once it is out.
+		time.SetShopAds(0, 100);
+		timer = (Timer)typeof(TimeManager).GetField("m_shopAdsTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(time);
+		timer.m_timeStamp -= 40;
+		EngineHost.Step();
+		Assert.Equal(60, time.GetShopAdsRemainTime());
+		timer.m_timeStamp -= 100;
+		EngineHost.Step();
+		time.SetShopAds(0, 30);
+		Assert.Equal(30, time.GetShopAdsRemainTime());
 		EngineHost.Reset();
 		UserInfoManager.Instance().Destroy();
+	}
+
+	[Fact]
+	public void ACameraShakeReplacedOrStoppedLeavesTheCameraWhereItWas()
+	{
+		EngineHost.Reset();
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		Vector3 rest = new Vector3(1, 2, -10);
+		cam.transform.position = rest;
+		CamManager.Instance().PlayCamFx(1);
+		EngineHost.Run(0.1f);
+		CamManager.Instance().PlayCamFx(1);
+		EngineHost.Run(0.5f);
+		Assert.Equal(rest, cam.transform.position);
+		CamManager.Instance().PlayCamFx(1);
+		EngineHost.Run(0.1f);
+		CamManager.Instance().Stop();
+		Assert.Equal(rest, cam.transform.position);
+		EngineHost.Reset();
 	}
 
 	[Fact]

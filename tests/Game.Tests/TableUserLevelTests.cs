@@ -15,5 +15,6 @@ public class TableUserLevelTests
 		Assert.Equal(0f, table.GetRatioExp(100));
 		Assert.Equal(0.5f, table.GetRatioExp(175));
 		Assert.Equal(0.99f, table.GetRatioExp(99), 4);
+		Assert.Equal(1f, table.GetRatioExp(1000));
 	}
 }

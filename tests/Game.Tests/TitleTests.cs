@@ -112,6 +112,21 @@ public class TitleTests
 			Assert.Contains("Name: gplay7", play.Do("wait 0.5"));
 			Assert.Equal(TableString.ELauange.KOREAN, UserInfoManager.Instance().m_language);
 		}
+		// A cancelled sign-in leaves the ID login open.
+		GooglePlayGames.PlayGamesPlatform.UserId = null;
+		GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+		try
+		{
+			using (Play play = new Play("Android"))
+			{
+				play.Do("until GuiTitle", "wait 1");
+				Assert.True(GuiTitle.Instance.transform.Find("Start/Local").gameObject.activeInHierarchy);
+			}
+		}
+		finally
+		{
+			GooglePlayGames.PlayGamesPlatform.UserId = "gplay7";
+		}
 	}
 
 	[Fact]
@@ -148,10 +163,16 @@ public class TitleTests
 			Assert.Contains("[GuiTitle]", play.WaitFor("[GuiTitle]"));
 			play.Do("wait 1", "click GuiMsgBox.Click_Ok", "input GuiTitle/Start/Local/ID abc", "input GuiTitle/Start/Local/PW abc", "click GuiTitle.OnClick_Login");
 			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
+			Assert.DoesNotContain("Could not connect", play.Do("click GuiMsgBox.Click_Cancel"));
+			play.Do("until GuiTitle", "wait 1", "click GuiTitle.OnClick_Login");
+			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
 			play.Do("click GuiMsgBox.Click_Ok");
 			Assert.DoesNotContain("Could not connect", play.Screen);
 			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
-			Assert.DoesNotContain("Could not connect", play.Do("click GuiMsgBox.Click_Cancel"));
+			// Once the server is back, a retry connects.
+			play.Server.Start(play.Server.GamePort, play.Server.WebPort);
+			AppDef.GATE_SERVER_PORT = play.Server.GatePort;
+			Assert.Contains("Name: abc", play.Do("click GuiMsgBox.Click_Ok", "until GuiLobbyMenu", "wait 0.5"));
 		}
 	}
 }
