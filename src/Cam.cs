@@ -53,7 +53,7 @@ public class Cam {
 		}
 		if (m_dataCamFx.LifeTime <= m_processTime)
 		{
-			Camera.main.transform.position = m_pos;
+			// Clear puts the camera back at its rest position.
 			Clear();
 			return;
 		}
