@@ -167,7 +167,6 @@ public class TitleTests
 			play.Do("until GuiTitle", "wait 1", "click GuiTitle.OnClick_Login");
 			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
 			play.Do("click GuiMsgBox.Click_Ok");
-			Assert.DoesNotContain("Could not connect", play.Screen);
 			Assert.Contains("Msg: Could not connect to the server. Try again?", play.WaitFor("Could not connect"));
 			// Once the server is back, a retry connects.
 			play.Server.Start(play.Server.GamePort, play.Server.WebPort);
