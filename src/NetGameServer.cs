@@ -117,7 +117,7 @@ public class NetGameServer : NetStreamSocket
     // 게임서버 요청
     public void GAME_USERNEW_REQ(string id, string pw, uint version)
     {
-        NetPacket packet = new NetPacket(1402);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_USERNEW_REQ);
         packet.Push(id);
         packet.Push(pw);
         packet.Push(version);
@@ -125,13 +125,13 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_USERNEW_GUEST_REQ(uint version)
     {
-        NetPacket packet = new NetPacket(1490);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_USERNEW_GUEST_REQ);
         packet.Push(version);
         Send(packet);
     }
     public void GAME_LOGIN_REQ(string id, string pw, uint version)
     {
-        NetPacket packet = new NetPacket(1404);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_LOGIN_REQ);
         packet.Push(id);
         packet.Push(pw);
         packet.Push(version);
@@ -139,7 +139,7 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_LOGIN_GUEST_REQ(string id, uint version)
     {
-        NetPacket packet = new NetPacket(1492);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_LOGIN_GUEST_REQ);
         packet.Push(id);
         packet.Push(version);
         Send(packet);
@@ -147,33 +147,33 @@ public class NetGameServer : NetStreamSocket
 
     public void GAME_ITEMLIST_REQ(byte equipType)
     {
-        NetPacket packet = new NetPacket(1408);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ITEMLIST_REQ);
         packet.Push(equipType);
         Send(packet);
     }
     public void GAME_USERNICKNAME_REQ(uint id, string nickName)
     {
-        NetPacket packet = new NetPacket(1428);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_USERNICKNAME_REQ);
         packet.Push(nickName);
         Send(packet);
     }
 
     public void GAME_DUNGEON_START_REQ(Int16 world, Int16 zone)
     {
-        NetPacket packet = new NetPacket(1430);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_DUNGEON_START_REQ);
         packet.Push(world);
         packet.Push(zone);
         Send(packet);
     }
     public void GAME_DUNGEON_TICKET_REGEN_REQ()
     {
-        NetPacket packet = new NetPacket(1432);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_DUNGEON_TICKET_REGEN_REQ);
         Send(packet);
     }
 
     public void GAME_CHARACTER_TEAM_CHANGE_REQ(int userIndex, UInt16 characterSlot, byte teamType, byte team, byte teamPos)
     {
-        NetPacket packet = new NetPacket(1434);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_CHARACTER_TEAM_CHANGE_REQ);
         packet.Push(userIndex);
         packet.Push(characterSlot);
         packet.Push(teamType);
@@ -183,7 +183,7 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_CHARACTER_LEADER_CHANGE_REQ(int userIndex, int characterSlot, int heroID)
     {
-        NetPacket packet = new NetPacket(1436);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_CHARACTER_LEADER_CHANGE_REQ);
         packet.Push(userIndex);
         packet.Push(characterSlot);
         packet.Push(heroID);
@@ -197,27 +197,27 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_BUY_CHARACTER_REQ(int heroID, Int16 price)
     {
-        NetPacket packet = new NetPacket(1550);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_BUY_CHARACTER_REQ);
         packet.Push(heroID);
         packet.Push(price);
         Send(packet);
     }
     public void GAME_BUY_USER_CHARACTER_SLOT_REQ(int productID)
     {
-        NetPacket packet = new NetPacket(1440);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_BUY_USER_CHARACTER_SLOT_REQ);
         packet.Push(productID);
         Send(packet);
     }
     public void GAME_SELL_CHARACTER_REQ(int unitSlot, UInt16 sellPrice)
     {
-        NetPacket packet = new NetPacket(1442);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_SELL_CHARACTER_REQ);
         packet.Push(unitSlot);
         packet.Push(sellPrice);
         Send(packet);
     }
     public void GAME_ITEM_EQUIP_CHANGE_REQ(int characterSlot, int itemSlot, byte equipType, byte equipPart)
     {
-        NetPacket packet = new NetPacket(1444);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ITEM_EQUIP_CHANGE_REQ);
         packet.Push(characterSlot);
         packet.Push(itemSlot);
         packet.Push(equipType);
@@ -226,13 +226,13 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_SELL_ITEM_REQ(int itemSlot)
     {
-        NetPacket packet = new NetPacket(1446);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_SELL_ITEM_REQ);
         packet.Push(itemSlot);
         Send(packet);
     }
     public void GAME_ITEM_LEVELUP_REQ(UInt16 gold, UInt16 destItemSlot, List<ItemInfo> srcItemInfoList)
     {
-        NetPacket packet = new NetPacket(1448);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ITEM_LEVELUP_REQ);
         packet.Push(gold);
         packet.Push(destItemSlot);
 
@@ -247,13 +247,13 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_PUSH_ID_REQ(string pushID)
     {
-        NetPacket packet = new NetPacket(1450);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_PUSH_ID_REQ);
         packet.Push(pushID);
         Send(packet);
     }
     public void GAME_ITEM_ENCHANTUP_REQ(UInt16 destItemSlot, List<ItemInfo> srcItemInfoList)
     {
-        NetPacket packet = new NetPacket(1452);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ITEM_ENCHANTUP_REQ);
         packet.Push(destItemSlot);
 
         int count = srcItemInfoList.Count;
@@ -267,13 +267,13 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_BUY_ITEM_SLOT_REQ(int productID)
     {
-        NetPacket packet = new NetPacket(1454);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_BUY_ITEM_SLOT_REQ);
         packet.Push(productID);
         Send(packet);
     }
     public void GAME_ITEM_MIX_REQ(UInt16 gold, UInt16 destItemSlot, UInt16 srcItemSlot)
     {
-        NetPacket packet = new NetPacket(1456);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ITEM_MIX_REQ);
         packet.Push(gold);
         packet.Push(destItemSlot);
         packet.Push(srcItemSlot);
@@ -281,14 +281,14 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_ITEM_UPGRADE_REQ(UInt16 destItemSlot)
     {
-        NetPacket packet = new NetPacket(1458);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ITEM_UPGRADE_REQ);
         packet.Push(destItemSlot);
         Send(packet);
     }
 
     public void GAME_HERO_ENCHANTUP_REQ(UInt16 gold, UInt16 destHeroSlot, UInt16 srcHeroSlot)
     {
-        NetPacket packet = new NetPacket(1510);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_HERO_ENCHANTUP_REQ);
         packet.Push(gold);
         packet.Push(destHeroSlot);
         packet.Push(srcHeroSlot);
@@ -297,7 +297,7 @@ public class NetGameServer : NetStreamSocket
 
     public void GAME_HERO_MIX_REQ(UInt16 gold, UInt16 destHeroSlot, UInt16 srcHeroSlot)
     {
-        NetPacket packet = new NetPacket(1512);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_HERO_MIX_REQ);
         packet.Push(gold);
         packet.Push(destHeroSlot);
         packet.Push(srcHeroSlot);
@@ -306,14 +306,14 @@ public class NetGameServer : NetStreamSocket
 
     public void GAME_CHAT_REQ(uint recverID, string msg)
     {
-        NetPacket packet = new NetPacket(1460);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_CHAT_REQ);
         packet.Push(recverID);
         packet.Push(msg);
         Send(packet);
     }
     public void GAME_PING_REQ()
     {
-        NetPacket packet = new NetPacket(1418);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_PING_REQ);
         Send(packet);
 
         // 로딩네트워크 스킵
@@ -321,7 +321,7 @@ public class NetGameServer : NetStreamSocket
     }
     public void GAME_DUNGEON_RESULT_REQ(byte success, byte starCount, Int16 worldID, Int16 ZoneID, UInt16 dropGold, UInt16 dropExp, List<UnitCharacter> unitList)
     {
-        NetPacket packet = new NetPacket(1462);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_DUNGEON_RESULT_REQ);
         packet.Push(success);
         packet.Push(starCount);
         packet.Push(worldID);
@@ -341,96 +341,96 @@ public class NetGameServer : NetStreamSocket
 
     public void GAME_FRIEND_RECOMMAND_REQ()
     {
-        NetPacket packet = new NetPacket(1464);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_RECOMMAND_REQ);
         Send(packet);
     }
     public void GAME_FRIEND_SEARCH_REQ(string userName)
     {
-        NetPacket packet = new NetPacket(1466);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_SEARCH_REQ);
         packet.Push(userName);
         Send(packet);
     }
     public void GAME_FRIEND_ADD_REQ(uint friendUserIndex)
     {
-        NetPacket packet = new NetPacket(1468);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_ADD_REQ);
         packet.Push(friendUserIndex);
         Send(packet);
     }
     public void GAME_FRIEND_LIST_REQ()
     {
-        NetPacket packet = new NetPacket(1470);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_LIST_REQ);
         Send(packet);
     }
     public void GAME_FRIEND_ACCEPT_ADD_REQ(uint friendUserIndex)
     {
-        NetPacket packet = new NetPacket(1472);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_ACCEPT_ADD_REQ);
         packet.Push(friendUserIndex);
         Send(packet);
     }
     public void GAME_FRIEND_ACCEPT_DEL_REQ(uint friendUserIndex)
     {
-        NetPacket packet = new NetPacket(1474);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_ACCEPT_DEL_REQ);
         packet.Push(friendUserIndex);
         Send(packet);
     }
     public void GAME_FRIEND_DEL_REQ(uint friendUserIndex)
     {
-        NetPacket packet = new NetPacket(1476);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_DEL_REQ);
         packet.Push(friendUserIndex);
         Send(packet);
     }
 
     public void GAME_DUNGEON_RECORD_REQ()
     {
-        NetPacket packet = new NetPacket(1478);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_DUNGEON_RECORD_REQ);
         Send(packet);
     }
     public void GAME_ARENA_RECORD_REQ(Byte type)
     {
-        NetPacket packet = new NetPacket(1488);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ARENA_RECORD_REQ);
         packet.Push(type);
         Send(packet);
     }
     public void GAME_ARENA_START_REQ(int totalHeroExp)
     {
-        NetPacket packet = new NetPacket(1514);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ARENA_START_REQ);
         packet.Push(totalHeroExp);
         Send(packet);
     }
     public void GAME_ARENA_RANKING_LIST_REQ()
     {
-        NetPacket packet = new NetPacket(1516);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_ARENA_RANKING_LIST_REQ);
         Send(packet);
     }
 
     public void GAME_FRIEND_HEART_SEND_REQ(uint friendUserIndex)
     {
-        NetPacket packet = new NetPacket(1480);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_HEART_SEND_REQ);
         packet.Push(friendUserIndex);
         Send(packet);
     }
     public void GAME_FRIEND_VIEW_REQ(uint friendUserIndex, EGameMode eGameMode)
     {
-        NetPacket packet = new NetPacket(1482);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_VIEW_REQ);
         packet.Push(friendUserIndex);
         packet.Push((byte)eGameMode);
         Send(packet);
     }
     public void GAME_FRIEND_CHARACTER_LIST_REQ(uint friendUserIndex)
     {
-        NetPacket packet = new NetPacket(1484);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_FRIEND_CHARACTER_LIST_REQ);
         packet.Push(friendUserIndex);
         Send(packet);
     }
 
     public void GAME_POST_LIST_REQ()
     {
-        NetPacket packet = new NetPacket(1502);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_POST_LIST_REQ);
         Send(packet);
     }
     public void GAME_POST_RECV_REQ(UserPost post)
     {
-        NetPacket packet = new NetPacket(1504);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_POST_RECV_REQ);
         packet.Push(post.m_friendName);
         packet.Push((byte)post.m_itemType);
         packet.Push(post.m_remainTime);
@@ -439,13 +439,13 @@ public class NetGameServer : NetStreamSocket
 
     public void GAME_REVIEW_REQ()
     {
-        NetPacket packet = new NetPacket(1506);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_REVIEW_REQ);
         Send(packet);
     }
     
     public void GAME_COUPON_REQ(string coupon)
     {
-        NetPacket packet = new NetPacket(1508);
+        NetPacket packet = new NetPacket((short)Protocol.eGame.GAME_COUPON_REQ);
         packet.Push(coupon);
         Send(packet);
     }

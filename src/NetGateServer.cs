@@ -103,7 +103,7 @@ public class NetGateServer : NetStreamSocket
     // 게이트서버 요청
     public void GATE_LOGIN_REQ(string id, string pw, uint version)
     {
-        NetPacket packet = new NetPacket(502);
+        NetPacket packet = new NetPacket((short)Protocol.eGate.GATE_LOGIN_REQ);
         packet.Push(id);
         packet.Push(pw);
         packet.Push(version);
@@ -111,25 +111,25 @@ public class NetGateServer : NetStreamSocket
     }
     public void GATE_USERNEW_REQ(string id, string pw)
     {
-        NetPacket packet = new NetPacket(504);
+        NetPacket packet = new NetPacket((short)Protocol.eGate.GATE_USERNEW_REQ);
         packet.Push(id);
         packet.Push(pw);
         Send(packet);
     }
     public void GATE_GAMESERVERLIST_REQ()
     {
-        NetPacket packet = new NetPacket(522);
+        NetPacket packet = new NetPacket((short)Protocol.eGate.GATE_GAMESERVERLIST_REQ);
         Send(packet);
     }
     public void GATE_MSGSERVER_REQ()
     {
-        NetPacket packet = new NetPacket(526);
+        NetPacket packet = new NetPacket((short)Protocol.eGate.GATE_MSGSERVER_REQ);
         Send(packet);
     }
 
     public void GATE_PING_REQ()
     {
-        NetPacket packet = new NetPacket(524);
+        NetPacket packet = new NetPacket((short)Protocol.eGate.GATE_PING_REQ);
         Send(packet);
     }
 }

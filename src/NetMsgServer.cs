@@ -110,13 +110,13 @@ public class NetMsgServer : NetStreamSocket
 
     public void MSG_LOGIN_REQ(uint id)
     {
-        NetPacket packet = new NetPacket(1802);
+        NetPacket packet = new NetPacket((short)Protocol.eMsg.MSG_LOGIN_REQ);
         packet.Push(id);
         Send(packet);
     }    
     public void MSG_CHAT_REQ(uint recverID, string msg)
     {
-        NetPacket packet = new NetPacket(1840);
+        NetPacket packet = new NetPacket((short)Protocol.eMsg.MSG_CHAT_REQ);
         packet.Push(recverID);
         packet.Push(msg);
         Send(packet);
