@@ -10,7 +10,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
 
     protected UInt16 m_offsetHead;
     protected UInt16 m_offsetBody;
-    protected byte[] m_data = new byte[5400];
+    protected byte[] m_data = new byte[NetDef.PacketMaxSize];
 
 
     // constructor
@@ -164,7 +164,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
 
     public void Push(byte[] arg, UInt16 length) 
     {
-        if (m_offsetBody + m_offsetPush + length > 5400) {
+        if (m_offsetBody + m_offsetPush + length > NetDef.PacketMaxSize) {
             return;
         }
 
@@ -182,7 +182,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
     {
         UInt16 size = 0;
         Pop(ref size);
-        if (size >= 512 || size == 0)
+        if (size >= NetDef.PacketMaxString || size == 0)
         {
             arg = string.Empty;
             m_offsetPop += size;

@@ -381,7 +381,7 @@ public class NetStreamSocket : MonoBehaviour
     #region [ Recv ]
     private void Recv()
     {
-        Socket.BeginReceive(m_recvPacket.GetBuffer(), m_recvSize, 5400 - m_recvSize, SocketFlags.None, ReceiveComplete, this);
+        Socket.BeginReceive(m_recvPacket.GetBuffer(), m_recvSize, NetDef.PacketMaxSize - m_recvSize, SocketFlags.None, ReceiveComplete, this);
     }
 
     private static void ReceiveComplete(IAsyncResult ar)
@@ -556,7 +556,7 @@ public class NetStreamSocket : MonoBehaviour
             return 0;
 
         ushort packetSize = (ushort)m_recvPacket.GetSize();
-        if (packetSize > 5400)
+        if (packetSize > NetDef.PacketMaxSize)
             return 0;
 
         if (m_recvSize < packetSize)
