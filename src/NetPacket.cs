@@ -3,8 +3,8 @@ using System;
 
 public class NetPacket : NetPacketStream
 {
-    public NetPacket() : base(4) { }
-    public NetPacket(Int16 id) : base(4) 
+    public NetPacket() : base(NetDef.PACKET_HEADER_SIZE) { }
+    public NetPacket(Int16 id) : base(NetDef.PACKET_HEADER_SIZE) 
     {
         SetID(id);
     }

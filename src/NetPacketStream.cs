@@ -17,7 +17,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
     public NetPacketStream(int headSize)
     {
         m_headSize = headSize;
-        m_offsetHead = 2;                               // 0, 
+        m_offsetHead = NetDef.PacketSizePart;                               // 0, 
         m_offsetBody = (UInt16)(m_offsetHead + m_headSize);   // 2+4(8)
         Clear();
     }
@@ -31,7 +31,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
     // 초기화
     public virtual void Clear()
     {
-        Array.Clear(m_data, 0, 2);                          // 패킷 크기
+        Array.Clear(m_data, 0, NetDef.PacketSizePart);                          // 패킷 크기
         Array.Clear(m_data, m_offsetBody, 2);               // 바디 앞 2바이트
         Array.Clear(m_data, m_offsetHead, m_headSize);      // 헤더를 0으로 채움
         m_offsetPush = 0;
@@ -54,13 +54,13 @@ public class NetPacketStream : NetPacketUtil.Crypto
         byte[] val = new byte[2];
         Buffer.BlockCopy(m_data, 0, val, 0, 2);
         Int16 bodySize = BitConverter.ToInt16(val, 0);
-        return (Int16)(bodySize + m_headSize + 2);      // 바디 + 헤더 + 전체사이즈            
+        return (Int16)(bodySize + m_headSize + NetDef.PacketSizePart);      // 바디 + 헤더 + 전체사이즈            
     }
 
     // PacketHeaderSize
     public Int16 GetDataSize()
     {
-        return (Int16)(GetSize() - 2);      // 헤더 + 바디
+        return (Int16)(GetSize() - NetDef.PacketSizePart);      // 헤더 + 바디
     }
 
     // PacketBodySize
