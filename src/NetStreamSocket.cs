@@ -304,7 +304,7 @@ public class NetStreamSocket : MonoBehaviour
 
             m_socket.BeginConnect(ep, ConnectCallback, this);
 
-            m_curSendTimeout = 10f;
+            m_curSendTimeout = NetDef.PacketTimeout;
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
                 m_curSendTimeout = 1f;
@@ -472,7 +472,7 @@ public class NetStreamSocket : MonoBehaviour
                 	SingletonUiSystem<GuiLoadingNetwork>.Instance.Open();
 
 				m_isSending = true;
-				m_curSendTimeout = 10f;
+				m_curSendTimeout = NetDef.PacketTimeout;
 				if (Application.platform == RuntimePlatform.WindowsEditor)
 				{
 					m_curSendTimeout = 1f;
