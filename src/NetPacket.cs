@@ -72,16 +72,14 @@ public class NetPacket : NetPacketStream
         byte[] val = new byte[2];        
         Buffer.BlockCopy(m_data, m_offsetHead, val, 0, 2);
             
-        Int16 ret = BitConverter.ToInt16(val, 0);
-        return ret;
+        return BitConverter.ToInt16(val, 0);
     }
     public Int16 GetNumber()
     {
         byte[] val = new byte[2];        
         Buffer.BlockCopy(m_data, m_offsetHead + 2, val, 0, 2);
             
-        Int16 ret = BitConverter.ToInt16(val, 0);
-        return ret;
+        return BitConverter.ToInt16(val, 0);
     }
 
 

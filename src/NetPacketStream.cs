@@ -69,8 +69,7 @@ public class NetPacketStream : NetPacketUtil.Crypto
         byte[] val = new byte[2];
         Buffer.BlockCopy(m_data, 0, val, 0, 2);
 
-        Int16 ret = BitConverter.ToInt16(val, 0);
-        return ret;
+        return BitConverter.ToInt16(val, 0);
     }
         
 
