@@ -405,7 +405,7 @@ public class NetStreamSocket : MonoBehaviour
                         netSocket.EnqueuePacket();
 
                         // 패킷 처리 후 남은 데이터 이동
-                        netSocket.DispatchPacket(size);
+                        netSocket.RemovePacket(size);
                     }
                     netSocket.Recv();
                 }
@@ -538,7 +538,7 @@ public class NetStreamSocket : MonoBehaviour
         }
     }
 
-    private void DispatchPacket(ushort size)
+    private void RemovePacket(ushort size)
     {
         m_recvPacket.Clear();
         m_recvSize -= size;
