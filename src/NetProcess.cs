@@ -85,7 +85,7 @@ public class NetProcess
         packet.Pop(ref state);      // 결과
         packet.Pop(ref lastNo);     // 마지막 채팅 번호
 
-        if (state == 0)
+        if (state == Protocol.ResultOK)
         {
             // 일반 채팅 채널 입장
             string message = TableMgr.Instance().GetString("TEXT_GuiChat_EnterNormalChannel");
