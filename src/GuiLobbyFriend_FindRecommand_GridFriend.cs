@@ -25,8 +25,8 @@ public class GuiLobbyFriend_FindRecommand_GridFriend : MonoBehaviour
 		long curTick = TimeManager.Instance().GetCurrentTick();
 		// The elapsed time is current tick minus last login tick, cast to float and rounded to
 		// int. Very large gaps lose precision or overflow the int.
-		int remainTick = Mathf.RoundToInt( (float)( curTick - friendInfo.m_lastTime ) );
-		string strTime = TimeManager.Instance().GetVeryShortKoreanTimeString( remainTick );
+		int elapsedTick = Mathf.RoundToInt( (float)( curTick - friendInfo.m_lastTime ) );
+		string strTime = TimeManager.Instance().GetVeryShortKoreanTimeString( elapsedTick );
 		m_lastConTime.text = string.Format( "최종 접속 {0} 전", strTime );
 		
 		// 대표캐릭터

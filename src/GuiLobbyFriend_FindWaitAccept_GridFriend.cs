@@ -25,8 +25,8 @@ public class GuiLobbyFriend_FindWaitAccept_GridFriend : MonoBehaviour
 		long curTick = TimeManager.Instance().GetCurrentTick();
 		// Elapsed time is the current tick minus the last login tick, rounded to int the same way
 		// as the recommend row.
-		int remainTick = Mathf.RoundToInt( (float)( curTick - friendInfo.m_lastTime ) );
-		string strTime = TimeManager.Instance().GetVeryShortKoreanTimeString( remainTick );
+		int elapsedTick = Mathf.RoundToInt( (float)( curTick - friendInfo.m_lastTime ) );
+		string strTime = TimeManager.Instance().GetVeryShortKoreanTimeString( elapsedTick );
 		m_lastConTime.text = string.Format( "최종 접속 {0} 전", strTime );
 		
 		// 대표캐릭터
