@@ -44,9 +44,9 @@ public class GuiLobbyFriend_FindRecommand : MonoBehaviour
 			// Entries whose user index is already in m_friendList are skipped, and that includes
 			// requests still waiting for acceptance.
 			bool bNoAdd = false;
-			foreach( UserFriendInfo userList in UserInfoManager.Instance().m_friendList )
+			foreach( UserFriendInfo friendInfo in UserInfoManager.Instance().m_friendList )
 			{
-				if( userFriendInfo.m_userIndex == userList.m_userIndex )
+				if( userFriendInfo.m_userIndex == friendInfo.m_userIndex )
 				{
 					bNoAdd = true;
 					break;
