@@ -79,28 +79,28 @@ public class GuiLobbyFriend_List : MonoBehaviour
             return;
         
     // 리스트 제거.
-        List<Transform> m_list = m_grid.GetChildList();
-        for(int i = 0; i < m_list.Count; ++i)
+        List<Transform> childList = m_grid.GetChildList();
+        for(int i = 0; i < childList.Count; ++i)
         {
             // DestroyImmediate rather than Destroy, so the old rows leave the grid before the new
             // ones are added.
-            GameObject.DestroyImmediate(m_list[i].gameObject);
+            GameObject.DestroyImmediate(childList[i].gameObject);
         }
 
         
         int total_friend_count = 0;
         
-        List<UserFriendInfo> m_friendList = new List<UserFriendInfo>();
-        m_friendList.AddRange(UserInfoManager.Instance().m_friendList);
+        List<UserFriendInfo> friendList = new List<UserFriendInfo>();
+        friendList.AddRange(UserInfoManager.Instance().m_friendList);
         
         if(m_sortName)
-            m_friendList.Sort(SortByName);
+            friendList.Sort(SortByName);
         else
-            m_friendList.Sort(SortByConnectTime);
+            friendList.Sort(SortByConnectTime);
         
-        for(int i = 0; i < m_friendList.Count ; ++i)
+        for(int i = 0; i < friendList.Count ; ++i)
         {
-            UserFriendInfo user = m_friendList[i];
+            UserFriendInfo user = friendList[i];
             
             // An accept time of 0 marks a friend not yet accepted; such entries get no row and are
             // not counted.
@@ -114,16 +114,16 @@ public class GuiLobbyFriend_List : MonoBehaviour
             total_friend_count++;
             
         // 오브젝트 생성해준다.
-            GameObject o = GameObject.Instantiate(m_gridItemFriend.gameObject) as GameObject;
-            if(o != null)
+            GameObject itemObject = GameObject.Instantiate(m_gridItemFriend.gameObject) as GameObject;
+            if(itemObject != null)
             {
-                GuiLobbyFriend_List_Friend script = o.GetComponent<GuiLobbyFriend_List_Friend>();
+                GuiLobbyFriend_List_Friend script = itemObject.GetComponent<GuiLobbyFriend_List_Friend>();
                 if(script != null)
                     script.SetFriendInfo(user);
                 
-                m_grid.AddChild(o.transform);
-                o.SetActive(true);
-                o.transform.localScale = Vector3.one;
+                m_grid.AddChild(itemObject.transform);
+                itemObject.SetActive(true);
+                itemObject.transform.localScale = Vector3.one;
             }
         }
     
