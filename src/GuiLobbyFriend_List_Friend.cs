@@ -84,11 +84,11 @@ public class GuiLobbyFriend_List_Friend : MonoBehaviour
         m_lastConTime.text = string.Format("최종 접속 {0} 전",lastTimeTxt);
         
     // 캐릭터의 아이콘 등록.
-        TableCharacter.Param enableLeaderUnit = TableMgr.Instance().m_tableCharacter.FindUnit(friendInfo.m_leaderUnitID);  // 리더 유닛
+        TableCharacter.Param leaderUnitTable = TableMgr.Instance().m_tableCharacter.FindUnit(friendInfo.m_leaderUnitID);  // 리더 유닛
         // If the leader unit is not in the table, the icon is left unchanged.
-        if(enableLeaderUnit != null)
+        if(leaderUnitTable != null)
         {
-            SetIcon(enableLeaderUnit.IconPath + enableLeaderUnit.Icon);
+            SetIcon(leaderUnitTable.IconPath + leaderUnitTable.Icon);
         }
     }
 
@@ -136,9 +136,9 @@ public class GuiLobbyFriend_List_Friend : MonoBehaviour
     public void OnClick_Del()
     {
 		string text = TableMgr.Instance().GetString("text_popup_delete_friend");
-		string text2 = string.Format(text, m_userFriendInfo.m_userName);
+		string message = string.Format(text, m_userFriendInfo.m_userName);
 		
-		SingletonUiSystem<GuiMsgBox>.Instance.Open(text2, this.gameObject, "FriendDelete", string.Empty, GuiMsgBox.eType.OK_CANCEL);
+		SingletonUiSystem<GuiMsgBox>.Instance.Open(message, this.gameObject, "FriendDelete", string.Empty, GuiMsgBox.eType.OK_CANCEL);
 	}
 	
 	/// <summary>
