@@ -42,22 +42,22 @@ public class GuiLobbyFriendCharacterList_Equipment : MonoBehaviour
 	/// </summary>
 	public void SetIconEmpty( int index )
 	{
-		string text1 = TableMgr.Instance().GetString( "text_weapon" );
-		string text2 = TableMgr.Instance().GetString( "text_armor" );
-		string text3 = TableMgr.Instance().GetString( "text_accessory" );
+		string weaponText = TableMgr.Instance().GetString( "text_weapon" );
+		string armorText = TableMgr.Instance().GetString( "text_armor" );
+		string accessoryText = TableMgr.Instance().GetString( "text_accessory" );
 		
 		// The part is stored before the switch, even for indices with no case.
 		m_itemPart = (eItemPart)index;
 		switch( (eItemPart)index )
 		{
-		case eItemPart.ITEMPART_WEAPON1: m_iconEmpty.text = text1; m_itemGroup = eItemGroup.ITEMGROUP_WEAPON;	break;
-		case eItemPart.ITEMPART_ACCESSORY1: m_iconEmpty.text = text3; m_itemGroup = eItemGroup.ITEMGROUP_ACCESSORY;	break;
-		case eItemPart.ITEMPART_ACCESSORY2: m_iconEmpty.text = text3; m_itemGroup = eItemGroup.ITEMGROUP_ACCESSORY;	break;
-		case eItemPart.ITEMPART_ACCESSORY3: m_iconEmpty.text = text3; m_itemGroup = eItemGroup.ITEMGROUP_ACCESSORY;	break;
-		case eItemPart.ITEMPART_ARMOR1: m_iconEmpty.text = text2; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
-		case eItemPart.ITEMPART_ARMOR2: m_iconEmpty.text = text2; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
-		case eItemPart.ITEMPART_ARMOR3: m_iconEmpty.text = text2; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
-		case eItemPart.ITEMPART_ARMOR4: m_iconEmpty.text = text2; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
+		case eItemPart.ITEMPART_WEAPON1: m_iconEmpty.text = weaponText; m_itemGroup = eItemGroup.ITEMGROUP_WEAPON;	break;
+		case eItemPart.ITEMPART_ACCESSORY1: m_iconEmpty.text = accessoryText; m_itemGroup = eItemGroup.ITEMGROUP_ACCESSORY;	break;
+		case eItemPart.ITEMPART_ACCESSORY2: m_iconEmpty.text = accessoryText; m_itemGroup = eItemGroup.ITEMGROUP_ACCESSORY;	break;
+		case eItemPart.ITEMPART_ACCESSORY3: m_iconEmpty.text = accessoryText; m_itemGroup = eItemGroup.ITEMGROUP_ACCESSORY;	break;
+		case eItemPart.ITEMPART_ARMOR1: m_iconEmpty.text = armorText; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
+		case eItemPart.ITEMPART_ARMOR2: m_iconEmpty.text = armorText; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
+		case eItemPart.ITEMPART_ARMOR3: m_iconEmpty.text = armorText; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
+		case eItemPart.ITEMPART_ARMOR4: m_iconEmpty.text = armorText; m_itemGroup = eItemGroup.ITEMGROUP_ARMOR;	break;
 		}
 	}
 	
