@@ -196,21 +196,21 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
 		
 		// A copy is sorted so the manager's list keeps its order, which Open relies on when it
 		// picks element 0.
-		List<PlayerInfo> list2 = new List<PlayerInfo>();
-		list2.AddRange( UnitManager.Instance().GetFriendAllCharacaterInfoList() );
+		List<PlayerInfo> sortedList = new List<PlayerInfo>();
+		sortedList.AddRange( UnitManager.Instance().GetFriendAllCharacaterInfoList() );
 		
 		if( m_sortLevel == true )
 		{
-			list2.Sort( SortByLevel ); 
+			sortedList.Sort( SortByLevel ); 
 		}
 		else
 		{
-			list2.Sort( SortByGrade );
+			sortedList.Sort( SortByGrade );
 		}
 		
-		for( int i = 0; i < list2.Count; i++ )
+		for( int i = 0; i < sortedList.Count; i++ )
 		{
-			PlayerInfo unit = list2[ i ];
+			PlayerInfo unit = sortedList[ i ];
 			GameObject itemObject = GameObject.Instantiate( m_gridItemCharacter.gameObject ) as GameObject;
 			if( itemObject != null )
 			{
