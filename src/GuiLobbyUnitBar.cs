@@ -60,8 +60,8 @@ public class GuiLobbyUnitBar : MonoBehaviour
         {
             for(int i = 0; i < 6; ++i)
             {
-                int num = i+1;
-                GameObject star = transform.Find("StarGroup/Star" + num).gameObject;
+                int starNumber = i+1;
+                GameObject star = transform.Find("StarGroup/Star" + starNumber).gameObject;
                 
                 m_starList.Add(star);
             }
@@ -118,10 +118,10 @@ public class GuiLobbyUnitBar : MonoBehaviour
         // The UI camera is found by tag on the first enable and kept afterwards.
         if (m_uiCamera == null)
         {
-            GameObject UICamera = GameObject.FindGameObjectWithTag("UICamera");
-            if (UICamera != null)
+            GameObject uiCameraObject = GameObject.FindGameObjectWithTag("UICamera");
+            if (uiCameraObject != null)
             {
-                m_uiCamera = UICamera.GetComponent<Camera>();
+                m_uiCamera = uiCameraObject.GetComponent<Camera>();
             }
         }
 
