@@ -48,7 +48,7 @@ public class GuiLobbyFriend_FindWaitAccept : MonoBehaviour
 			}
 			
 			// At most 50 rows, the cap the label shows.
-			if( count >= 50 )
+			if( count >= Common.FRIEND_ACCEPT_MAX )
 			{
 				break;
 			}
@@ -71,7 +71,7 @@ public class GuiLobbyFriend_FindWaitAccept : MonoBehaviour
 		
 		string text = TableMgr.Instance().GetString( "text_accept_waiting" );
 		// The table string is expected to have {0} for the count and {1} for the cap.
-		m_friendWaitAcceptCount.text = string.Format( text, count, 50 );
+		m_friendWaitAcceptCount.text = string.Format( text, count, Common.FRIEND_ACCEPT_MAX );
 		m_scrollView.ResetPosition();
 	}
 }

@@ -108,7 +108,7 @@ public class GuiLobbyFriend_List : MonoBehaviour
                 continue;
             
             // At most 50 rows, the limit the label shows.
-            if(total_friend_count >= 50)
+            if(total_friend_count >= Common.FRIEND_LIST_MAX)
                 break;
             
             total_friend_count++;
@@ -129,7 +129,7 @@ public class GuiLobbyFriend_List : MonoBehaviour
     
         string text = TableMgr.Instance().GetString("text_friend_list");
         // The table string takes two slots: rows shown and the limit, e.g. 12 and 50.
-        m_friendCount.text = string.Format(text, total_friend_count, 50);
+        m_friendCount.text = string.Format(text, total_friend_count, Common.FRIEND_LIST_MAX);
         
         m_scrollView.ResetPosition();
     }
