@@ -268,11 +268,11 @@ public class GuiLobbyFriendCharacterList : SingletonUi<GuiLobbyFriendCharacterLi
 		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			// The level cap shown is always 30, whatever the grade.
-			SetLvName( m_unitInfo.level, 30, unitCharacterTable.Name,  m_unitInfo.enchant );
+			SetLvName( m_unitInfo.level, Common.UNIT_LEVEL_MAX, unitCharacterTable.Name,  m_unitInfo.enchant );
 		}
 		else
 		{
-			SetLvName( m_unitInfo.level, 30, unitCharacterTable.NameEng,  m_unitInfo.enchant );
+			SetLvName( m_unitInfo.level, Common.UNIT_LEVEL_MAX, unitCharacterTable.NameEng,  m_unitInfo.enchant );
 		}
 		
 		SetStar( unitCharacterTable.Grade );
