@@ -119,13 +119,13 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 
 			// Price depends only on the target grade; grade 6 and anything outside 1 to 6 cost
 			// 30000.
-			if( dbItem0.Grade == 1  ) 		SetPrice(500);
-			else if( dbItem0.Grade == 2  )	SetPrice(1000);
-			else if( dbItem0.Grade == 3  )	SetPrice(5000);
-			else if( dbItem0.Grade == 4  )	SetPrice(10000);
-			else if( dbItem0.Grade == 5  )	SetPrice(20000);
-			else if( dbItem0.Grade == 6  )	SetPrice(30000);
-			else							SetPrice(30000);
+			if( dbItem0.Grade == 1  ) 		SetPrice(Common.HERO_EHCHANT_PRICE_1);
+			else if( dbItem0.Grade == 2  )	SetPrice(Common.HERO_EHCHANT_PRICE_2);
+			else if( dbItem0.Grade == 3  )	SetPrice(Common.HERO_EHCHANT_PRICE_3);
+			else if( dbItem0.Grade == 4  )	SetPrice(Common.HERO_EHCHANT_PRICE_4);
+			else if( dbItem0.Grade == 5  )	SetPrice(Common.HERO_EHCHANT_PRICE_5);
+			else if( dbItem0.Grade == 6  )	SetPrice(Common.HERO_EHCHANT_PRICE_6);
+			else							SetPrice(Common.HERO_EHCHANT_PRICE_6);
 
 			TableCharacter.Param dbItem1  = TableMgr.Instance().m_tableCharacter.FindUnit( srcItemInfo.unitID );
 			// Material of equal or higher grade gives 100%. Each grade below costs 25 points: a

@@ -219,31 +219,31 @@ public class GuiSmithy_LevelUp : MonoBehaviour
             // 30000 for grade 6 and above. Three materials on a grade 3 item cost 15000.
             if (m_destItemInfo.m_dbItem.Grade == 1)
             {
-                SetPrice(srcItemInfoList.Count * 500);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_1);
             }
             else if (m_destItemInfo.m_dbItem.Grade == 2)
             {
-                SetPrice(srcItemInfoList.Count * 1000);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_2);
             }
             else if (m_destItemInfo.m_dbItem.Grade == 3)
             {
-                SetPrice(srcItemInfoList.Count * 5000);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_3);
             }
             else if (m_destItemInfo.m_dbItem.Grade == 4)
             {
-                SetPrice(srcItemInfoList.Count * 10000);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_4);
             }
             else if (m_destItemInfo.m_dbItem.Grade == 5)
             {
-                SetPrice(srcItemInfoList.Count * 20000);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_5);
             }
             else if (m_destItemInfo.m_dbItem.Grade == 6)
             {
-                SetPrice(srcItemInfoList.Count * 30000);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_6);
             }
             else
             {
-                SetPrice(srcItemInfoList.Count * 30000);
+                SetPrice(srcItemInfoList.Count * Common.ITEM_LEVEL_UP_PRICE_6);
             }
 		}
 		

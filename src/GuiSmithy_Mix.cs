@@ -90,31 +90,31 @@ public class GuiSmithy_Mix : MonoBehaviour
 			}
 			else if( m_destItemInfo.m_dbItem.Grade == 1 )			
 			{
-				SetPrice( srcItemInfoList.Count * 10000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_1 );
 			}
 			else if( m_destItemInfo.m_dbItem.Grade == 2 )
 			{
-				SetPrice( srcItemInfoList.Count * 20000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_2 );
 			}
 			else if( m_destItemInfo.m_dbItem.Grade == 3 )
 			{
-				SetPrice( srcItemInfoList.Count * 50000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_3 );
 			}
 			else if( m_destItemInfo.m_dbItem.Grade == 4 )
 			{
-				SetPrice( srcItemInfoList.Count * 100000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_4 );
 			}
 			else if( m_destItemInfo.m_dbItem.Grade == 5 )
 			{
-				SetPrice( srcItemInfoList.Count * 300000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_5 );
 			}
 			else if( m_destItemInfo.m_dbItem.Grade == 6 )
 			{
-				SetPrice( srcItemInfoList.Count * 500000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_6 );
 			}
 			else
 			{
-				SetPrice( srcItemInfoList.Count * 500000 );
+				SetPrice( srcItemInfoList.Count * Common.ITEM_MIX_PRICE_6 );
 			}
 		}	
     }
