@@ -398,7 +398,7 @@ public class GuiSmithy : SingletonUi<GuiSmithy>
             }
             else if (m_curTabMenu == eSmithyTabMenu.Mix)
             {
-                if( info.m_level >= 30 && m_destItemInfo.m_dbItem.Group == info.m_dbItem.Group && m_destItemInfo.m_dbItem.Grade == info.m_dbItem.Grade )
+                if( info.m_level >= Common.ITEM_LEVEL_MAX && m_destItemInfo.m_dbItem.Group == info.m_dbItem.Group && m_destItemInfo.m_dbItem.Grade == info.m_dbItem.Grade )
                 {
                     itemInfoList.Add(info);
                 }

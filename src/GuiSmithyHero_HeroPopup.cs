@@ -69,9 +69,9 @@ public class GuiSmithyHero_HeroPopup : MonoBehaviour
 
 		// Level is shown against a fixed cap of 30; at or above it the bar is full and no table
 		// lookup is done.
-		SetLevel(itemInfo.m_level, 30);
+		SetLevel(itemInfo.m_level, Common.ITEM_LEVEL_MAX);
 		
-		if( itemInfo.m_level >= 30 )
+		if( itemInfo.m_level >= Common.ITEM_LEVEL_MAX )
 		{
 			SetExp( 1.0f );
 		}

@@ -86,8 +86,8 @@ public class GuiSmithy_ItemPopup : MonoBehaviour
 		
 		// Items reach at most level 30. At that level the bar is drawn full rather than read from
 		// the table.
-		SetLevel(itemInfo.m_level, 30);
-		if (itemInfo.m_level >= 30)
+		SetLevel(itemInfo.m_level, Common.ITEM_LEVEL_MAX);
+		if (itemInfo.m_level >= Common.ITEM_LEVEL_MAX)
 		{
 			SetExp(1.0f);
 		}

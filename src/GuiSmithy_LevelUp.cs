@@ -82,7 +82,7 @@ public class GuiSmithy_LevelUp : MonoBehaviour
     {
         if (m_destItemInfo == null)
         {
-            SetLevel(1, 30);
+            SetLevel(1, Common.ITEM_LEVEL_MAX);
             SetExp(0);
             return;
         }
@@ -92,7 +92,7 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 		
         // 레벨에 의한 경험치 계산
 		int beforeMaxExp	= (int)m_prevExp;
-		if (level < 30)
+		if (level < Common.ITEM_LEVEL_MAX)
 		{
 			beforeMaxExp	= TableMgr.Instance().m_tableItemLevel.GetLevelExp(level + 1, m_destItemInfo.m_dbItem.Grade);
 		}
@@ -101,12 +101,12 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 			beforeMaxExp	= TableMgr.Instance().m_tableItemLevel.GetLevelExp(level, m_destItemInfo.m_dbItem.Grade);
 		}
 		int beforeMinExp	= 0;
-		if (level < 30)
+		if (level < Common.ITEM_LEVEL_MAX)
 		{
 			beforeMinExp	= TableMgr.Instance().m_tableItemLevel.GetLevelExp(level, m_destItemInfo.m_dbItem.Grade);
 		}
 		
-		SetLevel(level, 30);
+		SetLevel(level, Common.ITEM_LEVEL_MAX);
 		
 		// For example, a level starting at 100 exp and the next at 300, with m_prevExp at 200,
 		// gives 0.5.
@@ -167,7 +167,7 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 		
 		Refresh();
 		
-		SetLevel(1, 30);
+		SetLevel(1, Common.ITEM_LEVEL_MAX);
 		SetExp(0.0f);
 
         m_postExp   = 0;
@@ -183,7 +183,7 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 			
 			SetPrice(0);
 			
-			SetLevel(1, 30);
+			SetLevel(1, Common.ITEM_LEVEL_MAX);
 			SetExp(0.0f);
 		}
 		else
@@ -193,9 +193,9 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 			
 			m_destItem.SetItemInfo(m_destItemInfo);
 			
-			SetLevel(m_destItemInfo.m_level, 30);
+			SetLevel(m_destItemInfo.m_level, Common.ITEM_LEVEL_MAX);
 			
-			if (m_destItemInfo.m_level >= 30)
+			if (m_destItemInfo.m_level >= Common.ITEM_LEVEL_MAX)
 			{
 				SetExp(1.0f);
 			}
@@ -285,7 +285,7 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 
             SetItemExp(prevExp, m_postExp);
             SetItemExp();
-            SetLevel(m_postLv, 30);
+            SetLevel(m_postLv, Common.ITEM_LEVEL_MAX);
         }
         else
         {
@@ -360,7 +360,7 @@ public class GuiSmithy_LevelUp : MonoBehaviour
 			return;
 		}
 		
-		if (m_destItemInfo.m_level >= 30)
+		if (m_destItemInfo.m_level >= Common.ITEM_LEVEL_MAX)
 		{
 			string	msg	= TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxLevelEquiptment");
 			
