@@ -139,7 +139,7 @@ public class GuiMyCharacterList_Character : MonoBehaviour
         {
             m_enchant.text = string.Empty;
         }
-        else if (value >= 5)
+        else if (value >= Common.UNIT_ENCHANT_MAX)
         {
             m_enchant.text = "+MAX";
         }
@@ -334,7 +334,7 @@ public class GuiMyCharacterList_TeamCharacter : MonoBehaviour
         {
             m_enchant.text = string.Empty;
         }
-        else if (value >= 5)
+        else if (value >= Common.UNIT_ENCHANT_MAX)
         {
             m_enchant.text = "+MAX";
         }

@@ -234,7 +234,7 @@ public class GuiSmithyHero : SingletonUi<GuiSmithyHero>
 				{
 					// Mix material must be level 30 or more, at enchant 5 or more, in no team, PvP
 					// team or leader slot, and of the same grade as the target.
-					if( item.level >= 30 && item.enchant >= 5 && item.team == 0 && item.teamPvp == 0 && item.leader == 0 && dbItem1.Grade == dbItem0.Grade )
+					if( item.level >= Common.UNIT_LEVEL_MAX && item.enchant >= Common.UNIT_ENCHANT_MAX && item.team == 0 && item.teamPvp == 0 && item.leader == 0 && dbItem1.Grade == dbItem0.Grade )
 					{
 						sortList.Add( item );
 					}

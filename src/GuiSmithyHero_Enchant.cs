@@ -78,7 +78,7 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 
 		Refresh();
 	
-		SetLevel( 0, 5 );
+		SetLevel( 0, Common.UNIT_ENCHANT_MAX );
 		SetExp(0.0f);
 		SetDesc( 0 );
 	}
@@ -92,7 +92,7 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 			m_itemEmpty.SetActive(true);
 
 			SetPrice(0);
-			SetLevel( 0, 5 );
+			SetLevel( 0, Common.UNIT_ENCHANT_MAX );
 			SetExp(0.0f);
 			SetDesc( 0 );
 		}
@@ -170,7 +170,7 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 		}
 
 		// Enchant 5 is the cap, matching the "+MAX" label.
-		if( m_destItemInfo.enchant >= 5 ) // 최대 강화 수치
+		if( m_destItemInfo.enchant >= Common.UNIT_ENCHANT_MAX ) // 최대 강화 수치
 		{
 			string text			= TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxLevelEquiptment");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open( text, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null );

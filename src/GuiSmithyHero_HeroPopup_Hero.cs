@@ -49,7 +49,7 @@ public class GuiSmithyHero_HeroPopup_Hero : MonoBehaviour
 	
 	void SetEnchant( int value )
 	{
-		if( value >= 5 )
+		if( value >= Common.UNIT_ENCHANT_MAX )
 			m_enchant.text			= string.Format( "+MAX" );
 		else
 			m_enchant.text			= string.Format( "+{0}", value );
