@@ -211,7 +211,7 @@ public class GuiShopResultCharacter : SingletonUi<GuiShopResultCharacter>
         }
         else if( m_dbProduct.PriceType == eShopPriceType.ShopPriceType_Cash ) {
             // Language 0 shows won with Price, others show USD with PriceEng.
-            if( UserInfoManager.Instance().m_language == 0 ) {
+            if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN ) {
                 price = string.Format( "￦ {0}", m_dbProduct.Price );
             }
             else {
@@ -221,7 +221,7 @@ public class GuiShopResultCharacter : SingletonUi<GuiShopResultCharacter>
 		
         string strFormat = TableMgr.Instance().GetString( "text_shop_buy" );
         string text = string.Empty;
-        if( UserInfoManager.Instance().m_language == 0 ) {
+        if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN ) {
             text = string.Format( strFormat, m_dbProduct.Name );
         }
         else {

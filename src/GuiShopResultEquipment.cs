@@ -260,7 +260,7 @@ public class GuiShopResultEquipment : SingletonUi<GuiShopResultEquipment>
             price = string.Format("{0} {1}", heart, m_dbProduct.Price);
         }
         else if( m_dbProduct.PriceType == eShopPriceType.ShopPriceType_Cash ) {
-            if( UserInfoManager.Instance().m_language == 0 ) {
+            if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN ) {
                 price = string.Format( "￦ {0}", m_dbProduct.Price );
             }
             else {
@@ -270,7 +270,7 @@ public class GuiShopResultEquipment : SingletonUi<GuiShopResultEquipment>
 		
         string strFormat = TableMgr.Instance().GetString( "text_shop_buy" );
         string text = string.Empty;
-        if( UserInfoManager.Instance().m_language == 0 ) {
+        if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN ) {
             text = string.Format( strFormat, m_dbProduct.Name );
         }
         else {

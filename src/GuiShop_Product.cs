@@ -55,7 +55,7 @@ public class GuiShop_Product : MonoBehaviour
     {
         m_dbProduct = product;
         // Language value 0 picks the Korean name; any other value uses the English name.
-        if( (int)UserInfoManager.Instance().m_language == 0 )
+        if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
         {
             m_name.text = m_dbProduct.Name;
         }
@@ -127,7 +127,7 @@ public class GuiShop_Product : MonoBehaviour
 			// always show the English badge.
 			if(Application.platform == RuntimePlatform.Android)
 			{
-				if((int)UserInfoManager.Instance().m_language == 0)
+				if(UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 				{
 					m_objCashKor.SetActive(true);
 				}
@@ -169,7 +169,7 @@ public class GuiShop_Product : MonoBehaviour
 		// "12,000"; the other cases print the stored English or iOS price as is.
 		if( Application.platform == RuntimePlatform.Android )
 		{
-			if ((int)UserInfoManager.Instance().m_language == 0)
+			if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 			{
 				m_price.text = string.Format("{0:#,###0}", m_dbProduct.Price);
 			}

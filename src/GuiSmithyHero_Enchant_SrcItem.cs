@@ -112,7 +112,7 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 
 
 		// Language 0 uses Name, any other language uses NameEng.
-		if( (int)UserInfoManager.Instance().m_language == 0 )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName(dbItem.Name);
 		}

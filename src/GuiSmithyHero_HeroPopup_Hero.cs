@@ -110,7 +110,7 @@ public class GuiSmithyHero_HeroPopup_Hero : MonoBehaviour
 		
 		
 		
-		if( (int)UserInfoManager.Instance().m_language == 0 )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName(dbItem.Name);
 		}
