@@ -81,9 +81,8 @@ public class GuiShop_Product : MonoBehaviour
 			m_icon.mainTexture  = null;
 		}
 
-        // Price type 0 is compared as an int and treated as Luby, both here and in OnClick_Buy.
         // Each branch switches on exactly one currency icon.
-        if ((int)m_dbProduct.PriceType == 0)
+        if (m_dbProduct.PriceType == eShopPriceType.ShopPriceType_Luby)
         {
             m_price.gameObject.SetActive(true);
             m_priceIconLuby.SetActive(true);
