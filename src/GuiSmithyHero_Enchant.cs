@@ -135,9 +135,9 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 			else
 			{
 				int gradeGap	= dbItem0.Grade - dbItem1.Grade;
-				int grade		= 100 - ( gradeGap * 25 );
-				if( grade < 0 )	grade = 0;
-				SetDesc( grade );
+				int rate		= 100 - ( gradeGap * 25 );
+				if( rate < 0 )	rate = 0;
+				SetDesc( rate );
 			}
 		}
 
