@@ -186,18 +186,18 @@ public class GuiMyCharacterList_Character : MonoBehaviour
             }
             else
             {
-                string x = TableMgr.Instance().GetString("text_shop_buy");
-                string y = string.Empty;
+                string strFormat = TableMgr.Instance().GetString("text_shop_buy");
+                string text = string.Empty;
                 if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
                 {
-                    y = string.Format(x, tData.Name);
+                    text = string.Format(strFormat, tData.Name);
                 }
                 else
                 {
-                    y = string.Format(x, tData.NameEng);
+                    text = string.Format(strFormat, tData.NameEng);
                 }
 
-                SingletonUiSystem<GuiMsgBox>.Instance.Open(y, this.gameObject, "OnBuyProduct", string.Empty, GuiMsgBox.eType.OK_CANCEL, null);
+                SingletonUiSystem<GuiMsgBox>.Instance.Open(text, this.gameObject, "OnBuyProduct", string.Empty, GuiMsgBox.eType.OK_CANCEL, null);
 
                 return;
             }
