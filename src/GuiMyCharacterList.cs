@@ -159,7 +159,7 @@ public class GuiMyCharacterList : SingletonUi<GuiMyCharacterList>
             }
         }
 
-        SetCharacterCount(myList.Count, (int)UserInfoManager.Instance().m_characterSlotSize);
+        SetCharacterCount(myList.Count, UserInfoManager.Instance().m_characterSlotSize);
     }
 
     void RefreshTeamCharacterList(ETeamType eTeamType)

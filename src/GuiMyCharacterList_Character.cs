@@ -356,7 +356,7 @@ public class GuiMyCharacterList_TeamCharacter : MonoBehaviour
 
 
             int userIndex = (int)UserInfoManager.Instance().m_userIndex;
-            NetGameServer.Instance().GAME_CHARACTER_TEAM_CHANGE_REQ(userIndex, m_selectUnitInfo.unitSlot, (byte)(int)eTeamType, 1, m_teamPos);
+            NetGameServer.Instance().GAME_CHARACTER_TEAM_CHANGE_REQ(userIndex, m_selectUnitInfo.unitSlot, (byte)eTeamType, 1, m_teamPos);
 
         }
         else
