@@ -285,11 +285,11 @@ public class GuiMyCharacterList : SingletonUi<GuiMyCharacterList>
             if (teamHero.GetUnit() == null)
                 continue;
 
-            TableCharacter.Param teamHeroTrunk = TableMgr.Instance().m_tableCharacter.FindUnit(teamHero.GetUnit().unitID);
-            if (teamHeroTrunk == null)
+            TableCharacter.Param teamHeroUnit = TableMgr.Instance().m_tableCharacter.FindUnit(teamHero.GetUnit().unitID);
+            if (teamHeroUnit == null)
                 continue;
 
-            if (teamHeroTrunk.HeroID == unit.HeroID)
+            if (teamHeroUnit.HeroID == unit.HeroID)
             {
                 sameHeroTeam = teamHero;
                 break;
