@@ -23,8 +23,8 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 	
 	void SetIcon( string path )
 	{
-		var obj = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
-		m_icon.mainTexture = obj;
+		var tex = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
+		m_icon.mainTexture = tex;
 	}
 
 	/// <summary>
@@ -71,9 +71,9 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 			for( int i=0; i<6; i++ )
 			{
 				int n			= i+1;
-				GameObject obj	= transform.Find("StarGroup/Star" + n).gameObject;
+				GameObject star	= transform.Find("StarGroup/Star" + n).gameObject;
 
-				m_starList.Add( obj );
+				m_starList.Add( star );
 			}
 		}
 
