@@ -189,8 +189,7 @@ public class GuiTitle : SingletonUiSystem<GuiTitle>
             m_guiStartTweenScale.gameObject.SetActive(value);
         }
 
-        StageBase stage = StageManager.Instance().CurrentStage;
-        StageTitle sTitle = stage as StageTitle;
+        StageTitle sTitle = StageManager.Instance().CurrentStage as StageTitle;
         if (sTitle != null)
         {
             SubState = ESubState.LOGIN;
