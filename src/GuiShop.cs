@@ -15,7 +15,8 @@ public class GuiShop : SingletonUi<GuiShop>
     private UIScrollView m_scrollView;
 
     /// <summary>
-    /// Holds the product last confirmed in a result popup's rebuy, set by OnBuyProduct there.
+    /// Holds the product last confirmed for buying, set by the OnBuyProduct of the product entry or
+    /// of a result popup's rebuy.
     /// </summary>
     TableShop.Param m_curBuyProduct = null;
 
