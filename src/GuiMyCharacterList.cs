@@ -159,7 +159,7 @@ public class GuiMyCharacterList : SingletonUi<GuiMyCharacterList>
             }
         }
 
-        SetCharacterCount(myList.Count, (int)UserInfoManager.Instance().m_characterSlotSize);
+        SetCharacterCount(myList.Count, UserInfoManager.Instance().m_characterSlotSize);
     }
 
     void RefreshTeamCharacterList(ETeamType eTeamType)
@@ -285,11 +285,11 @@ public class GuiMyCharacterList : SingletonUi<GuiMyCharacterList>
             if (teamHero.GetUnit() == null)
                 continue;
 
-            TableCharacter.Param teamHeroTrunk = TableMgr.Instance().m_tableCharacter.FindUnit(teamHero.GetUnit().unitID);
-            if (teamHeroTrunk == null)
+            TableCharacter.Param teamHeroUnit = TableMgr.Instance().m_tableCharacter.FindUnit(teamHero.GetUnit().unitID);
+            if (teamHeroUnit == null)
                 continue;
 
-            if (teamHeroTrunk.HeroID == unit.HeroID)
+            if (teamHeroUnit.HeroID == unit.HeroID)
             {
                 sameHeroTeam = teamHero;
                 break;

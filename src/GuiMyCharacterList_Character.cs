@@ -139,7 +139,7 @@ public class GuiMyCharacterList_Character : MonoBehaviour
         {
             m_enchant.text = string.Empty;
         }
-        else if (value >= 5)
+        else if (value >= Common.UNIT_ENCHANT_MAX)
         {
             m_enchant.text = "+MAX";
         }
@@ -186,18 +186,18 @@ public class GuiMyCharacterList_Character : MonoBehaviour
             }
             else
             {
-                string x = TableMgr.Instance().GetString("text_shop_buy");
-                string y = string.Empty;
+                string strFormat = TableMgr.Instance().GetString("text_shop_buy");
+                string text = string.Empty;
                 if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
                 {
-                    y = string.Format(x, tData.Name);
+                    text = string.Format(strFormat, tData.Name);
                 }
                 else
                 {
-                    y = string.Format(x, tData.NameEng);
+                    text = string.Format(strFormat, tData.NameEng);
                 }
 
-                SingletonUiSystem<GuiMsgBox>.Instance.Open(y, this.gameObject, "OnBuyProduct", string.Empty, GuiMsgBox.eType.OK_CANCEL, null);
+                SingletonUiSystem<GuiMsgBox>.Instance.Open(text, this.gameObject, "OnBuyProduct", string.Empty, GuiMsgBox.eType.OK_CANCEL, null);
 
                 return;
             }
@@ -334,7 +334,7 @@ public class GuiMyCharacterList_TeamCharacter : MonoBehaviour
         {
             m_enchant.text = string.Empty;
         }
-        else if (value >= 5)
+        else if (value >= Common.UNIT_ENCHANT_MAX)
         {
             m_enchant.text = "+MAX";
         }
@@ -356,7 +356,7 @@ public class GuiMyCharacterList_TeamCharacter : MonoBehaviour
 
 
             int userIndex = (int)UserInfoManager.Instance().m_userIndex;
-            NetGameServer.Instance().GAME_CHARACTER_TEAM_CHANGE_REQ(userIndex, m_selectUnitInfo.unitSlot, (byte)(int)eTeamType, 1, m_teamPos);
+            NetGameServer.Instance().GAME_CHARACTER_TEAM_CHANGE_REQ(userIndex, m_selectUnitInfo.unitSlot, (byte)eTeamType, 1, m_teamPos);
 
         }
         else

@@ -78,7 +78,7 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 
 		Refresh();
 	
-		SetLevel( 0, 5 );
+		SetLevel( 0, Common.UNIT_ENCHANT_MAX );
 		SetExp(0.0f);
 		SetDesc( 0 );
 	}
@@ -92,7 +92,7 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 			m_itemEmpty.SetActive(true);
 
 			SetPrice(0);
-			SetLevel( 0, 5 );
+			SetLevel( 0, Common.UNIT_ENCHANT_MAX );
 			SetExp(0.0f);
 			SetDesc( 0 );
 		}
@@ -119,13 +119,13 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 
 			// Price depends only on the target grade; grade 6 and anything outside 1 to 6 cost
 			// 30000.
-			if( dbItem0.Grade == 1  ) 		SetPrice(500);
-			else if( dbItem0.Grade == 2  )	SetPrice(1000);
-			else if( dbItem0.Grade == 3  )	SetPrice(5000);
-			else if( dbItem0.Grade == 4  )	SetPrice(10000);
-			else if( dbItem0.Grade == 5  )	SetPrice(20000);
-			else if( dbItem0.Grade == 6  )	SetPrice(30000);
-			else							SetPrice(30000);
+			if( dbItem0.Grade == 1  ) 		SetPrice(Common.HERO_EHCHANT_PRICE_1);
+			else if( dbItem0.Grade == 2  )	SetPrice(Common.HERO_EHCHANT_PRICE_2);
+			else if( dbItem0.Grade == 3  )	SetPrice(Common.HERO_EHCHANT_PRICE_3);
+			else if( dbItem0.Grade == 4  )	SetPrice(Common.HERO_EHCHANT_PRICE_4);
+			else if( dbItem0.Grade == 5  )	SetPrice(Common.HERO_EHCHANT_PRICE_5);
+			else if( dbItem0.Grade == 6  )	SetPrice(Common.HERO_EHCHANT_PRICE_6);
+			else							SetPrice(Common.HERO_EHCHANT_PRICE_6);
 
 			TableCharacter.Param dbItem1  = TableMgr.Instance().m_tableCharacter.FindUnit( srcItemInfo.unitID );
 			// Material of equal or higher grade gives 100%. Each grade below costs 25 points: a
@@ -135,9 +135,9 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 			else
 			{
 				int gradeGap	= dbItem0.Grade - dbItem1.Grade;
-				int grade		= 100 - ( gradeGap * 25 );
-				if( grade < 0 )	grade = 0;
-				SetDesc( grade );
+				int rate		= 100 - ( gradeGap * 25 );
+				if( rate < 0 )	rate = 0;
+				SetDesc( rate );
 			}
 		}
 
@@ -170,7 +170,7 @@ public class GuiSmithyHero_Enchant : MonoBehaviour
 		}
 
 		// Enchant 5 is the cap, matching the "+MAX" label.
-		if( m_destItemInfo.enchant >= 5 ) // 최대 강화 수치
+		if( m_destItemInfo.enchant >= Common.UNIT_ENCHANT_MAX ) // 최대 강화 수치
 		{
 			string text			= TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxLevelEquiptment");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open( text, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null );

@@ -23,8 +23,8 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 	
 	void SetIcon( string path )
 	{
-		var obj = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
-		m_icon.mainTexture = obj;
+		var tex = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
+		m_icon.mainTexture = tex;
 	}
 
 	/// <summary>
@@ -53,7 +53,7 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 
 	void SetEnchant( int value )
 	{
-		if( value >= 5 )
+		if( value >= Common.UNIT_ENCHANT_MAX )
 			m_enchant.text			= string.Format( "+MAX" );
 		else
 			m_enchant.text			= string.Format( "+{0}", value );
@@ -71,9 +71,9 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 			for( int i=0; i<6; i++ )
 			{
 				int n			= i+1;
-				GameObject obj	= transform.Find("StarGroup/Star" + n).gameObject;
+				GameObject star	= transform.Find("StarGroup/Star" + n).gameObject;
 
-				m_starList.Add( obj );
+				m_starList.Add( star );
 			}
 		}
 
@@ -112,7 +112,7 @@ public class GuiSmithyHero_Enchant_SrcItem : MonoBehaviour
 
 
 		// Language 0 uses Name, any other language uses NameEng.
-		if( (int)UserInfoManager.Instance().m_language == 0 )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName(dbItem.Name);
 		}

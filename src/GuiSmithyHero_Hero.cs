@@ -22,8 +22,8 @@ public class GuiSmithyHero_Hero : MonoBehaviour
 
 	void SetIcon( string path )
 	{
-		var obj = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
-		m_icon.mainTexture = obj;
+		var tex = AssetBundleManager.Instance().Load( path, typeof(Texture) ) as Texture;
+		m_icon.mainTexture = tex;
 	}
 	
 	void SetStar( int unitGrade )
@@ -48,7 +48,7 @@ public class GuiSmithyHero_Hero : MonoBehaviour
 	
 	void SetEnchant( int value )
 	{
-		if( value >= 5 )
+		if( value >= Common.UNIT_ENCHANT_MAX )
 			m_enchant.text			= string.Format( "+MAX" );
 		else
 			m_enchant.text			= string.Format( "+{0}", value );
@@ -64,9 +64,9 @@ public class GuiSmithyHero_Hero : MonoBehaviour
 			for( int i=0; i<6; i++ )
 			{
 				int n			= i+1;
-				GameObject obj	= transform.Find("StarGroup/Star" + n).gameObject;
+				GameObject star	= transform.Find("StarGroup/Star" + n).gameObject;
 				
-				m_starList.Add( obj );
+				m_starList.Add( star );
 			}
 		}
 
@@ -135,7 +135,7 @@ public class GuiSmithyHero_Hero : MonoBehaviour
 
 
 
-		if( (int)UserInfoManager.Instance().m_language == 0 )
+		if( UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN )
 		{
 			SetName(dbItem.Name);
 		}
