@@ -210,9 +210,9 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		{
 			for (int i = 0; i < 6; i++)
 			{
-				int num = i + 1;
-				GameObject gameObject = base.transform.Find("Frame/Character/Info/StarList/Star" + num).gameObject;
-				this.m_starList.Add(gameObject);
+				int index = i + 1;
+				GameObject star = base.transform.Find("Frame/Character/Info/StarList/Star" + index).gameObject;
+				this.m_starList.Add(star);
 			}
 		}
 		if (this.m_totalHp == null)
@@ -243,16 +243,16 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		{
 			this.m_btnCharacterTrenscendence = base.transform.Find("Frame/CharacterMenu/Transcend").gameObject;
 		}
-		// Equipment slots take their number from their grid position; slot j + 1 sits at index j,
+		// Equipment slots take their number from their grid position; slot i + 1 sits at index i,
 		// which matches the 1-based m_itemList read in Refresh_Unit.
 		if (this.m_characterEquipmentList.Count == 0)
 		{
-			for (int j = 0; j < this.m_characterEquipmentGrid1.GetChildList().Count; j++)
+			for (int i = 0; i < this.m_characterEquipmentGrid1.GetChildList().Count; i++)
 			{
-				GuiInventory_CharacterEquipment component = this.m_characterEquipmentGrid1.GetChild(j).GetComponent<GuiInventory_CharacterEquipment>();
-				component.Reset();
-				component.SetIconEmpty(j + 1);
-				this.m_characterEquipmentList.Add(component);
+				GuiInventory_CharacterEquipment slot = this.m_characterEquipmentGrid1.GetChild(i).GetComponent<GuiInventory_CharacterEquipment>();
+				slot.Reset();
+				slot.SetIconEmpty(i + 1);
+				this.m_characterEquipmentList.Add(slot);
 			}
 		}
 		// With no hero selected, only display widgets are cleared and the team and leader buttons
@@ -384,13 +384,13 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		// needs at least nine entries and the grid at least eight children.
 		for (int i = 1; i < 9; i++)
 		{
-			int num = this.m_unitInfo.m_itemList[i];
-			// An item ID of 0 or below marks an empty slot. When a positive ID has no matching
-			// ItemInfo, the slot stays reset but gets no empty icon.
-			if (num > 0)
+			int itemSlot = this.m_unitInfo.m_itemList[i];
+			// An item slot of 0 or below marks an empty slot. When a positive item slot has no
+			// matching ItemInfo, the slot stays reset but gets no empty icon.
+			if (itemSlot > 0)
 			{
 				this.m_characterEquipmentList[i - 1].Reset();
-				ItemInfo itemInfo = ItemManager.Instance().FindItemInfo(num);
+				ItemInfo itemInfo = ItemManager.Instance().FindItemInfo(itemSlot);
 				if (itemInfo != null)
 				{
 					this.m_characterEquipmentList[i - 1].SetItemInfo(itemInfo);
@@ -438,58 +438,58 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		}
 		// Only unequipped items are collected. Their total fills the slot counter whatever tab
 		// is chosen, so the counter compares against slot capacity and not against the rows shown.
-		List<ItemInfo> list = new List<ItemInfo>();
-		for (int j = 0; j < ItemManager.Instance().GetItemInfoList().Count; j++)
+		List<ItemInfo> invenItemList = new List<ItemInfo>();
+		for (int i = 0; i < ItemManager.Instance().GetItemInfoList().Count; i++)
 		{
-			ItemInfo itemInfo = ItemManager.Instance().GetItemInfoList()[j];
+			ItemInfo itemInfo = ItemManager.Instance().GetItemInfoList()[i];
 			if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 			{
-				list.Add(itemInfo);
+				invenItemList.Add(itemInfo);
 			}
 		}
 		if (this.m_sortLevel)
 		{
-			list.Sort(new Comparison<ItemInfo>(GuiInventory.SortByLevel));
+			invenItemList.Sort(new Comparison<ItemInfo>(GuiInventory.SortByLevel));
 		}
 		else
 		{
-			list.Sort(new Comparison<ItemInfo>(GuiInventory.SortByGrade));
+			invenItemList.Sort(new Comparison<ItemInfo>(GuiInventory.SortByGrade));
 		}
-		for (int k = 0; k < list.Count; k++)
+		for (int i = 0; i < invenItemList.Count; i++)
 		{
-			ItemInfo itemInfo2 = list[k];
-			if (group == eItemGroup.ITEMGROUP_NULL || itemInfo2.m_dbItem.Group == group)
+			ItemInfo itemInfo = invenItemList[i];
+			if (group == eItemGroup.ITEMGROUP_NULL || itemInfo.m_dbItem.Group == group)
 			{
-				if (itemInfo2.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
+				if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_gridItemEquipment.gameObject);
-					if (gameObject != null)
+					GameObject newItem = UnityEngine.Object.Instantiate<GameObject>(this.m_gridItemEquipment.gameObject);
+					if (newItem != null)
 					{
-						GuiInventory_Equipment component = gameObject.GetComponent<GuiInventory_Equipment>();
-						if (component != null)
+						GuiInventory_Equipment equipment = newItem.GetComponent<GuiInventory_Equipment>();
+						if (equipment != null)
 						{
-							component.Reset();
-							component.SetItemInfo(itemInfo2);
+							equipment.Reset();
+							equipment.SetItemInfo(itemInfo);
 						}
-						this.m_grid.AddChild(gameObject.transform);
-						gameObject.SetActive(true);
-						gameObject.transform.localScale = Vector3.one;
+						this.m_grid.AddChild(newItem.transform);
+						newItem.SetActive(true);
+						newItem.transform.localScale = Vector3.one;
 					}
 				}
 			}
 		}
 		// Called after the rows are added, so the scroll view resets against the new content.
 		this.m_scrollView.ResetPosition();
-		int num = 0;
-		for (int l = 0; l < list.Count; l++)
+		int invenItemCount = 0;
+		for (int i = 0; i < invenItemList.Count; i++)
 		{
-			ItemInfo itemInfo3 = list[l];
-			if (itemInfo3.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
+			ItemInfo itemInfo = invenItemList[i];
+			if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
 			{
-				num++;
+				invenItemCount++;
 			}
 		}
-		this.SetSlotCount(num, UserInfoManager.Instance().m_equipmentSlotSize);
+		this.SetSlotCount(invenItemCount, UserInfoManager.Instance().m_equipmentSlotSize);
 		this.SetUpgradeStone(UserInfoManager.Instance().m_upgradeStone);
 		if (this.m_itemPopup_Item.IsOpen())
 		{
@@ -569,36 +569,36 @@ public class GuiInventory : SingletonUi<GuiInventory>
 
 	public void OnClick_Tab(GameObject obj)
 	{
-		UIToggle component = obj.GetComponent<UIToggle>();
-		if (component.name.Equals("TabTotal"))
+		UIToggle toggle = obj.GetComponent<UIToggle>();
+		if (toggle.name.Equals("TabTotal"))
 		{
-			if (component.value)
+			if (toggle.value)
 			{
 				this.Refresh_Item(eItemGroup.ITEMGROUP_NULL);
 			}
 		}
-		else if (component.name.Equals("TabWeapon"))
+		else if (toggle.name.Equals("TabWeapon"))
 		{
-			if (component.value)
+			if (toggle.value)
 			{
 				this.Refresh_Item(eItemGroup.ITEMGROUP_WEAPON);
 			}
 		}
-		else if (component.name.Equals("TabArmor"))
+		else if (toggle.name.Equals("TabArmor"))
 		{
-			if (component.value)
+			if (toggle.value)
 			{
 				this.Refresh_Item(eItemGroup.ITEMGROUP_ARMOR);
 			}
 		}
-		else if (component.name.Equals("TabAccessory"))
+		else if (toggle.name.Equals("TabAccessory"))
 		{
-			if (component.value)
+			if (toggle.value)
 			{
 				this.Refresh_Item(eItemGroup.ITEMGROUP_ACCESSORY);
 			}
 		}
-		else if (component.name.Equals("TabRune") && component.value)
+		else if (toggle.name.Equals("TabRune") && toggle.value)
 		{
 			this.Refresh_Item(eItemGroup.ITEMGROUP_TRANSCENDENCE);
 		}
@@ -619,18 +619,18 @@ public class GuiInventory : SingletonUi<GuiInventory>
 
 	public void OnClick_SortType(GameObject obj)
 	{
-		UIToggle component = obj.GetComponent<UIToggle>();
-		if (component.name.Equals("Level"))
+		UIToggle toggle = obj.GetComponent<UIToggle>();
+		if (toggle.name.Equals("Level"))
 		{
-			if (component.value)
+			if (toggle.value)
 			{
 				this.m_sortLevel = true;
 				this.Refresh_Item(this.m_curItemGroup);
 			}
 		}
-		else if (component.name.Equals("Grade"))
+		else if (toggle.name.Equals("Grade"))
 		{
-			if (component.value)
+			if (toggle.value)
 			{
 				this.m_sortLevel = false;
 				this.Refresh_Item(this.m_curItemGroup);
