@@ -136,13 +136,7 @@ public class GuiInventory : SingletonUi<GuiInventory>
 	{
 		if (enchant > 0)
 		{
-			this.m_lvName.text = string.Format("Lv {0}/{1} {2} +{3}", new object[]
-			{
-				curLevel,
-				maxLevel,
-				name,
-				enchant
-			});
+			this.m_lvName.text = string.Format("Lv {0}/{1} {2} +{3}", curLevel, maxLevel, name, enchant);
 		}
 		else
 		{
