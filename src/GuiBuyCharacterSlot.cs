@@ -87,7 +87,7 @@ public class GuiBuyCharacterSlot : SingletonUi<GuiBuyCharacterSlot>
 		m_afterSlotSize.text = afterSlotSize.ToString();
 		m_price.text = price.ToString();
         m_title.text = m_product.Name;
-        m_maxSlot.text = string.Format("최대 {0}칸", 100);
+        m_maxSlot.text = string.Format("최대 {0}칸", Common.ITEM_SLOT_MAX);
     }
     
 	/// <summary>

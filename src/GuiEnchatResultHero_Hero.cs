@@ -101,7 +101,7 @@ public class GuiEnchatResultHero_Hero : MonoBehaviour {
 	/// </summary>
 	public void SetEnchant( int value ) 
 	{
-		if( value >= 5 ) 
+		if( value >= Common.UNIT_ENCHANT_MAX ) 
 		{
 			m_enchant.text = "+MAX";
 		}

@@ -111,13 +111,13 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		// this branch decides which table column each language reads.
 		if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
 		{
-			// The cap passed here is a fixed 30, the same level that OnClick_CharacterMix and
+			// The cap passed here is UNIT_LEVEL_MAX, the same level that OnClick_CharacterMix and
 			// OnClick_CharacterTranscendence require.
-			this.SetLvName(this.m_unitInfo.level, 30, param.Name, this.m_unitInfo.enchant);
+			this.SetLvName(this.m_unitInfo.level, Common.UNIT_LEVEL_MAX, param.Name, this.m_unitInfo.enchant);
 		}
 		else
 		{
-			this.SetLvName(this.m_unitInfo.level, 30, param.NameEng, this.m_unitInfo.enchant);
+			this.SetLvName(this.m_unitInfo.level, Common.UNIT_LEVEL_MAX, param.NameEng, this.m_unitInfo.enchant);
 		}
 		this.SetStar(param.Grade);
 		// The experience ratio depends on both the raw exp and the grade, so the same exp fills
@@ -601,7 +601,7 @@ public class GuiInventory : SingletonUi<GuiInventory>
 	public void OnClick_ItemSlotAdd()
 	{
 		// The slot count cannot pass 100. Once it reaches 100, the purchase window does not open.
-		if (UserInfoManager.Instance().m_equipmentSlotSize >= 100)
+		if (UserInfoManager.Instance().m_equipmentSlotSize >= Common.ITEM_SLOT_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Shop_FullBuyCharacterSlot");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
@@ -662,20 +662,20 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		}
 		// Requires the level cap of 30, enchant 5 or more, a grade below 6, no team and not the
 		// leader. The checks run in that order, so only the first failing rule is shown.
-		if (this.m_unitInfo.level < 30)
+		if (this.m_unitInfo.level < Common.UNIT_LEVEL_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxLevelHero");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
 			return;
 		}
-		if (this.m_unitInfo.enchant < 5)
+		if (this.m_unitInfo.enchant < Common.UNIT_ENCHANT_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxEnchantHero");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
 			return;
 		}
 		TableCharacter.Param param = TableMgr.Instance().m_tableCharacter.FindUnit(this.m_unitInfo.unitID);
-		if (param.Grade >= 6)
+		if (param.Grade >= Common.HERO_GRADE_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxGrade");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
@@ -707,20 +707,20 @@ public class GuiInventory : SingletonUi<GuiInventory>
 		{
 			return;
 		}
-		if (this.m_unitInfo.level < 30)
+		if (this.m_unitInfo.level < Common.UNIT_LEVEL_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxLevelHero");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
 			return;
 		}
-		if (this.m_unitInfo.enchant < 5)
+		if (this.m_unitInfo.enchant < Common.UNIT_ENCHANT_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxEnchantHero");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
 			return;
 		}
 		TableCharacter.Param param = TableMgr.Instance().m_tableCharacter.FindUnit(this.m_unitInfo.unitID);
-		if (param.Grade >= 6)
+		if (param.Grade >= Common.HERO_GRADE_MAX)
 		{
 			string msg = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxGrade");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(msg, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);

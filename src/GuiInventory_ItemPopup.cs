@@ -98,7 +98,7 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 			return;
 
 		// Mix is offered below grade 6 only, matching the max-grade check in OnClick_Mix.
-		if (m_itemInfo.m_dbItem.Grade < 6)
+		if (m_itemInfo.m_dbItem.Grade < Common.ITEM_GRADE_MAX)
 			m_btnItemMix.SetActive(true);
 		else
 			m_btnItemMix.SetActive(false);
@@ -106,11 +106,11 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 		m_labelStatInfo.text = string.Empty;
 		m_labelStatInfo.text = UnitManager.Instance().RefreshItemStat(m_itemInfo);
 
-		// 30 is the level cap used throughout this popup. At or above it the bar shows full
-		// instead of asking the table for a ratio.
-		SetLevel(m_itemInfo.m_level, 30);
+		// ITEM_LEVEL_MAX is the level cap used throughout this popup. At or above it the bar shows
+		// full instead of asking the table for a ratio.
+		SetLevel(m_itemInfo.m_level, Common.ITEM_LEVEL_MAX);
 
-		if (m_itemInfo.m_level >= 30)
+		if (m_itemInfo.m_level >= Common.ITEM_LEVEL_MAX)
 			SetExp(1);
 		else
 		{
@@ -192,7 +192,7 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 	/// </summary>
 	public void OnClick_LevelUp()
 	{
-		if(m_itemInfo != null && m_itemInfo.m_level >= 30)
+		if(m_itemInfo != null && m_itemInfo.m_level >= Common.ITEM_LEVEL_MAX)
 		{
 			string text_alreadyMaxLevel = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxLevelEquiptment");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_alreadyMaxLevel, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
@@ -215,7 +215,7 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 			return;
 		}
 
-		if(m_itemInfo.m_level < 30)
+		if(m_itemInfo.m_level < Common.ITEM_LEVEL_MAX)
 		{
 			string text_notMax = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxLevelEquiptment");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_notMax, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
@@ -245,14 +245,14 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 			return;
 		}
 
-		if(m_itemInfo.m_level < 30)
+		if(m_itemInfo.m_level < Common.ITEM_LEVEL_MAX)
 		{
 			string text_notMax = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxLevelEquiptment");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_notMax, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
 			return;
 		}
 
-		if(m_itemInfo.m_dbItem.Grade >= 6)
+		if(m_itemInfo.m_dbItem.Grade >= Common.ITEM_GRADE_MAX)
 		{
 			string text_overMaxGrade = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_AlreadyMaxGrade");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_overMaxGrade, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
@@ -268,7 +268,7 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 	/// </summary>
 	public void OnClick_Transcendence()
 	{
-		if(m_itemInfo.m_level < 30)
+		if(m_itemInfo.m_level < Common.ITEM_LEVEL_MAX)
 		{
 			string text_notMax = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_NotMaxLevelEquiptment");
 			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_notMax, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
