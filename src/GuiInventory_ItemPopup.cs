@@ -240,8 +240,8 @@ public class GuiInventory_ItemPopup : MonoBehaviour
 	{
 		if(m_itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Unit)
 		{
-			string text_equipmentNotUpgrade = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_EquipmentNotMix");
-			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_equipmentNotUpgrade, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
+			string text_equipmentNotMix = TableMgr.Instance().GetString("TEXT_GuiMsgBox_Smithy_EquipmentNotMix");
+			SingletonUiSystem<GuiMsgBox>.Instance.Open(text_equipmentNotMix, null, string.Empty, string.Empty, GuiMsgBox.eType.OK, null);
 			return;
 		}
 
