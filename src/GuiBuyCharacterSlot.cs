@@ -17,8 +17,7 @@ public class GuiBuyCharacterSlot : SingletonUi<GuiBuyCharacterSlot>
     /// </summary>
     public void SetProduct(eShopProductType productType)
     {
-        TableShop.Param product = TableMgr.Instance().m_tableShop.FindProduct(productType);
-        m_product = product;
+        m_product = TableMgr.Instance().m_tableShop.FindProduct(productType);
         Refresh();
     }
     
@@ -67,12 +66,12 @@ public class GuiBuyCharacterSlot : SingletonUi<GuiBuyCharacterSlot>
         if (m_product == null)
             return;
         
-		int curCharacterSlotSize = 0;
+		int curItemSlotSize = 0;
         
 		// Only the item slot product is handled; any other type leaves the labels as they are.
 		if (m_product.Type == eShopProductType.ShopProductType_ItemSlot)
 		{
-			curCharacterSlotSize = UserInfoManager.Instance().m_equipmentSlotSize;
+			curItemSlotSize = UserInfoManager.Instance().m_equipmentSlotSize;
 		}
         else
         {
@@ -80,12 +79,11 @@ public class GuiBuyCharacterSlot : SingletonUi<GuiBuyCharacterSlot>
         }
         
         // New size is the current size plus the product's size, e.g. 40 + 5 = 45.
-        int afterSlotSize = curCharacterSlotSize + m_product.Size;        
-		int price = m_product.Price;
+        int afterSlotSize = curItemSlotSize + m_product.Size;        
 
-		m_curSlotSize.text = curCharacterSlotSize.ToString();
+		m_curSlotSize.text = curItemSlotSize.ToString();
 		m_afterSlotSize.text = afterSlotSize.ToString();
-		m_price.text = price.ToString();
+		m_price.text = m_product.Price.ToString();
         m_title.text = m_product.Name;
         m_maxSlot.text = string.Format("최대 {0}칸", Common.ITEM_SLOT_MAX);
     }
