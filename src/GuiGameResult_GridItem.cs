@@ -48,9 +48,7 @@ public class GuiGameResult_GridItem : MonoBehaviour
         // The table lookup result is discarded; the icon and name come from m_dbItem.
         TableMgr.Instance().m_tableItem.FindItem( itemInfo.m_dbItem.Index );
 
-		string path = itemInfo.m_dbItem.IconPath + itemInfo.m_dbItem.Icon;
-
-        SetIcon(path);
+        SetIcon(itemInfo.m_dbItem.IconPath + itemInfo.m_dbItem.Icon);
 
         // Language value 0 picks Name, any other value picks NameEng.
         if (0 == (int) UserInfoManager.Instance().m_language)
