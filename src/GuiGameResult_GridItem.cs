@@ -50,8 +50,8 @@ public class GuiGameResult_GridItem : MonoBehaviour
 
         SetIcon(itemInfo.m_dbItem.IconPath + itemInfo.m_dbItem.Icon);
 
-        // Language value 0 picks Name, any other value picks NameEng.
-        if (0 == (int) UserInfoManager.Instance().m_language)
+        // Korean picks Name, any other language picks NameEng.
+        if (UserInfoManager.Instance().m_language == TableString.ELauange.KOREAN)
         {
             SetName(itemInfo.m_dbItem.Name);
         }
