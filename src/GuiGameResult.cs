@@ -241,11 +241,11 @@ public class GuiGameResult : SingletonUi< GuiGameResult >
                     GameObject newItem = GameObject.Instantiate(m_gridItem.gameObject) as GameObject;
                     if (newItem != null)
                     {
-                        GuiGameResult_GridItem gridUnit = newItem.GetComponent<GuiGameResult_GridItem>();
-                        if (gridUnit != null)
+                        GuiGameResult_GridItem gridItem = newItem.GetComponent<GuiGameResult_GridItem>();
+                        if (gridItem != null)
                         {
-                            gridUnit.Clear();
-                            gridUnit.SetItemInfo(itemInfo);
+                            gridItem.Clear();
+                            gridItem.SetItemInfo(itemInfo);
                         }
                         m_uiGridItem.AddChild(newItem.transform);
                         newItem.SetActive(true);
