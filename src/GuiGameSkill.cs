@@ -89,17 +89,17 @@ public class GuiGameSkill : SingletonUi<GuiGameSkill>
 
 		// Dungeon mode shows the player's character list. Every other mode shows the arena hero
 		// list.
-		List<UnitCharacter> mySkillList = null;
+		List<UnitCharacter> myUnitList = null;
 		if( UserInfoManager.Instance().m_eGameMode == EGameMode.GameMode_Dungeon )
 		{
-			mySkillList = UnitManager.Instance().GetMyCharacaterList();
+			myUnitList = UnitManager.Instance().GetMyCharacaterList();
 		}
 		else
 		{
-			mySkillList = UnitManager.Instance().GetMyArenaHeroList();
+			myUnitList = UnitManager.Instance().GetMyArenaHeroList();
 		}
 
-		for( int ii = 0; ii < mySkillList.Count; ++ii )
+		for( int ii = 0; ii < myUnitList.Count; ++ii )
 		{
 			// Extra heroes beyond the number of grid slots are dropped, not shown.
 			if( ii >= childList.Count )
@@ -107,7 +107,7 @@ public class GuiGameSkill : SingletonUi<GuiGameSkill>
 				break;
 			}
 
-			UnitCharacter unitCharacter = mySkillList[ ii ];
+			UnitCharacter unitCharacter = myUnitList[ ii ];
 			Transform trGridBg = childList[ ii ];
 			GuiGameSkill_GridSkillGroup skillItem = trGridBg.GetComponent<GuiGameSkill_GridSkillGroup>();
 
