@@ -94,8 +94,7 @@ public class GuiGameSkill_GridSkillGroup : MonoBehaviour
 
 	private void SetIcon( string path )
 	{
-		UnityEngine.Object iconObj = AssetBundleManager.Instance().Load( path, typeof( UnityEngine.Texture ) );
-		Texture iconTexture = iconObj as Texture;
+		Texture iconTexture = AssetBundleManager.Instance().Load( path, typeof( UnityEngine.Texture ) ) as Texture;
 		m_icon.mainTexture = iconTexture;
 	}
 
