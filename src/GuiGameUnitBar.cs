@@ -205,7 +205,7 @@ public class GuiGameUnitBar : MonoBehaviour
 			// Maps the head from the main camera's viewport into the UI camera's world space. z is
 			// zeroed to keep the bar on the UI plane.
 			Vector3 v3 = Camera.main.WorldToViewportPoint( m_unit.TmHead.position ); 
-			v3 = (Vector3)m_uiCamera.ViewportToWorldPoint( v3 ); 
+			v3 = m_uiCamera.ViewportToWorldPoint( v3 ); 
 			v3.z = 0.0f; 
 			gameObject.transform.position = v3;
 		}
