@@ -19,9 +19,9 @@ public class GuiInventory_CharacterEquipment : MonoBehaviour
 
 	private void SetIcon(string path)
 	{
-		Texture obj = AssetBundleManager.Instance().Load(path, typeof(Texture)) as Texture;
+		Texture icon = AssetBundleManager.Instance().Load(path, typeof(Texture)) as Texture;
 
-		m_icon.mainTexture = obj;
+		m_icon.mainTexture = icon;
 	}
 
 	/// <summary>

@@ -15,9 +15,9 @@ public class GuiItemSell : SingletonUi<GuiItemSell>
 
 	private void SetIcon(string path)
 	{
-		Texture obj = AssetBundleManager.Instance().Load(path, typeof(Texture)) as Texture;
+		Texture icon = AssetBundleManager.Instance().Load(path, typeof(Texture)) as Texture;
 
-		m_icon.mainTexture = obj;
+		m_icon.mainTexture = icon;
 	}
 
 	private void SetStar(int unitGrade)
