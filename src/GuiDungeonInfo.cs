@@ -138,9 +138,9 @@ public class GuiDungeonInfo : SingletonUi<GuiDungeonInfo>
 		///////////////////////////////////////////////////////////////////////////////////////////////////
 		
 		// unit 생성 후 그리드에 추가
-		foreach( string monsterID in monsterNameList )
+		foreach( string monsterName in monsterNameList )
 		{
-			TableMonster.Param dbUnit = TableMgr.Instance().m_tableMonster.FindUnit(monsterID);
+			TableMonster.Param dbUnit = TableMgr.Instance().m_tableMonster.FindUnit(monsterName);
 			// Names with no monster table entry are skipped and get no row.
 			if( dbUnit == null )
 			continue;
