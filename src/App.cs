@@ -50,7 +50,7 @@ public class App : MonoBehaviour {
 	void Start() {
 		// Keeps a 1280x720 view visible at any aspect. At 1280x960 the size grows by
 		// 960/720*1280/1280 = 1.33, while at 1920x1080 it stays 1.
-		Camera.main.orthographicSize *= Screen.height / 720f * 1280f / Screen.width;
+		Camera.main.orthographicSize *= Screen.height / AppDef.HEIGHT * AppDef.WIDTH / Screen.width;
 		AssetBundleManager.Instance().Create();
 		UserInfoManager.Instance().Create();
 		PluginManager.Instance().Create();
