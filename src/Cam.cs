@@ -20,8 +20,8 @@ public class Cam {
 		m_rotate = 0f;
 		// Each frame the angle advances a random π/2 to π radians, so successive offsets swing
 		// toward the opposite side.
-		m_rotateDeltaMin = 1.5707964f;
-		m_rotateDeltaMax = 3.1415927f;
+		m_rotateDeltaMin = Mathf.PI / 2f;
+		m_rotateDeltaMax = Mathf.PI;
 		float radius = Random.Range(m_radiusMin, m_dataCamFx.RadiusMax);
 		m_offset.x = radius * Mathf.Cos(m_rotate);
 		m_offset.y = radius * Mathf.Sin(m_rotate);
