@@ -101,20 +101,20 @@ public class TimeManager : MonoBehaviour {
 		// Zero remaining time means the timer is stopped; only SetDungeonTicket starts it again.
 		if(m_dungeonTicketTimer.m_remainTime == 0) return 0;
 		// Tickets are capped at 20, and at or over the cap the timer stops.
-		if(UserInfoManager.Instance().m_dungeonTicket >= 20)
+		if(UserInfoManager.Instance().m_dungeonTicket >= Common.DUNGEON_TICKET_MAX)
 		{
 			m_dungeonTicketTimer.m_remainTime = 0;
 			return 0;
 		}
 		
-		int count = CheckRegenCount(m_dungeonTicketTimer, 600);
+		int count = CheckRegenCount(m_dungeonTicketTimer, Common.DUNGEON_TICKET_COOLTIME);
 		if(count > 0)
 		{
 			// Clamp the gain to the cap. Example: 18 tickets plus 3 regens adds 2 and stops the
 			// timer.
-			if(20 <= (count+UserInfoManager.Instance().m_dungeonTicket))
+			if(Common.DUNGEON_TICKET_MAX <= (count+UserInfoManager.Instance().m_dungeonTicket))
 			{
-				count = 20 - UserInfoManager.Instance().m_dungeonTicket;
+				count = Common.DUNGEON_TICKET_MAX - UserInfoManager.Instance().m_dungeonTicket;
 				m_dungeonTicketTimer.m_remainTime = 0;
 			}
 			
