@@ -137,9 +137,7 @@ public class TimeManager : MonoBehaviour {
 	{
 		// The DateTime constructor throws ArgumentOutOfRangeException for out-of-range fields. The
 		// result's Kind is Unspecified.
-		DateTime date = new DateTime(sDate.year, sDate.month, sDate.day, sDate.hour, sDate.minute, sDate.second);
-		
-		return date;
+		return new DateTime(sDate.year, sDate.month, sDate.day, sDate.hour, sDate.minute, sDate.second);
 	}
 	public long ConvertDateToTick(DateTime date)
 	{
@@ -151,9 +149,7 @@ public class TimeManager : MonoBehaviour {
 	}
 	public long ConvertSDateToTick(SDateTime sDate)
 	{
-		DateTime date = ConvertSDateToDate(sDate);
-		
-		return ConvertDateToTick(date);
+		return ConvertDateToTick(ConvertSDateToDate(sDate));
 	}
 	public DateTime ConvertTickToDate(long tick)
 	{
@@ -161,9 +157,7 @@ public class TimeManager : MonoBehaviour {
 		// Inverse of ConvertDateToTick, except for the dropped sub-second part.
 		tick *= 10000000;
 		
-		DateTime date = new DateTime(tick);
-		
-		return date;
+		return new DateTime(tick);
 	}
 	public long GetCurrentTick()
 	{
