@@ -84,7 +84,7 @@ public class UserInfoManager
 	public bool			m_optionVibration	= true;
 	public string		m_appVersion		= string.Empty;
 
-	public int			ShopAdsRemainTime { get { int t = UnityEngine.Mathf.RoundToInt( m_shopAdsRemainTime - TimeManager.Instance().GetCurrentTick() ); return t; } }
+	public int			ShopAdsRemainTime { get { return UnityEngine.Mathf.RoundToInt( m_shopAdsRemainTime - TimeManager.Instance().GetCurrentTick() ); } }
 
 	public TableString.ELauange m_language;
 
