@@ -155,9 +155,7 @@ public class AssetBundleManager : MonoBehaviour
 
 	public UnityEngine.Object Load( string fileName, Type type )
     {
-        UnityEngine.Object asset = this.LoadResource( fileName, type );
-
-        return asset;
+        return this.LoadResource( fileName, type );
     }
 
 	private UnityEngine.Object LoadAssetBundle( string fileName, Type type )
