@@ -66,9 +66,7 @@ public class DamageNumberManager : MonoBehaviour
         obj.SetActive(false);
         obj.transform.parent = gameObject.transform;
 
-        GuiDamageNumber damageNumber = obj.GetComponent<GuiDamageNumber>();
-
-        return damageNumber;
+        return obj.GetComponent<GuiDamageNumber>();
     }
     /// <summary>
     /// Any inactive instance is reused, so the caller must set it up fully. A failed load returns
