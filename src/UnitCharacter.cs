@@ -292,17 +292,17 @@ public class UnitCharacter : Unit
     /// Same rules as the monster overload, but defence comes from the hero table data and max HP
     /// from the target's PlayerInfo; the skill UI is refreshed since a hero's HP changed.
     /// </summary>
-    public void OnDamage(TableFsm.Param dataFsm, UnitCharacter monster)
+    public void OnDamage(TableFsm.Param dataFsm, UnitCharacter hero)
     {
-        if (dataFsm == null || monster == null)
+        if (dataFsm == null || hero == null)
             return;
 
-        if (monster.isAlive() == true)
+        if (hero.isAlive() == true)
         {
-            if (monster.State != eState.Attack && monster.State != eState.Skill)
-                monster.State = eState.Damage;
+            if (hero.State != eState.Attack && hero.State != eState.Skill)
+                hero.State = eState.Damage;
 
-            int damage = m_unitInfo.atk - monster.DataCharacter.Def;
+            int damage = m_unitInfo.atk - hero.DataCharacter.Def;
             if (damage < 0)
                 damage = 0;
 
@@ -318,9 +318,9 @@ public class UnitCharacter : Unit
                 damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 0.8f, (float)damage * 1.2f));
             }
 
-            monster.CurHp -= damage;
-            if (monster.CurHp < 0)
-                monster.CurHp = 0;
+            hero.CurHp -= damage;
+            if (hero.CurHp < 0)
+                hero.CurHp = 0;
 
             if (iscritical == true)
             {
@@ -334,17 +334,17 @@ public class UnitCharacter : Unit
             GuiDamageNumber damageNum = DamageNumberManager.Instance().GetPool();
             if (damageNum != null)
             {
-                damageNum.Play(monster, damage, iscritical);
+                damageNum.Play(hero, damage, iscritical);
             }
 
-            monster.UiGameUnitBar.RefreshHp(monster.CurHp, monster.GetUnitInfo().hp);
+            hero.UiGameUnitBar.RefreshHp(hero.CurHp, hero.GetUnitInfo().hp);
 
             SingletonUi<GuiGameSkill>.Instance.Refresh();
         }
 
         SoundManager.Instance().PlaySfx(dataFsm.DamageSound);
 
-        Transform tmEffect = monster.transform.Find("Effect/Hit");
+        Transform tmEffect = hero.transform.Find("Effect/Hit");
         Effect effect = EffectManager.Instance().GetPool(dataFsm.DamageEffect);
         if (effect != null)
         {

@@ -94,17 +94,17 @@ public class UnitMonster : Unit
 		return true;
 	}
 
-	public void OnDamage( TableFsm.Param dataFsm, UnitCharacter monster )
+	public void OnDamage( TableFsm.Param dataFsm, UnitCharacter hero )
     {
-        if ( dataFsm == null || monster == null )
+        if ( dataFsm == null || hero == null )
             return;
         
-        if ( monster.isAlive() )
+        if ( hero.isAlive() )
         {
-            if ( monster.State != eState.Attack && monster.State != eState.Skill )
-                monster.State = eState.Damage;
+            if ( hero.State != eState.Attack && hero.State != eState.Skill )
+                hero.State = eState.Damage;
 
-            int damage = m_dataMonster.Atk - monster.GetUnitInfo().def;
+            int damage = m_dataMonster.Atk - hero.GetUnitInfo().def;
             if ( damage < 0 )
                 damage = 0;
 
@@ -121,9 +121,9 @@ public class UnitMonster : Unit
 				damage = Mathf.FloorToInt( UnityEngine.Random.Range( damage * 0.8f, damage * 1.2f ) );
             }
 
-            monster.CurHp -= damage;
-            if ( monster.CurHp < 0 )
-                monster.CurHp = 0;
+            hero.CurHp -= damage;
+            if ( hero.CurHp < 0 )
+                hero.CurHp = 0;
             
 			if ( isCritical )
 			{
@@ -136,15 +136,15 @@ public class UnitMonster : Unit
 
             GuiDamageNumber guiDamageNumber = DamageNumberManager.Instance().GetPool();
 			if ( guiDamageNumber != null )
-				guiDamageNumber.Play( monster, damage, isCritical );
+				guiDamageNumber.Play( hero, damage, isCritical );
 
-			monster.UiGameUnitBar.RefreshHp( monster.CurHp, monster.GetUnitInfo().hp );
+			hero.UiGameUnitBar.RefreshHp( hero.CurHp, hero.GetUnitInfo().hp );
 			SingletonUi<GuiGameSkill>.Instance.Refresh();
 		}
         
 		SoundManager.Instance().PlaySfx( dataFsm.DamageSound );
 
-		Transform tmEffect = monster.transform.Find( "Effect/Hit" );
+		Transform tmEffect = hero.transform.Find( "Effect/Hit" );
 		Effect effect = EffectManager.Instance().GetPool( dataFsm.DamageEffect );
 		if ( effect != null )
 			effect.Play( this, tmEffect );
