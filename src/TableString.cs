@@ -30,11 +30,11 @@ public class TableString : ScriptableObject
 	/// <summary>
 	/// Linear search by key; returns null when no row matches, so callers must check.
 	/// </summary>
-	public Param GetData(string Index)
+	public Param GetData(string key)
 	{
 		foreach (Param param in m_list)
 		{
-			if (param.key.Equals(Index))
+			if (param.key.Equals(key))
 			{
 				return param;
 			}
