@@ -181,12 +181,12 @@ public class SoundManager : MonoBehaviour
 		// ones as children.
 		m_soundList.Clear();
 
-		List<TableSound.Param> param = TableMgr.Instance().m_tableSound.m_list;
-		foreach(var list in param)
+		List<TableSound.Param> list = TableMgr.Instance().m_tableSound.m_list;
+		foreach(var dataSound in list)
 		{
-			if(list.Type == eSoundType.Sfx)
+			if(dataSound.Type == eSoundType.Sfx)
 			{
-				LoadSfxSound(list);	
+				LoadSfxSound(dataSound);	
 			}
 		}
     }
