@@ -84,11 +84,11 @@ public class DamageNumberManager : MonoBehaviour
             }
         }
 
-        GuiDamageNumber newEffect = CreateDamageNumber();
-        if (newEffect != null)
+        GuiDamageNumber newDamageNumber = CreateDamageNumber();
+        if (newDamageNumber != null)
         {
-            m_damageNumberList.Add(newEffect);
+            m_damageNumberList.Add(newDamageNumber);
         }
-        return newEffect;
+        return newDamageNumber;
     }
 }
