@@ -246,11 +246,11 @@ public class UnitCharacter : Unit
             if (critical <= 30) // 크리티컬 발생
             {
                 iscritical = true;
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 1.7f, (float)damage * 2.3f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 1.7f, damage * 2.3f));
             }
             else
             {
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 0.8f, (float)damage * 1.2f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 0.8f, damage * 1.2f));
             }
 
             // HP is clamped at 0 so the HP bar and isAlive checks never see a negative value.
@@ -311,11 +311,11 @@ public class UnitCharacter : Unit
             if (critical <= 30) // 크리티컬 발생
             {
                 iscritical = true;
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 1.7f, (float)damage * 2.3f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 1.7f, damage * 2.3f));
             }
             else
             {
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 0.8f, (float)damage * 1.2f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 0.8f, damage * 1.2f));
             }
 
             hero.CurHp -= damage;
@@ -398,7 +398,7 @@ public class UnitCharacter : Unit
     private int GetCalcDamage(PlayerInfo otherUnitInfo, bool critical)
     {
         float damage = 0f;
-        damage = UnityEngine.Random.Range((float)otherUnitInfo.atk * 0.8f, (float)otherUnitInfo.atk * 1.2f);
+        damage = UnityEngine.Random.Range(otherUnitInfo.atk * 0.8f, otherUnitInfo.atk * 1.2f);
         damage -= m_unitInfo.def;
         if (critical == true)
         {
