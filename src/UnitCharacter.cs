@@ -427,19 +427,19 @@ public class UnitCharacter : Unit
             {
                 if (m_currentAttackCoolTime <= 0f)
                 {
-                    Unit monster = null;
+                    Unit target = null;
 
                     if (UserInfoManager.Instance().m_eGameMode == EGameMode.GameMode_Dungeon)
-                        monster = UnitManager.Instance().GetRandomMonster();
+                        target = UnitManager.Instance().GetRandomMonster();
                     else if (this.IsMine() == true)
-                        monster = UnitManager.Instance().GetRandomEnemyHero();
+                        target = UnitManager.Instance().GetRandomEnemyHero();
                     else
-                        monster = UnitManager.Instance().GetRandomHero();
+                        target = UnitManager.Instance().GetRandomHero();
 
-                    if (monster != null)
+                    if (target != null)
                     {
                         m_state = eState.Attack;
-                        m_targetMonster = monster;
+                        m_targetMonster = target;
 
                         // The FSM table must hold an entry for this HeroID with an "Attack" key; a
                         // missing one throws.
