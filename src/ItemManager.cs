@@ -10,7 +10,7 @@ public class ItemManager
 	
 	public int GetItemCount(eItemGroup group)
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < m_itemInfoList.Count; i++)
 		{
 			var itemInfo = m_itemInfoList[i];
@@ -22,10 +22,10 @@ public class ItemManager
 			}
 
 			if (itemInfo.m_equipType == eItemEquiptType.ItemEquiptType_Inven)
-				++num;
+				++count;
 		}
 
-		return num;
+		return count;
 	}
 	
 	public static ItemManager Instance()
@@ -70,15 +70,15 @@ public class ItemManager
 	
 	public int GetItemCount(eItemEquiptType equipType)
 	{
-		int num = 0;
+		int count = 0;
 		
 		for (int i = 0; i < m_itemInfoList.Count; i++)
 		{
 			var itemInfo = m_itemInfoList[i];
 			if (itemInfo.m_equipType == equipType)
-				++num;
+				++count;
 		}
 
-		return num;
+		return count;
 	}
 }
