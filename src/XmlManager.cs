@@ -61,10 +61,10 @@ public class XmlManager {
 		string context = ele.Attributes.GetNamedItem(name).Value;
 		if(context.Length <= 0) return Vector3.zero;
 		
-		string[] colon = {","};
+		string[] comma = {","};
 		// Comma-separated, with empty parts dropped. Example: "1,2,3" gives (1,2,3), and any other
 		// count gives zero.
-		string[] split = context.Split(colon, StringSplitOptions.RemoveEmptyEntries);
+		string[] split = context.Split(comma, StringSplitOptions.RemoveEmptyEntries);
 		if(3 != split.Length) return Vector3.zero;
 		
 		Vector3 result = new Vector3();
