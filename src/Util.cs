@@ -21,10 +21,10 @@ public class Util {
 	/// Lower-case hex of the MD5 of the UTF-8 bytes. Each byte is padded to two digits, giving 32
 	/// characters.
 	/// </summary>
-	public string MD5Sum(string param)
+	public string MD5Sum(string text)
     {
-        byte[] cipherBytes = new UTF8Encoding().GetBytes(param);
-        byte[] hashBytes = new MD5CryptoServiceProvider().ComputeHash(cipherBytes);
+        byte[] bytes = new UTF8Encoding().GetBytes(text);
+        byte[] hashBytes = new MD5CryptoServiceProvider().ComputeHash(bytes);
         string result = string.Empty;
         for(int i = 0; i < hashBytes.Length; i++)
             result += System.Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');
