@@ -246,11 +246,11 @@ public class UnitCharacter : Unit
             if (critical <= 30) // 크리티컬 발생
             {
                 iscritical = true;
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 1.7f, (float)damage * 2.3f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 1.7f, damage * 2.3f));
             }
             else
             {
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 0.8f, (float)damage * 1.2f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 0.8f, damage * 1.2f));
             }
 
             // HP is clamped at 0 so the HP bar and isAlive checks never see a negative value.
@@ -292,17 +292,17 @@ public class UnitCharacter : Unit
     /// Same rules as the monster overload, but defence comes from the hero table data and max HP
     /// from the target's PlayerInfo; the skill UI is refreshed since a hero's HP changed.
     /// </summary>
-    public void OnDamage(TableFsm.Param dataFsm, UnitCharacter monster)
+    public void OnDamage(TableFsm.Param dataFsm, UnitCharacter hero)
     {
-        if (dataFsm == null || monster == null)
+        if (dataFsm == null || hero == null)
             return;
 
-        if (monster.isAlive() == true)
+        if (hero.isAlive() == true)
         {
-            if (monster.State != eState.Attack && monster.State != eState.Skill)
-                monster.State = eState.Damage;
+            if (hero.State != eState.Attack && hero.State != eState.Skill)
+                hero.State = eState.Damage;
 
-            int damage = m_unitInfo.atk - monster.DataCharacter.Def;
+            int damage = m_unitInfo.atk - hero.DataCharacter.Def;
             if (damage < 0)
                 damage = 0;
 
@@ -311,16 +311,16 @@ public class UnitCharacter : Unit
             if (critical <= 30) // 크리티컬 발생
             {
                 iscritical = true;
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 1.7f, (float)damage * 2.3f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 1.7f, damage * 2.3f));
             }
             else
             {
-                damage = Mathf.FloorToInt(UnityEngine.Random.Range((float)damage * 0.8f, (float)damage * 1.2f));
+                damage = Mathf.FloorToInt(UnityEngine.Random.Range(damage * 0.8f, damage * 1.2f));
             }
 
-            monster.CurHp -= damage;
-            if (monster.CurHp < 0)
-                monster.CurHp = 0;
+            hero.CurHp -= damage;
+            if (hero.CurHp < 0)
+                hero.CurHp = 0;
 
             if (iscritical == true)
             {
@@ -334,17 +334,17 @@ public class UnitCharacter : Unit
             GuiDamageNumber damageNum = DamageNumberManager.Instance().GetPool();
             if (damageNum != null)
             {
-                damageNum.Play(monster, damage, iscritical);
+                damageNum.Play(hero, damage, iscritical);
             }
 
-            monster.UiGameUnitBar.RefreshHp(monster.CurHp, monster.GetUnitInfo().hp);
+            hero.UiGameUnitBar.RefreshHp(hero.CurHp, hero.GetUnitInfo().hp);
 
             SingletonUi<GuiGameSkill>.Instance.Refresh();
         }
 
         SoundManager.Instance().PlaySfx(dataFsm.DamageSound);
 
-        Transform tmEffect = monster.transform.Find("Effect/Hit");
+        Transform tmEffect = hero.transform.Find("Effect/Hit");
         Effect effect = EffectManager.Instance().GetPool(dataFsm.DamageEffect);
         if (effect != null)
         {
@@ -398,7 +398,7 @@ public class UnitCharacter : Unit
     private int GetCalcDamage(PlayerInfo otherUnitInfo, bool critical)
     {
         float damage = 0f;
-        damage = UnityEngine.Random.Range((float)otherUnitInfo.atk * 0.8f, (float)otherUnitInfo.atk * 1.2f);
+        damage = UnityEngine.Random.Range(otherUnitInfo.atk * 0.8f, otherUnitInfo.atk * 1.2f);
         damage -= m_unitInfo.def;
         if (critical == true)
         {
@@ -427,19 +427,19 @@ public class UnitCharacter : Unit
             {
                 if (m_currentAttackCoolTime <= 0f)
                 {
-                    Unit monster = null;
+                    Unit target = null;
 
                     if (UserInfoManager.Instance().m_eGameMode == EGameMode.GameMode_Dungeon)
-                        monster = UnitManager.Instance().GetRandomMonster();
+                        target = UnitManager.Instance().GetRandomMonster();
                     else if (this.IsMine() == true)
-                        monster = UnitManager.Instance().GetRandomEnemyHero();
+                        target = UnitManager.Instance().GetRandomEnemyHero();
                     else
-                        monster = UnitManager.Instance().GetRandomHero();
+                        target = UnitManager.Instance().GetRandomHero();
 
-                    if (monster != null)
+                    if (target != null)
                     {
                         m_state = eState.Attack;
-                        m_targetMonster = monster;
+                        m_targetMonster = target;
 
                         // The FSM table must hold an entry for this HeroID with an "Attack" key; a
                         // missing one throws.
