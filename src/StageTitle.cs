@@ -290,11 +290,11 @@ public class StageTitle : StageBase
                     int userLevel = 0;
                     int userExp = 0;
 
-                    long money = 0;
-                    int grade = 0;
-                    int enchantStone = 0;
-                    int pvpWin = 0;
-                    int pvpLose = 0;
+                    long lastTime = 0;
+                    int dungeonTicket = 0;
+                    int gold = 0;
+                    int cash = 0;
+                    int heart = 0;
 
                     long lastDungeonFreeTime = 0;
                     long lastShopAdsFreeTime = 0;
@@ -311,11 +311,11 @@ public class StageTitle : StageBase
                     packet.Pop(ref userNick);
                     packet.Pop(ref userLevel);
                     packet.Pop(ref userExp);
-                    packet.Pop(ref money);
-                    packet.Pop(ref grade);
-                    packet.Pop(ref enchantStone);
-                    packet.Pop(ref pvpWin);
-                    packet.Pop(ref pvpLose);
+                    packet.Pop(ref lastTime);
+                    packet.Pop(ref dungeonTicket);
+                    packet.Pop(ref gold);
+                    packet.Pop(ref cash);
+                    packet.Pop(ref heart);
 
                     packet.Pop(ref lastDungeonFreeTime);
                     packet.Pop(ref lastShopAdsFreeTime);
@@ -335,7 +335,7 @@ public class StageTitle : StageBase
                     UserInfoManager.Instance().SetUserNickName(userNick);
                     UserInfoManager.Instance().SetUserLevel(userLevel);
                     UserInfoManager.Instance().SetUserExp(userExp);
-                    UserInfoManager.Instance().SetUserInfo(grade, enchantStone, pvpWin, pvpLose, money, lastDungeonFreeTime, lastShopAdsFreeTime);
+                    UserInfoManager.Instance().SetUserInfo(dungeonTicket, gold, cash, heart, lastTime, lastDungeonFreeTime, lastShopAdsFreeTime);
 
                     UserInfoManager.Instance().m_characterSlotSize = characterSlotSize;
                     UserInfoManager.Instance().m_equipmentSlotSize = equipSlotSize;

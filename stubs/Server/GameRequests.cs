@@ -203,7 +203,7 @@ public partial class GameServerStub
 		Regen(a);
 		NetPacket p = Result(E.GAME_LOGIN_ACK, Protocol.ResultOK);
 		p.Push(a.m_index); p.Push(a.m_nick); p.Push(a.m_level); p.Push(a.m_exp);
-		// StageTitle pops these as money, grade, enchantStone, pvpWin, pvpLose and hands them to SetUserInfo as lastTime, ticket, gold, cash, heart.
+		// StageTitle pops these as lastTime, dungeonTicket, gold, cash, heart and hands them on to SetUserInfo.
 		p.Push(a.m_lastTime); p.Push(a.m_ticket); p.Push(a.m_gold); p.Push(a.m_cash); p.Push(a.m_heart);
 		p.Push(a.m_ticketTime); p.Push(a.m_adsTime); p.Push(Now());
 		p.Push(a.m_charSlots); p.Push(a.m_itemSlots); p.Push(0); p.Push(a.m_lastWorld); p.Push((byte)(a.m_review ? 1 : 0));
