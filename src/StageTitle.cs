@@ -298,7 +298,7 @@ public class StageTitle : StageBase
 
                     long lastDungeonFreeTime = 0;
                     long lastShopAdsFreeTime = 0;
-                    long lastReviewTime = 0;
+                    long serverTime = 0;
 
                     Int16 characterSlotSize = 0;
                     byte equipSlotSize = 0;
@@ -319,7 +319,7 @@ public class StageTitle : StageBase
 
                     packet.Pop(ref lastDungeonFreeTime);
                     packet.Pop(ref lastShopAdsFreeTime);
-                    packet.Pop(ref lastReviewTime);
+                    packet.Pop(ref serverTime);
 
                     packet.Pop(ref characterSlotSize);
                     packet.Pop(ref equipSlotSize);
@@ -328,8 +328,8 @@ public class StageTitle : StageBase
 
                     packet.Pop(ref storeReview);
 
-                    TimeManager.Instance().SetDungeonTicket(lastReviewTime, lastDungeonFreeTime);
-                    TimeManager.Instance().SetShopAds(lastReviewTime, lastShopAdsFreeTime);
+                    TimeManager.Instance().SetDungeonTicket(serverTime, lastDungeonFreeTime);
+                    TimeManager.Instance().SetShopAds(serverTime, lastShopAdsFreeTime);
 
                     UserInfoManager.Instance().m_userIndex = userIndex;
                     UserInfoManager.Instance().SetUserNickName(userNick);
