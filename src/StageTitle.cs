@@ -374,7 +374,7 @@ public class StageTitle : StageBase
                     byte characterTeamPos = 0;
                     byte characterTeamPvp = 0;
                     byte characterTeamPvpPos = 0;
-                    byte characterMember = 0;
+                    byte characterLeader = 0;
                     byte characterEnchant = 0;
                     UInt16[] itemList = new UInt16[10];
                    
@@ -393,7 +393,7 @@ public class StageTitle : StageBase
                         packet.Pop(ref characterTeamPos);
                         packet.Pop(ref characterTeamPvp);
                         packet.Pop(ref characterTeamPvpPos);
-                        packet.Pop(ref characterMember);
+                        packet.Pop(ref characterLeader);
                         packet.Pop(ref characterEnchant);
                         packet.Pop(ref itemList[1]);
                         packet.Pop(ref itemList[2]);
@@ -416,7 +416,7 @@ public class StageTitle : StageBase
                         playerInfo.teamPos = characterTeamPos;
                         playerInfo.teamPvp = characterTeamPvp;
                         playerInfo.teamPvpPos = characterTeamPvpPos;
-                        playerInfo.leader = characterMember;
+                        playerInfo.leader = characterLeader;
                         playerInfo.enchant = characterEnchant;
                         playerInfo.m_itemList[1] = itemList[1];
                         playerInfo.m_itemList[2] = itemList[2];
