@@ -87,7 +87,7 @@ public class StageTitle : StageBase
         }
 
         int clientVersion = pak.GetInt("clientVersion");
-        if(32 < clientVersion )
+        if(AppDef.ANDROID_STORE_VERSION < clientVersion )
         {
             string str = TableMgr.Instance().GetString("ui_NewVersion");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(str, this.gameObject, "CB_NewVersion", string.Empty, GuiMsgBox.eType.OK);
@@ -128,7 +128,7 @@ public class StageTitle : StageBase
         }
 
         int clientVersion = pak.GetInt("clientVersion");
-        if(3 < clientVersion )
+        if(AppDef.IOS_STORE_VERSION < clientVersion )
         {
             string str = TableMgr.Instance().GetString("ui_NewVersion");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(str, this.gameObject, "CB_NewVersion", string.Empty, GuiMsgBox.eType.OK);
