@@ -221,7 +221,7 @@ public class StageTitle : StageBase
 
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     uint userIndex = 0;
                     string userID = string.Empty;
@@ -237,7 +237,7 @@ public class StageTitle : StageBase
                     NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userID, AppDef.ANDROID_STORE_VERSION);
                 }
                 break;
-            case 1:
+            case (byte)Protocol.eGame.GAME_USERNEW_GUEST_ALREADY:
                 {
                     SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_AlreadyUserID"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
                 }
@@ -251,7 +251,7 @@ public class StageTitle : StageBase
 
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     uint userIndex = 0;
                     packet.Pop(ref userIndex);
@@ -270,7 +270,7 @@ public class StageTitle : StageBase
                     NetGameServer.Instance().GAME_LOGIN_REQ(userID, userPW, AppDef.ANDROID_STORE_VERSION);
                 }
                 break;
-            case 1:
+            case (byte)Protocol.eGame.GAME_USERNEW_ALREADY:
                 {
                     SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_AlreadyUserID"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
                 }
@@ -283,7 +283,7 @@ public class StageTitle : StageBase
         packet.Pop(ref result);
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     uint userIndex = 0;
                     string userNick = string.Empty;
@@ -448,7 +448,7 @@ public class StageTitle : StageBase
                 }
                 return;
 
-            case 1:
+            case (byte)Protocol.eGame.GAME_LOGIN_CANNOTFIND:
                 {
                     string userID = string.Empty;
                     string userPW = string.Empty;
@@ -477,7 +477,7 @@ public class StageTitle : StageBase
 
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     int dungeonTicket = 0;
                     pak.Pop(ref dungeonTicket);
@@ -543,18 +543,18 @@ public class StageTitle : StageBase
         byte result = 0;
         pak.Pop(ref result);
 
-        if (result == 0)
+        if (result == Protocol.ResultOK)
         {
             UserInfoManager.Instance().SetUserNickName(SingletonUi<GuiUserNickName>.Instance.NickName);
             SingletonUi<GuiUserNickName>.Instance.Close();
 
             NetGameServer.Instance().GAME_ITEMLIST_REQ(0);
         }
-        else if (result == 1)
+        else if (result == (byte)Protocol.eGame.GAME_USERNICKNAME_CANNOTFINDID)
         {
             SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotFoundID"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
         }
-        else if (result == 2)
+        else if (result == (byte)Protocol.eGame.GAME_USERNICKNAME_DUPLICATE)
         {
             SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_AlreadyNickName"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
         }
@@ -567,7 +567,7 @@ public class StageTitle : StageBase
 
         UserInfoManager.Instance().m_friendList.Clear();
 
-        if (result == 0)
+        if (result == Protocol.ResultOK)
         {
             byte useCount = 0;
             int userIndex = 0;
@@ -610,7 +610,7 @@ public class StageTitle : StageBase
         pak.Pop(ref result);
         UserInfoManager.Instance().m_recordDungeonList.Clear();
 
-        if (result == 0)
+        if (result == Protocol.ResultOK)
         {
             Int16 count = 0;
             Int16 worldID = 0;
