@@ -418,11 +418,11 @@ public class StageLobby : StageBase
 		
 		if (result == Protocol.ResultOK)
 		{
-			int			unit_id = 0; 
+			int			unit_slot = 0; 
 
-			pak.Pop(ref unit_id);
+			pak.Pop(ref unit_slot);
 
-			UnitManager.Instance().SetLeaderCharacter(unit_id);
+			UnitManager.Instance().SetLeaderCharacter(unit_slot);
 			SingletonUi<GuiInventory>.Instance.SetUnitInfo(SingletonUi<GuiInventory>.Instance.GetUnitInfo());
 			SingletonUi<GuiMyCharacterList>.Instance.Refresh();
 		}
