@@ -995,7 +995,7 @@ public class StageLobby : StageBase
 	}
 
 	/// <summary>
-	/// The sacrificed hero (gift_id) is removed whether or not the enchant succeeds. The enchant
+	/// The sacrificed hero (gift_slot) is removed whether or not the enchant succeeds. The enchant
 	/// level changes only on success, and gold is replaced by the server's total in both cases.
 	/// </summary>
 	void GAME_HERO_ENCHANTUP_ACK(NetPacket pak)
@@ -1009,15 +1009,15 @@ public class StageLobby : StageBase
 			int gold = 0;
 			short unit_slot = 0;
 			byte enchant = 0;
-			short gift_id = 0;
+			short gift_slot = 0;
 
 			pak.Pop(ref success);
 			pak.Pop(ref gold);
 			pak.Pop(ref unit_slot);
 			pak.Pop(ref enchant);
-			pak.Pop(ref gift_id);
+			pak.Pop(ref gift_slot);
 
-			UnitManager.Instance().DelMyCharacterInfo(gift_id);
+			UnitManager.Instance().DelMyCharacterInfo(gift_slot);
 
 			PlayerInfo info = UnitManager.Instance().FindMyCharacterInfo(unit_slot);
 			
