@@ -564,7 +564,7 @@ public class StageLobby : StageBase
 	void GAME_BUY_CHARACTER_ACK(NetPacket pak)
 	{
 		byte result = 0;
-		ushort item_id = 0;
+		ushort unit_id = 0;
 		ushort unit_slot = 0;
 		int gold = 0;
 		
@@ -572,12 +572,12 @@ public class StageLobby : StageBase
 
 		if (result == Protocol.ResultOK)
 		{		
-			pak.Pop(ref item_id);
+			pak.Pop(ref unit_id);
 			pak.Pop(ref unit_slot);
 			pak.Pop(ref gold);
 
 			PlayerInfo info = new PlayerInfo();
-			info.unitID = item_id;
+			info.unitID = unit_id;
 			info.unitSlot = unit_slot;
 			info.level = 1; // 레벨 1
 			info.exp = 0;   // 레벨 1 경험치 0
