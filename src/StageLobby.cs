@@ -1119,7 +1119,7 @@ public class StageLobby : StageBase
 			int user_index = 0;
 			int user_level = 0;
 			string user_name = string.Empty;
-			long remain_time = 0;
+			long last_time = 0;
 
 			int leader_unit_id = 0;
 
@@ -1132,14 +1132,14 @@ public class StageLobby : StageBase
 				pak.Pop(ref user_index);
 				pak.Pop(ref user_level);
 				pak.Pop(ref user_name);
-				pak.Pop(ref remain_time);
+				pak.Pop(ref last_time);
 				pak.Pop(ref leader_unit_id);
 
 				UserFriendInfo info = new UserFriendInfo();
 				info.m_userIndex = user_index;
 				info.m_userLevel = user_level;
 				info.m_userName = user_name;
-				info.m_lastTime = remain_time;
+				info.m_lastTime = last_time;
 				info.m_leaderUnitID = leader_unit_id;
 				
 				SingletonUi<GuiLobbyFriend>.Instance.AddRecommand(info);
@@ -1164,20 +1164,20 @@ public class StageLobby : StageBase
 			int user_index = 0;
 			int user_level = 0;
 			string user_name = string.Empty;
-			long remain_time = 0;
+			long last_time = 0;
 			int leader_unit_id = 0;
 			
 			pak.Pop(ref user_index);
 			pak.Pop(ref user_level);
 			pak.Pop(ref user_name);
-			pak.Pop(ref remain_time);
+			pak.Pop(ref last_time);
 			pak.Pop(ref leader_unit_id);
 			
 			UserFriendInfo info = new UserFriendInfo();
 			info.m_userIndex = user_index;
 			info.m_userLevel = user_level;
 			info.m_userName = user_name;
-			info.m_lastTime = remain_time;
+			info.m_lastTime = last_time;
 			info.m_leaderUnitID = leader_unit_id;
 			
 			SingletonUi<GuiLobbyFriend>.Instance.AddRecommand(info);
