@@ -1831,8 +1831,8 @@ public class StageLobby : StageBase
 
 		if (state == eStageLobbyState.My)
 		{
-			List<UnitCharacter> myList = UnitManager.Instance().GetFriendCharacaterList();			
-			foreach(UnitCharacter unit in myList)
+			List<UnitCharacter> friendList = UnitManager.Instance().GetFriendCharacaterList();			
+			foreach(UnitCharacter unit in friendList)
 			{
 				unit.GuiLobbyUnitBar = null;
 			}
@@ -1860,32 +1860,32 @@ public class StageLobby : StageBase
 
 		for(int i=0; i<list.Count; ++i)
 		{
-			UnitCharacter friend = list[i];
+			UnitCharacter unit = list[i];
 			
-			if (friend.IsTeam() == 1)
+			if (unit.IsTeam() == 1)
 			{
-				int team_pos = friend.GetTeamPos();
+				int team_pos = unit.GetTeamPos();
 				
 				if (team_pos-1 < 5)
 				{
-					if (friend.GuiLobbyUnitBar == null)
+					if (unit.GuiLobbyUnitBar == null)
 					{
 						GuiLobbyUnitBar bar = m_uiLobbyUnitBarList[team_pos-1];
 			
 						if (bar != null)
 						{
-							friend.GuiLobbyUnitBar = bar;
+							unit.GuiLobbyUnitBar = bar;
 						}
 					}
 
 					Transform spawn_pos = m_spawnPointList[team_pos-1];
-					UnitManager.Instance().SpawnCharacter(friend, spawn_pos, Unit.eUnitDirection.RIGHT);
+					UnitManager.Instance().SpawnCharacter(unit, spawn_pos, Unit.eUnitDirection.RIGHT);
 					
 					spawn_cnt++;
 
-					if (friend.GuiLobbyUnitBar != null)
+					if (unit.GuiLobbyUnitBar != null)
 					{
-						friend.GuiLobbyUnitBar.SetUnit(friend);
+						unit.GuiLobbyUnitBar.SetUnit(unit);
 					}
 				}
 				else
@@ -1896,8 +1896,8 @@ public class StageLobby : StageBase
 			else
 			{
 				// A unit not on the team is despawned if it was shown before.
-				if (friend.isSpawn() == true)
-					UnitManager.Instance().DespawnCharacter(friend);
+				if (unit.isSpawn() == true)
+					UnitManager.Instance().DespawnCharacter(unit);
 			}
 		}
 	}
