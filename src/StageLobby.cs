@@ -1736,7 +1736,7 @@ public class StageLobby : StageBase
 
 		// One unit bar per team position, five in all. A bar that fails to load is skipped, so the
 		// list can hold fewer than five.
-		for(int i=0; i<5; ++i)
+		for(int i=0; i<Common.TEAM_SLOT_MAX; ++i)
 		{
 			GameObject go = Instantiate(AssetBundleManager.Instance().Load("Gui/GuiLobbyUnitBar.prefab", typeof(GameObject))) as GameObject;
 			if (go == null)
@@ -1866,7 +1866,7 @@ public class StageLobby : StageBase
 			{
 				int team_pos = unit.GetTeamPos();
 				
-				if (team_pos-1 < 5)
+				if (team_pos-1 < Common.TEAM_SLOT_MAX)
 				{
 					if (unit.GuiLobbyUnitBar == null)
 					{
