@@ -981,9 +981,9 @@ public class StageLobby : StageBase
 			
 			ItemManager.Instance().AddItemInfo(info);
 			
-			ItemInfo srcItem = SingletonUi<GuiSmithy>.Instance.GetDestItemInfo();
+			ItemInfo destItem = SingletonUi<GuiSmithy>.Instance.GetDestItemInfo();
 			
-			ItemManager.Instance().DelItemInfo(srcItem);
+			ItemManager.Instance().DelItemInfo(destItem);
 			
 			SingletonUi<GuiSmithy>.Instance.Close();
 			SingletonUi<GuiInventory>.Instance.Refresh_Item(SingletonUi<GuiInventory>.Instance.GetCurItemGroup());
