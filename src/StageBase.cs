@@ -78,8 +78,7 @@ public class StageBase : MonoBehaviour
 		{	
 			for(int i = 0; i < m_objUVAnimList.Length; i++)
 			{			
-				ObjUVAnim obj = m_objUVAnimList[i];
-				obj.enabled = move;
+				m_objUVAnimList[i].enabled = move;
 			}
 		}
 
@@ -87,8 +86,7 @@ public class StageBase : MonoBehaviour
 		{	
 			for(int i = 0; i < m_objMoveScrollList.Length; i++)
 			{			
-				ObjMoveScroll obj = m_objMoveScrollList[i];
-				obj.enabled = move;
+				m_objMoveScrollList[i].enabled = move;
 			}
 		}
 	}

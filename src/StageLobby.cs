@@ -1727,8 +1727,7 @@ public class StageLobby : StageBase
 		{
 			for (int i=0; i<spawn_group.childCount; ++i)
 			{
-				Transform trans = spawn_group.GetChild(i);
-                m_spawnPointList.Add(trans);
+                m_spawnPointList.Add(spawn_group.GetChild(i));
 			}
 		}
 
