@@ -387,7 +387,7 @@ public class StageGame : StageBase
 
 		UserInfoManager user = UserInfoManager.Instance();
 		ItemInfo item = null;
-		if (result == 0)
+		if (result == Protocol.ResultOK)
 		{
 			short count = 0;
 			pak.Pop(ref user.m_userLevel);
@@ -463,7 +463,7 @@ public class StageGame : StageBase
 		byte result = 0;
 		pak.Pop(ref result);
 
-		if (result == 0)
+		if (result == Protocol.ResultOK)
 		{
 			UserInfoManager user = UserInfoManager.Instance();
 			pak.Pop(ref user.m_recordWin);
