@@ -418,11 +418,11 @@ public class StageLobby : StageBase
 		
 		if (result == Protocol.ResultOK)
 		{
-			int			unit_id = 0; 
+			int			unit_slot = 0; 
 
-			pak.Pop(ref unit_id);
+			pak.Pop(ref unit_slot);
 
-			UnitManager.Instance().SetLeaderCharacter(unit_id);
+			UnitManager.Instance().SetLeaderCharacter(unit_slot);
 			SingletonUi<GuiInventory>.Instance.SetUnitInfo(SingletonUi<GuiInventory>.Instance.GetUnitInfo());
 			SingletonUi<GuiMyCharacterList>.Instance.Refresh();
 		}
@@ -564,7 +564,7 @@ public class StageLobby : StageBase
 	void GAME_BUY_CHARACTER_ACK(NetPacket pak)
 	{
 		byte result = 0;
-		ushort item_id = 0;
+		ushort unit_id = 0;
 		ushort unit_slot = 0;
 		int gold = 0;
 		
@@ -572,12 +572,12 @@ public class StageLobby : StageBase
 
 		if (result == Protocol.ResultOK)
 		{		
-			pak.Pop(ref item_id);
+			pak.Pop(ref unit_id);
 			pak.Pop(ref unit_slot);
 			pak.Pop(ref gold);
 
 			PlayerInfo info = new PlayerInfo();
-			info.unitID = item_id;
+			info.unitID = unit_id;
 			info.unitSlot = unit_slot;
 			info.level = 1; // 레벨 1
 			info.exp = 0;   // 레벨 1 경험치 0
@@ -981,9 +981,9 @@ public class StageLobby : StageBase
 			
 			ItemManager.Instance().AddItemInfo(info);
 			
-			ItemInfo srcItem = SingletonUi<GuiSmithy>.Instance.GetDestItemInfo();
+			ItemInfo destItem = SingletonUi<GuiSmithy>.Instance.GetDestItemInfo();
 			
-			ItemManager.Instance().DelItemInfo(srcItem);
+			ItemManager.Instance().DelItemInfo(destItem);
 			
 			SingletonUi<GuiSmithy>.Instance.Close();
 			SingletonUi<GuiInventory>.Instance.Refresh_Item(SingletonUi<GuiInventory>.Instance.GetCurItemGroup());
@@ -995,7 +995,7 @@ public class StageLobby : StageBase
 	}
 
 	/// <summary>
-	/// The sacrificed hero (gift_id) is removed whether or not the enchant succeeds. The enchant
+	/// The sacrificed hero (gift_slot) is removed whether or not the enchant succeeds. The enchant
 	/// level changes only on success, and gold is replaced by the server's total in both cases.
 	/// </summary>
 	void GAME_HERO_ENCHANTUP_ACK(NetPacket pak)
@@ -1009,15 +1009,15 @@ public class StageLobby : StageBase
 			int gold = 0;
 			short unit_slot = 0;
 			byte enchant = 0;
-			short gift_id = 0;
+			short gift_slot = 0;
 
 			pak.Pop(ref success);
 			pak.Pop(ref gold);
 			pak.Pop(ref unit_slot);
 			pak.Pop(ref enchant);
-			pak.Pop(ref gift_id);
+			pak.Pop(ref gift_slot);
 
-			UnitManager.Instance().DelMyCharacterInfo(gift_id);
+			UnitManager.Instance().DelMyCharacterInfo(gift_slot);
 
 			PlayerInfo info = UnitManager.Instance().FindMyCharacterInfo(unit_slot);
 			
@@ -1119,7 +1119,7 @@ public class StageLobby : StageBase
 			int user_index = 0;
 			int user_level = 0;
 			string user_name = string.Empty;
-			long remain_time = 0;
+			long last_time = 0;
 
 			int leader_unit_id = 0;
 
@@ -1132,14 +1132,14 @@ public class StageLobby : StageBase
 				pak.Pop(ref user_index);
 				pak.Pop(ref user_level);
 				pak.Pop(ref user_name);
-				pak.Pop(ref remain_time);
+				pak.Pop(ref last_time);
 				pak.Pop(ref leader_unit_id);
 
 				UserFriendInfo info = new UserFriendInfo();
 				info.m_userIndex = user_index;
 				info.m_userLevel = user_level;
 				info.m_userName = user_name;
-				info.m_lastTime = remain_time;
+				info.m_lastTime = last_time;
 				info.m_leaderUnitID = leader_unit_id;
 				
 				SingletonUi<GuiLobbyFriend>.Instance.AddRecommand(info);
@@ -1164,20 +1164,20 @@ public class StageLobby : StageBase
 			int user_index = 0;
 			int user_level = 0;
 			string user_name = string.Empty;
-			long remain_time = 0;
+			long last_time = 0;
 			int leader_unit_id = 0;
 			
 			pak.Pop(ref user_index);
 			pak.Pop(ref user_level);
 			pak.Pop(ref user_name);
-			pak.Pop(ref remain_time);
+			pak.Pop(ref last_time);
 			pak.Pop(ref leader_unit_id);
 			
 			UserFriendInfo info = new UserFriendInfo();
 			info.m_userIndex = user_index;
 			info.m_userLevel = user_level;
 			info.m_userName = user_name;
-			info.m_lastTime = remain_time;
+			info.m_lastTime = last_time;
 			info.m_leaderUnitID = leader_unit_id;
 			
 			SingletonUi<GuiLobbyFriend>.Instance.AddRecommand(info);
@@ -1727,8 +1727,7 @@ public class StageLobby : StageBase
 		{
 			for (int i=0; i<spawn_group.childCount; ++i)
 			{
-				Transform trans = spawn_group.GetChild(i);
-                m_spawnPointList.Add(trans);
+                m_spawnPointList.Add(spawn_group.GetChild(i));
 			}
 		}
 
@@ -1736,7 +1735,7 @@ public class StageLobby : StageBase
 
 		// One unit bar per team position, five in all. A bar that fails to load is skipped, so the
 		// list can hold fewer than five.
-		for(int i=0; i<5; ++i)
+		for(int i=0; i<Common.TEAM_SLOT_MAX; ++i)
 		{
 			GameObject go = Instantiate(AssetBundleManager.Instance().Load("Gui/GuiLobbyUnitBar.prefab", typeof(GameObject))) as GameObject;
 			if (go == null)
@@ -1831,8 +1830,8 @@ public class StageLobby : StageBase
 
 		if (state == eStageLobbyState.My)
 		{
-			List<UnitCharacter> myList = UnitManager.Instance().GetFriendCharacaterList();			
-			foreach(UnitCharacter unit in myList)
+			List<UnitCharacter> friendList = UnitManager.Instance().GetFriendCharacaterList();			
+			foreach(UnitCharacter unit in friendList)
 			{
 				unit.GuiLobbyUnitBar = null;
 			}
@@ -1860,32 +1859,32 @@ public class StageLobby : StageBase
 
 		for(int i=0; i<list.Count; ++i)
 		{
-			UnitCharacter friend = list[i];
+			UnitCharacter unit = list[i];
 			
-			if (friend.IsTeam() == 1)
+			if (unit.IsTeam() == 1)
 			{
-				int team_pos = friend.GetTeamPos();
+				int team_pos = unit.GetTeamPos();
 				
-				if (team_pos-1 < 5)
+				if (team_pos-1 < Common.TEAM_SLOT_MAX)
 				{
-					if (friend.GuiLobbyUnitBar == null)
+					if (unit.GuiLobbyUnitBar == null)
 					{
 						GuiLobbyUnitBar bar = m_uiLobbyUnitBarList[team_pos-1];
 			
 						if (bar != null)
 						{
-							friend.GuiLobbyUnitBar = bar;
+							unit.GuiLobbyUnitBar = bar;
 						}
 					}
 
 					Transform spawn_pos = m_spawnPointList[team_pos-1];
-					UnitManager.Instance().SpawnCharacter(friend, spawn_pos, Unit.eUnitDirection.RIGHT);
+					UnitManager.Instance().SpawnCharacter(unit, spawn_pos, Unit.eUnitDirection.RIGHT);
 					
 					spawn_cnt++;
 
-					if (friend.GuiLobbyUnitBar != null)
+					if (unit.GuiLobbyUnitBar != null)
 					{
-						friend.GuiLobbyUnitBar.SetUnit(friend);
+						unit.GuiLobbyUnitBar.SetUnit(unit);
 					}
 				}
 				else
@@ -1896,8 +1895,8 @@ public class StageLobby : StageBase
 			else
 			{
 				// A unit not on the team is despawned if it was shown before.
-				if (friend.isSpawn() == true)
-					UnitManager.Instance().DespawnCharacter(friend);
+				if (unit.isSpawn() == true)
+					UnitManager.Instance().DespawnCharacter(unit);
 			}
 		}
 	}

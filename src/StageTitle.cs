@@ -87,7 +87,7 @@ public class StageTitle : StageBase
         }
 
         int clientVersion = pak.GetInt("clientVersion");
-        if(32 < clientVersion )
+        if(AppDef.ANDROID_STORE_VERSION < clientVersion )
         {
             string str = TableMgr.Instance().GetString("ui_NewVersion");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(str, this.gameObject, "CB_NewVersion", string.Empty, GuiMsgBox.eType.OK);
@@ -128,7 +128,7 @@ public class StageTitle : StageBase
         }
 
         int clientVersion = pak.GetInt("clientVersion");
-        if(3 < clientVersion )
+        if(AppDef.IOS_STORE_VERSION < clientVersion )
         {
             string str = TableMgr.Instance().GetString("ui_NewVersion");
             SingletonUiSystem<GuiMsgBox>.Instance.Open(str, this.gameObject, "CB_NewVersion", string.Empty, GuiMsgBox.eType.OK);
@@ -221,7 +221,7 @@ public class StageTitle : StageBase
 
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     uint userIndex = 0;
                     string userID = string.Empty;
@@ -237,7 +237,7 @@ public class StageTitle : StageBase
                     NetGameServer.Instance().GAME_LOGIN_GUEST_REQ(userID, AppDef.ANDROID_STORE_VERSION);
                 }
                 break;
-            case 1:
+            case (byte)Protocol.eGame.GAME_USERNEW_GUEST_ALREADY:
                 {
                     SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_AlreadyUserID"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
                 }
@@ -251,7 +251,7 @@ public class StageTitle : StageBase
 
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     uint userIndex = 0;
                     packet.Pop(ref userIndex);
@@ -270,7 +270,7 @@ public class StageTitle : StageBase
                     NetGameServer.Instance().GAME_LOGIN_REQ(userID, userPW, AppDef.ANDROID_STORE_VERSION);
                 }
                 break;
-            case 1:
+            case (byte)Protocol.eGame.GAME_USERNEW_ALREADY:
                 {
                     SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_AlreadyUserID"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
                 }
@@ -283,22 +283,22 @@ public class StageTitle : StageBase
         packet.Pop(ref result);
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     uint userIndex = 0;
                     string userNick = string.Empty;
                     int userLevel = 0;
                     int userExp = 0;
 
-                    long money = 0;
-                    int grade = 0;
-                    int enchantStone = 0;
-                    int pvpWin = 0;
-                    int pvpLose = 0;
+                    long lastTime = 0;
+                    int dungeonTicket = 0;
+                    int gold = 0;
+                    int cash = 0;
+                    int heart = 0;
 
                     long lastDungeonFreeTime = 0;
                     long lastShopAdsFreeTime = 0;
-                    long lastReviewTime = 0;
+                    long serverTime = 0;
 
                     Int16 characterSlotSize = 0;
                     byte equipSlotSize = 0;
@@ -311,15 +311,15 @@ public class StageTitle : StageBase
                     packet.Pop(ref userNick);
                     packet.Pop(ref userLevel);
                     packet.Pop(ref userExp);
-                    packet.Pop(ref money);
-                    packet.Pop(ref grade);
-                    packet.Pop(ref enchantStone);
-                    packet.Pop(ref pvpWin);
-                    packet.Pop(ref pvpLose);
+                    packet.Pop(ref lastTime);
+                    packet.Pop(ref dungeonTicket);
+                    packet.Pop(ref gold);
+                    packet.Pop(ref cash);
+                    packet.Pop(ref heart);
 
                     packet.Pop(ref lastDungeonFreeTime);
                     packet.Pop(ref lastShopAdsFreeTime);
-                    packet.Pop(ref lastReviewTime);
+                    packet.Pop(ref serverTime);
 
                     packet.Pop(ref characterSlotSize);
                     packet.Pop(ref equipSlotSize);
@@ -328,14 +328,14 @@ public class StageTitle : StageBase
 
                     packet.Pop(ref storeReview);
 
-                    TimeManager.Instance().SetDungeonTicket(lastReviewTime, lastDungeonFreeTime);
-                    TimeManager.Instance().SetShopAds(lastReviewTime, lastShopAdsFreeTime);
+                    TimeManager.Instance().SetDungeonTicket(serverTime, lastDungeonFreeTime);
+                    TimeManager.Instance().SetShopAds(serverTime, lastShopAdsFreeTime);
 
                     UserInfoManager.Instance().m_userIndex = userIndex;
                     UserInfoManager.Instance().SetUserNickName(userNick);
                     UserInfoManager.Instance().SetUserLevel(userLevel);
                     UserInfoManager.Instance().SetUserExp(userExp);
-                    UserInfoManager.Instance().SetUserInfo(grade, enchantStone, pvpWin, pvpLose, money, lastDungeonFreeTime, lastShopAdsFreeTime);
+                    UserInfoManager.Instance().SetUserInfo(dungeonTicket, gold, cash, heart, lastTime, lastDungeonFreeTime, lastShopAdsFreeTime);
 
                     UserInfoManager.Instance().m_characterSlotSize = characterSlotSize;
                     UserInfoManager.Instance().m_equipmentSlotSize = equipSlotSize;
@@ -374,7 +374,7 @@ public class StageTitle : StageBase
                     byte characterTeamPos = 0;
                     byte characterTeamPvp = 0;
                     byte characterTeamPvpPos = 0;
-                    byte characterMember = 0;
+                    byte characterLeader = 0;
                     byte characterEnchant = 0;
                     UInt16[] itemList = new UInt16[10];
                    
@@ -393,7 +393,7 @@ public class StageTitle : StageBase
                         packet.Pop(ref characterTeamPos);
                         packet.Pop(ref characterTeamPvp);
                         packet.Pop(ref characterTeamPvpPos);
-                        packet.Pop(ref characterMember);
+                        packet.Pop(ref characterLeader);
                         packet.Pop(ref characterEnchant);
                         packet.Pop(ref itemList[1]);
                         packet.Pop(ref itemList[2]);
@@ -416,7 +416,7 @@ public class StageTitle : StageBase
                         playerInfo.teamPos = characterTeamPos;
                         playerInfo.teamPvp = characterTeamPvp;
                         playerInfo.teamPvpPos = characterTeamPvpPos;
-                        playerInfo.leader = characterMember;
+                        playerInfo.leader = characterLeader;
                         playerInfo.enchant = characterEnchant;
                         playerInfo.m_itemList[1] = itemList[1];
                         playerInfo.m_itemList[2] = itemList[2];
@@ -448,7 +448,7 @@ public class StageTitle : StageBase
                 }
                 return;
 
-            case 1:
+            case (byte)Protocol.eGame.GAME_LOGIN_CANNOTFIND:
                 {
                     string userID = string.Empty;
                     string userPW = string.Empty;
@@ -477,7 +477,7 @@ public class StageTitle : StageBase
 
         switch (result)
         {
-            case 0:
+            case Protocol.ResultOK:
                 {
                     int dungeonTicket = 0;
                     pak.Pop(ref dungeonTicket);
@@ -543,18 +543,18 @@ public class StageTitle : StageBase
         byte result = 0;
         pak.Pop(ref result);
 
-        if (result == 0)
+        if (result == Protocol.ResultOK)
         {
             UserInfoManager.Instance().SetUserNickName(SingletonUi<GuiUserNickName>.Instance.NickName);
             SingletonUi<GuiUserNickName>.Instance.Close();
 
             NetGameServer.Instance().GAME_ITEMLIST_REQ(0);
         }
-        else if (result == 1)
+        else if (result == (byte)Protocol.eGame.GAME_USERNICKNAME_CANNOTFINDID)
         {
             SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_NotFoundID"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
         }
-        else if (result == 2)
+        else if (result == (byte)Protocol.eGame.GAME_USERNICKNAME_DUPLICATE)
         {
             SingletonUiSystem<GuiMsgBox>.Instance.Open(TableMgr.Instance().GetString("TEXT_GuiMsgBox_AlreadyNickName"), null, string.Empty, string.Empty, GuiMsgBox.eType.OK);
         }
@@ -567,7 +567,7 @@ public class StageTitle : StageBase
 
         UserInfoManager.Instance().m_friendList.Clear();
 
-        if (result == 0)
+        if (result == Protocol.ResultOK)
         {
             byte useCount = 0;
             int userIndex = 0;
@@ -610,7 +610,7 @@ public class StageTitle : StageBase
         pak.Pop(ref result);
         UserInfoManager.Instance().m_recordDungeonList.Clear();
 
-        if (result == 0)
+        if (result == Protocol.ResultOK)
         {
             Int16 count = 0;
             Int16 worldID = 0;
