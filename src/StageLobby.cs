@@ -1743,10 +1743,10 @@ public class StageLobby : StageBase
 				continue;
 			}
 			
-			GameObject UIRoot = GameObject.FindGameObjectWithTag("UICamera");
+			GameObject uiCameraObject = GameObject.FindGameObjectWithTag("UICamera");
 			// The bar is parented under the UI camera object and its scale is reset, because
 			// parenting would otherwise keep the prefab's world scale.
-			go.transform.parent = UIRoot.transform;
+			go.transform.parent = uiCameraObject.transform;
 			go.transform.localScale = Vector3.one;
 			
 			GuiLobbyUnitBar script = go.GetComponent<GuiLobbyUnitBar>();
